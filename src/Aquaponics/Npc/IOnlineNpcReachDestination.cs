@@ -1,0 +1,10 @@
+namespace Aquaponics.Npc
+{
+    /// <summary>
+    /// Notified with the customer that arrived.
+    /// </summary>
+    public interface IOnlineNpcReachDestination
+    {
+        void OnOnlineNpcReachDestination(IOnlineNpc _onlineNpc);
+    }
+}

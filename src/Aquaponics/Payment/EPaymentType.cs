@@ -1,0 +1,12 @@
+namespace Aquaponics.Payment
+{
+    /// <summary>
+    /// Payment methods, where None is the default value.
+    /// </summary>
+    public enum EPaymentType
+    {
+        None,
+        CreditCard,
+        Money
+    }
+}

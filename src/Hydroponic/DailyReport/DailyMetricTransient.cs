@@ -1,0 +1,9 @@
+using QuantumModules.GameMetric.Scripts;
+
+namespace Hydroponic.DailyReport
+{
+    public class DailyMetricTransient : GameMetricTransient<DailyMetricTransient>
+    {
+        
+    }
+}

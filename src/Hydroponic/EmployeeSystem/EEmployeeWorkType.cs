@@ -1,0 +1,14 @@
+namespace Hydroponic.EmployeeSystem
+{
+    /// <summary>
+    /// None means no role assigned.
+    /// </summary>
+    public enum EEmployeeWorkType
+    {
+        None,
+        Farmer,
+        Restocker,
+        Cashier,
+        Builder
+    }
+}

@@ -1,0 +1,58 @@
+using Mirror;
+using Quantum.Core.Objects;
+using Quantum.Seed.Modules.CoopHunting;
+using Sandbox.DataRelation.CoopKilling.Data;
+using UnityEngine;
+
+namespace Sandbox.DataRelation.CoopKilling
+{
+    /// <summary>
+    /// Server-side spawner of random weapons; keeps transient ids mapped to network identities.
+    /// </summary>
+    public class WeaponManager : QuantumNetworkBehaviour
+    {
+        private readonly SyncDictionary<int, NetworkIdentity>
+            weapons = new(); // transient id to network weapon map
+
+        [SerializeField]
+        private RandomAreaPicker randomAreaPicker;
+
+        [SerializeField]
+        private WeaponDatabase weaponDatabase;
+
+        /// <summary>
+        /// async void: the load may finish after Awake returns, so it can still be running when
+        /// OnStartServer calls generateRandomWeapons.
+        /// </summary>
+        protected override async void Awake()
+        {
+            base.Awake();
+            await weaponDatabase.load();
+        }
+
+        public override void OnStartServer()
+        {
+            base.OnStartServer();
+            generateRandomWeapons();
+        }
+
+        private void generateRandomWeapons()
+        {
+            // Always spawns exactly 10 weapons, and duplicates are possible.
+            for (var i = 0; i < 10; i++)
+            {
+                var _randomWeapon = weaponDatabase.getRandom();
+                var _position = randomAreaPicker.getRandomPosition();
+                var _weapon = Instantiate(_randomWeapon.getWeaponPrefab(), _position, Quaternion.identity);
+                // A new transient is created for each spawned weapon, and its id becomes the map
+                // key.
+                var _gun = weaponDatabase.createTransient<Data.WeaponTransient>(_randomWeapon.getId(), true);
+                var _weaponLogic = _weapon.GetComponent<IWeapon>();
+
+                // Spawn must happen before the identity is stored so its netId is assigned.
+                NetworkServer.Spawn(_weapon);
+                weapons.Add(_gun.getId(), _weaponLogic.getNetIdentity());
+            }
+        }
+    }
+}
