@@ -1,8 +1,6 @@
 using Aquaponics.StorageSell;
 using Mirror;
 using Quantum.Core.Data.Transient;
-using Quantum.Core.Debugging;
-using Quantum.Core.Utils;
 using Quantum.Seed.Modules.Inventory;
 using System;
 using System.Collections.Generic;

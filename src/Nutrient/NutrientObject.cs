@@ -2,11 +2,8 @@ using Aquaponics.FocusItemInteraction;
 using Aquaponics.InteractableSystem;
 using Aquaponics.StorageSell;
 using Mirror;
-using Quantum.Core.Data.Events;
-using Quantum.Core.Data.Observable;
 using Quantum.Core.Data.Transient;
 using Quantum.Core.Objects;
-using Quantum.Core.Utils;
 using System;
 using UnityEngine;
 

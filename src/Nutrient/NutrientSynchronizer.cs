@@ -1,8 +1,4 @@
-using Quantum.Core.Data.Events;
-using Quantum.Core.Data.Observable;
-using Quantum.Core.Managers;
 using Quantum.Core.Objects;
-using Quantum.Core.Utils;
 using Sandbox;
 using System.Collections;
 using UnityEngine;

@@ -114,7 +114,13 @@ namespace UnityEngine
                 }
                 enabledSelf = value;
                 EngineLoop.enabledChanged(this, value);
+                onEnabledChanged();
             }
+        }
+
+        // Called after enabled changes, for the stand-ins that react to it (Canvas).
+        internal virtual void onEnabledChanged()
+        {
         }
 
         internal void setEnabledQuiet(bool value)

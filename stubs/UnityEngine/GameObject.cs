@@ -123,10 +123,30 @@ namespace UnityEngine
 
         internal Component addComponentQuiet(Type componentType)
         {
+            if (componentType == typeof(RectTransform))
+            {
+                return becomeRectTransform();
+            }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.attach(this);
             components.Add(component);
             return component;
+        }
+
+        // Swaps the plain Transform for a RectTransform in place (see RectTransform.cs).
+        private RectTransform becomeRectTransform()
+        {
+            if (transform is RectTransform existing)
+            {
+                return existing;
+            }
+            RectTransform rect = new RectTransform();
+            rect.attach(this);
+            transform.handOver(rect);
+            components[components.IndexOf(transform)] = rect;
+            transform.destroyed = true;
+            transform = rect;
+            return rect;
         }
 
         internal void removeComponent(Component component)

@@ -191,6 +191,10 @@ namespace UnityEngine
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.setActiveQuiet(source.activeSelf);
+            if (source.transform is RectTransform sourceRect)
+            {
+                ((RectTransform)copy.addComponentQuiet(typeof(RectTransform))).copyRect(sourceRect);
+            }
             mapping[source] = copy;
             mapping[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;
@@ -247,7 +251,11 @@ namespace UnityEngine
             {
                 if (isSerializedField(f) || (source is Object == false))
                 {
-                    f.SetValue(target, copyValue(f.GetValue(source), mapping));
+                    object value = copyValue(f.GetValue(source), mapping);
+                    if (!ReferenceEquals(value, notSerialized))
+                    {
+                        f.SetValue(target, value);
+                    }
                 }
             }
         }
@@ -267,17 +275,13 @@ namespace UnityEngine
             {
                 return value;
             }
-            if (value is Delegate)
-            {
-                return value;
-            }
             if (type.IsArray)
             {
                 Array source = (Array)value;
                 Array copy = Array.CreateInstance(type.GetElementType(), source.Length);
                 for (int i = 0; i < source.Length; i++)
                 {
-                    copy.SetValue(copyValue(source.GetValue(i), mapping), i);
+                    copy.SetValue(copyItem(source.GetValue(i), mapping), i);
                 }
                 return copy;
             }
@@ -287,7 +291,7 @@ namespace UnityEngine
                 IList copy = (IList)Activator.CreateInstance(type);
                 foreach (object item in source)
                 {
-                    copy.Add(copyValue(item, mapping));
+                    copy.Add(copyItem(item, mapping));
                 }
                 return copy;
             }
@@ -304,12 +308,24 @@ namespace UnityEngine
                     if (!f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)))
                     {
                         object v = copyValue(f.GetValue(value), mapping);
-                        f.SetValue(copy, v);
+                        if (!ReferenceEquals(v, notSerialized))
+                        {
+                            f.SetValue(copy, v);
+                        }
                     }
                 }
                 return copy;
             }
-            return value;
+            // Unity serializes no other type: the copy keeps its own initial value.
+            return notSerialized;
+        }
+
+        private static readonly object notSerialized = new object();
+
+        private static object copyItem(object item, Dictionary<object, object> mapping)
+        {
+            object copy = copyValue(item, mapping);
+            return ReferenceEquals(copy, notSerialized) ? item : copy;
         }
 
         private static bool hasReferenceFields(Type type)

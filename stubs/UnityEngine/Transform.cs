@@ -56,6 +56,27 @@ namespace UnityEngine
             return new List<Transform>(children).GetEnumerator();
         }
 
+        // Puts a successor in this transform's place: parent, sibling position, children and local pose.
+        // GameObject uses it when it becomes a RectTransform.
+        internal void handOver(Transform successor)
+        {
+            successor.localPosition = localPosition;
+            successor.localRotation = localRotation;
+            successor.localScale = localScale;
+            successor.parentTransform = parentTransform;
+            if (parentTransform != null)
+            {
+                parentTransform.children[parentTransform.children.IndexOf(this)] = successor;
+            }
+            parentTransform = null;
+            foreach (Transform child in children)
+            {
+                child.parentTransform = successor;
+                successor.children.Add(child);
+            }
+            children.Clear();
+        }
+
         internal void setParentQuiet(Transform newParent)
         {
             parentTransform?.children.Remove(this);

@@ -2,7 +2,6 @@ using Aquaponics.Commodity;
 using Aquaponics.InteractableSystem;
 using Aquaponics.Box.Data;
 using Aquaponics.StorageSell;
-using Aquaponics.Particle;
 using Mirror;
 using Quantum.Core.Data.Transient;
 using Quantum.Seed.Modules.Inventory.Data;

@@ -1,5 +1,3 @@
-using Quantum.Core.Logging.Tools;
-using Quantum.Core.Pubsub;
 using Quantum.Core.View;
 using Quantum.Seed.Modules.Language;
 using TMPro;

@@ -1,19 +1,8 @@
-using Aquaponics.Character.Inventory;
 using Quantum.Core.Objects;
-using Quantum.Core.ResourceProviders;
-using Quantum.Core.Signals;
 using UnityEngine;
 
 namespace Aquaponics.Character
 {
-    /// <summary>
-    /// Defines where an equipment should be placed in a character's body.
-    /// </summary>
-    enum EEquipmentPoint
-    {
-        LEFT_HAND,
-    }
-
     class CharacterPointEquipment : MonoObject
     {
         [SerializeField]

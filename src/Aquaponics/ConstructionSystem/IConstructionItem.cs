@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Aquaponics.Commodity;
-using Aquaponics.ConstructionSystem.FloatingVisual;
 using Quantum.Core.Data.Transient;
 using Quantum.Core.Objects;
 using UnityEngine;

@@ -26,8 +26,6 @@ using Hydroponic.DailyReport;
 using Aquaponics.Commodity;
 using Aquaponics.InteractableSystem;
 using Aquaponics.FocusItemInteraction;
-using Mirror.RemoteCalls;
-using Aquaponics.EventTracker;
 using Newtonsoft.Json.Linq;
 
 namespace Aquaponics.Market

@@ -9,7 +9,6 @@ using Aquaponics.Npc;
 using Aquaponics.Queue;
 using Quantum.Core.Objects;
 using Aquaponics.Rack;
-using Aquaponics.ShoppingList.Component;
 using UnityEngine;
 using Quantum.Seed.Modules.Language;
 using Quantum.UI.Confirmation;
@@ -17,8 +16,6 @@ using Aquaponics.ShoppingList;
 using System.Linq;
 using RENNOVIA.ObjectFacePlayer;
 using RENNOVIA.UI.Notification;
-using Quantum.Core.Identity;
-using Quantum.Objects.Struct;
 using Aquaponics.PlayerGrowbed;
 using Quantum.Utils;
 

@@ -22,7 +22,6 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 
 using Aquaponics.FirstPersonSandbox;
-using Aquaponics.Persistent;
 using Mirror;
 using Quantum.Seed.Modules.Language;
 using Quantum.Seed.Modules.ServerRequest.EventTracker;

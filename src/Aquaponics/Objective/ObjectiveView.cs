@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Quantum.Core.Common;
-using Quantum.Core.Observer;
 using Quantum.Core.View;
-using Quantum.Seed.Data.AccountSystem;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;
 using TMPro;

@@ -1,5 +1,4 @@
 using Aquaponics.InteractableSystem;
-using QFSW.QC.Actions;
 using QuickOutlineExtensions;
 using UnityEngine;
 using UE = UnityEngine;

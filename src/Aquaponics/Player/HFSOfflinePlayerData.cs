@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using Assets.Quantum.Seed.Extensions;
 using Assets.Quantum.Utils;
 using Hydroponic.EmployeeSystem;
-using Hydroponic.LiquidNutrient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Quantum.Core.Constants;
 using Quantum.Core.Data.Transient;
 using Quantum.Seed.Extensions;
-using Quantum.Seed.Internals.Data;
 using Quantum.Seed.Modules.Player.Data;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using Aquaponics.Market;
 using Assets.Quantum.Utils;
 using Quantum.Core.Data;
 using Quantum.Seed.Modules.PlotTree;
-using Quantum.Seed.Modules.PopupSystem;
 using UnityEngine;
 
 namespace Aquaponics.PlotTreeMediator

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;
-using Quantum.Seed.Modules.PopupSystem;
 using RENNOVIA.utils;
 
 namespace Aquaponics.PriceTag

@@ -1,6 +1,5 @@
 using Aquaponics.InteractableSystem;
 using Quantum.Core.Objects;
-using Quantum.Seed.Modules.Interaction;
 using Quantum.Seed.Modules.Inventory.Data;
 
 namespace Aquaponics.Rack

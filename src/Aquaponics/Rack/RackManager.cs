@@ -9,7 +9,6 @@ using Aquaponics.Rack.Data;
 using Mirror;
 using QuantumModules.BatchLoads;
 using Quantum.Core.Data.Transient;
-using Quantum.Core.Helpers;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Inventory;
 using Quantum.Seed.Modules.Inventory.Data;

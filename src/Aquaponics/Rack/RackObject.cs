@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Aquaponics.Commodity;
-using Aquaponics.Commodity.Data;
 using Aquaponics.FirstPersonSandbox;
 using Aquaponics.FocusItemInteraction;
 using Aquaponics.InteractableSystem;

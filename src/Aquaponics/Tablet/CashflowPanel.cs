@@ -1,11 +1,9 @@
 #region
 
-using Aquaponics.Tablet.PlantScience;
 using Quantum.Core.Common;
 using Quantum.Core.Objects;
 using Quantum.Seed.Modules.Language;
 using Quantum.Seed.Modules.PlotTree;
-using Quantum.UI.Tablet;
 using UnityEngine;
 
 #endregion

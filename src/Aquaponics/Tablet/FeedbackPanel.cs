@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Quantum.Core.Objects;
-using Quantum.Core.Util;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;
 using Quantum.Seed.Modules.ServerRequest.Feedback;

@@ -1,4 +1,3 @@
-using KrillAudio.Krilltools;
 using Newtonsoft.Json.Linq;
 using Quantum.Core.Objects;
 using Quantum.Seed.Extensions;

@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
-using Bio.Native;
 using Quantum.Core.Objects;
 using Quantum.Seed.Modules.Language;
 using UnityEngine;
-using Quantum.Seed.Modules.Pauses;
 using Quantum.Seed.Modules.PlotTree;
 using System.Threading.Tasks;
 using Aquaponics.PlotTreeMediator;
 using Hydroponic;
 using Newtonsoft.Json.Linq;
 using Quantum.Core.Common;
-using Quantum.Core.Managers;
 using Quantum.Seed.Facades;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Aquaponics.Tablet

@@ -1,5 +1,4 @@
 using Quantum.Seed.Modules.Language;
-using Quantum.Seed.Utilities.Tool;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Hydroponic.EmployeeSystem;
 using RENNOVIA.utils;
-using Quantum.Core.Extensions;
 using Quantum.Core.Objects;
 using Quantum.Seed.Extensions;
 using Quantum.Seed.Modules.Language;

@@ -1,5 +1,4 @@
 using System;
-using QuantumUtils;
 using Quantum.Core.Objects;
 using Quantum.Seed.Extensions;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using Aquaponics.Cashier;
-using Aquaponics.EmployeeManage;
 using Newtonsoft.Json.Linq;
 using Quantum.Core.View;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.PlotTree;
 using UnityEngine;
-using Aquaponics.EditPrioritize;
 using Quantum.Core.Common;
 
 namespace Aquaponics.Tablet

@@ -6,8 +6,6 @@ using Quantum.Seed.Data.Trackers;
 using Quantum.Seed.Extensions;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;
-using Quantum.Seed.Modules.Player.Controller;
-using Quantum.Seed.Modules.Player.Cursors;
 using Quantum.UI.Confirmation;
 using UnityEngine;
 using UnityEngine.InputSystem;

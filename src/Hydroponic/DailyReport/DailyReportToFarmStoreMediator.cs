@@ -1,4 +1,3 @@
-using MyBox;
 using Quantum.Core.View;
 using Quantum.Seed.Facades;
 using UnityEngine;

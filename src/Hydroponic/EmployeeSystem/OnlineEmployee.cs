@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Aquaponics.Character;
 using Aquaponics.Npc;
-using Hydroponic.Simulation.Map.Objects;
 using Mirror;
 using Newtonsoft.Json.Linq;
 using Quantum.Core.Data.Transient;

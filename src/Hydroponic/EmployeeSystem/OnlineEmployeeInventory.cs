@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using Hydroponic.Simulation.Map.Objects;
-using Hydroponic.Simulation.NPC;
-using Hydroponic.Simulation.Simulator;
 using Mirror;
 using Newtonsoft.Json.Linq;
 using Quantum.Core;
 using Quantum.Core.Data;
 using Quantum.Core.Data.Transient;
-using Quantum.Seed.Enums;
 using Quantum.Seed.Modules.Inventory;
-using Quantum.Simulation.Data.Decks;
-using Quantum.Simulation.Merchant.Cashier;
 using Quantum.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;

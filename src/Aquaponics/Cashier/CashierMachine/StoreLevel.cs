@@ -1,7 +1,5 @@
 using Quantum.Core.Common;
-using Quantum.Core.Observer;
 using Quantum.Core.Objects;
-using Quantum.Seed.Data.AccountSystem;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;
 using TMPro;

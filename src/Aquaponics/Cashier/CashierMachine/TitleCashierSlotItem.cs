@@ -1,6 +1,5 @@
 using Quantum.Core.Common;
 using Quantum.Core.Data.Persistent;
-using Quantum.Core.Observer;
 using Quantum.Core.Objects;
 using Quantum.Seed.Facades;
 using Quantum.Seed.Modules.Language;

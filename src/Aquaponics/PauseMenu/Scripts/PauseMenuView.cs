@@ -5,7 +5,6 @@ using Cinemachine;
 using RENNOVIA.utils;
 using Newtonsoft.Json.Linq;
 using Quantum.Core.Common;
-using Quantum.Core.Extensions;
 using Quantum.Core.View;
 using Quantum.Seed;
 using Quantum.Seed.Extensions;

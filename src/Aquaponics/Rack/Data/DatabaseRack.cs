@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Aquaponics.Commodity;
-using Aquaponics.Extension;
 using Quantum.Core.Data.Persistent;
-using Quantum.Core.Extension;
 using UnityEngine;
 
 namespace Aquaponics.Rack.Data

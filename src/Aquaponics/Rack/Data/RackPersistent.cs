@@ -1,5 +1,4 @@
 using Aquaponics.Commodity;
-using Aquaponics.Commodity.Data;
 using Quantum.Core.Data.Persistent;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Assets.Quantum.Core.Common;
-using Quantum.Core.Constants;
 using UnityEngine;
 
 namespace Aquaponics.Setting.Scripts

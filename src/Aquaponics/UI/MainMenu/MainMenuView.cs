@@ -1,4 +1,3 @@
-using Aquaponics.Debug;
 using Aquaponics.Lang;
 using Aquaponics.Player;
 using Aquaponics.SaveLoad;
@@ -15,7 +14,6 @@ using Quantum.Seed.Modules.SaveLoad;
 using Quantum.Seed.Modules.Scene;
 using Quantum.Seed.Modules.ServerRequest.EventTracker;
 using Quantum.Seed.Modules.Sound;
-using Quantum.Setting.Scripts;
 using Quantum.UI.Confirmation;
 using TMPro;
 using UnityEngine;

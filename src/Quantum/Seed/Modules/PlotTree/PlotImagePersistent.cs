@@ -1,6 +1,5 @@
 using UnityEngine;
 using Quantum.Core.Data;
-using Quantum.Core.Singleton;
 using Quantum.Core.Data.Transient;
 using Quantum.Core.Data.Persistent;
 using UnityEngine.Serialization;

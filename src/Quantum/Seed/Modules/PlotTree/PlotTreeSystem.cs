@@ -3,14 +3,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Quantum.Seed.Facades;
-using Quantum.Seed.CustomStats;
 using Quantum.Seed.Modules.ServerRequest.EventTracker;
 using Quantum.Core.Common;
 using Quantum.Core.Data.Transient;
-using Quantum.Core.Data.Attribute.TypeAttributes;
 using Newtonsoft.Json.Linq;
 using Quantum.Core;
-using Quantum.Core.Data.Configuration;
 
 namespace Quantum.Seed.Modules.PlotTree
 {

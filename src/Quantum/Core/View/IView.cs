@@ -1,0 +1,9 @@
+namespace Quantum.Core.View
+{
+    /// <summary>
+    /// Marks a view.
+    /// </summary>
+    public interface IView
+    {
+    }
+}

@@ -1,0 +1,99 @@
+using Quantum.Core.Common;
+using Quantum.Seed.Modules.Localizater;
+using Quantum.Seed.Modules.MonoProcess;
+using Quantum.Seed.Modules.SaveLoad;
+using Quantum.Seed.Modules.Scene;
+using Quantum.Seed.Modules.ServerRequest.Feedback;
+using Quantum.Seed.Modules.Session;
+using Quantum.Seed.Modules.Steam;
+using Quantum.Seed.Modules.Tracker;
+using Quantum.Seed.Modules.Version;
+
+namespace Quantum.Seed.Facades
+{
+    /// <summary>
+    /// The facade of the service modules. The modules are components on this persistent object,
+    /// created by load(); before it they are null, except Version, which is there as soon as the
+    /// facade is, so the edition is known everywhere.
+    /// </summary>
+    public class Seed : DDOLSingleton<Seed>
+    {
+        private static Seed current;
+
+        private VersionModule version;
+        private SaveLoadModule saveLoad;
+        private LangModule lang;
+        private TrackerModule tracker;
+        private FeedbackModule feedback;
+        private SteamModule steam;
+        private SceneModule scene;
+        private MonoProcessModule monoProcess;
+        private SessionModule session;
+
+        /// <summary>
+        /// Always present: reading it creates the facade when there is none yet.
+        /// </summary>
+        public static VersionModule Version => getInstance().getVersionModule();
+
+        public static SaveLoadModule SaveLoad => current != null ? current.saveLoad : null;
+
+        public static LangModule Lang => current != null ? current.lang : null;
+
+        public static TrackerModule Tracker => current != null ? current.tracker : null;
+
+        public static FeedbackModule Feedback => current != null ? current.feedback : null;
+
+        public static SteamModule Steam => current != null ? current.steam : null;
+
+        public static SceneModule Scene => current != null ? current.scene : null;
+
+        public static MonoProcessModule MonoProcess => current != null ? current.monoProcess : null;
+
+        public static SessionModule Session => current != null ? current.session : null;
+
+        protected override void onAwake()
+        {
+            base.onAwake();
+            current = this;
+            getVersionModule();
+        }
+
+        private VersionModule getVersionModule()
+        {
+            if (version == null)
+            {
+                version = gameObject.AddComponent<VersionModule>();
+            }
+            return version;
+        }
+
+        /// <summary>
+        /// Creates the modules once; later calls do nothing.
+        /// </summary>
+        public void load()
+        {
+            current = this;
+            if (saveLoad != null)
+            {
+                return;
+            }
+            saveLoad = gameObject.AddComponent<SaveLoadModule>();
+            lang = gameObject.AddComponent<LangModule>();
+            tracker = gameObject.AddComponent<TrackerModule>();
+            feedback = gameObject.AddComponent<FeedbackModule>();
+            steam = gameObject.AddComponent<SteamModule>();
+            scene = gameObject.AddComponent<SceneModule>();
+            monoProcess = gameObject.AddComponent<MonoProcessModule>();
+            session = gameObject.AddComponent<SessionModule>();
+            steam.init();
+        }
+
+        private void OnDestroy()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+    }
+}
