@@ -1,7 +1,14 @@
-// The host's player: starts the loop and turns typed commands into frames and input.
+// The host's player: starts the loop and turns typed commands into frames and the player's input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using QFSW.QC;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -15,6 +22,8 @@ namespace Host
         {
             EngineLoop.Init();
             EngineLoop.RunStartupMethods(typeof(ConstantGame).Assembly);
+            Scenes.register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.FIRST);
             EngineLoop.Step();
         }
 
@@ -23,7 +32,7 @@ namespace Host
             EngineLoop.Reset();
         }
 
-        /// <summary>Runs one typed command; returns false when the line was not understood.</summary>
+        /// <summary>Runs one typed command; returns false when it could not be done.</summary>
         public bool execute(string line)
         {
             line = line.Trim();
@@ -33,18 +42,184 @@ namespace Host
             }
             Console.WriteLine("> " + line);
             string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-            string rest = words.Length > 1 ? words[1] : "";
-            switch (words[0])
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            bool done = run(words[0], rest);
+            EngineLoop.Step();
+            return done;
+        }
+
+        private bool run(string command, string rest)
+        {
+            switch (command)
             {
                 case "wait":
-                    EngineLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                    EngineLoop.Run(number(rest));
+                    return true;
+                case "key":
+                    return report(rest.Split('+').All(InputSystemFeed.pressKey), "no key " + rest);
+                case "action":
+                    return pressAction(rest);
+                case "goto":
+                    return goTo(rest);
+                case "aim":
+                    return aim(rest);
+                case "click":
+                    return click(rest);
+                case "type":
+                    return withTarget<TMP_InputField>(rest, (field, value) => field.text = value);
+                case "select":
+                    return withTarget<TMP_Dropdown>(rest, (dropdown, value) => dropdown.value = (int)number(value));
+                case "slide":
+                    return withTarget<Slider>(rest, (slider, value) => slider.value = number(value));
+                case "console":
+                    QuantumConsole console = UnityEngine.Object.FindObjectOfType<QuantumConsole>();
+                    return report(console != null && console.InvokeCommand(rest) != null || console != null, "no console in the scene");
+                case "screen":
+                    printScreen();
                     return true;
                 case "quit":
                     quitRequested = true;
                     return true;
                 default:
-                    Console.WriteLine("unknown command: " + words[0]);
-                    return false;
+                    return report(false, "unknown command: " + command);
+            }
+        }
+
+        private static bool report(bool ok, string failure)
+        {
+            if (!ok)
+            {
+                Console.WriteLine("! " + failure);
+            }
+            return ok;
+        }
+
+        private static float number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        private bool pressAction(string rest)
+        {
+            string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] names = parts[0].Split('/');
+            float held = parts.Length > 1 ? number(parts[1]) : 0f;
+            int reached = InputSystemFeed.pressAction(names[0], names[1], held);
+            if (held > 0f)
+            {
+                EngineLoop.Run(held);
+            }
+            return report(reached > 0, "no enabled action " + parts[0]);
+        }
+
+        // ---- finding things ----
+
+        private static string path(Transform t)
+        {
+            return t.parent == null ? t.name : path(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>Live objects whose path ends with the name ("Button" or "Menu/Button"), shown ones first.</summary>
+        private static List<GameObject> find(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>()
+                .Where(t => path(t) == name || path(t).EndsWith("/" + name))
+                .Select(t => t.gameObject)
+                .OrderBy(g => isShown(g) ? 0 : 1)
+                .ToList();
+        }
+
+        private static bool isShown(GameObject go)
+        {
+            Canvas canvas = go.GetComponentInParent<Canvas>();
+            return canvas == null || canvas.enabled;
+        }
+
+        private static GameObject localPlayer()
+        {
+            return GameObject.FindGameObjectsWithTag("Player").FirstOrDefault();
+        }
+
+        private bool goTo(string name)
+        {
+            GameObject target = find(name).FirstOrDefault();
+            GameObject player = localPlayer();
+            if (target == null || player == null)
+            {
+                return report(false, target == null ? "nothing named " + name : "no player");
+            }
+            Vector3 away = player.transform.position - target.transform.position;
+            away.y = 0f;
+            away = away.sqrMagnitude < 0.01f ? Vector3.back : away.normalized;
+            Vector3 stand = target.transform.position + away * 1.5f;
+            stand.y = player.transform.position.y;
+            player.transform.position = stand;
+            return aim(name);
+        }
+
+        private bool aim(string name)
+        {
+            GameObject target = find(name).FirstOrDefault();
+            Camera camera = Camera.main;
+            if (target == null || camera == null)
+            {
+                return report(false, target == null ? "nothing named " + name : "no camera");
+            }
+            Collider collider = target.GetComponentInChildren<Collider>();
+            Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
+            camera.transform.rotation = Quaternion.LookRotation(point - camera.transform.position);
+            return true;
+        }
+
+        private bool click(string name)
+        {
+            foreach (GameObject go in find(name))
+            {
+                if (!go.activeInHierarchy || !isShown(go))
+                {
+                    continue;
+                }
+                IPointerClickHandler handler = go.GetComponent<IPointerClickHandler>();
+                if (handler != null)
+                {
+                    handler.OnPointerClick(new PointerEventData(EventSystem.current));
+                    return true;
+                }
+            }
+            return report(false, "no shown button " + name);
+        }
+
+        private bool withTarget<T>(string rest, Action<T, string> apply) where T : Component
+        {
+            string[] parts = rest.Split(' ', 2);
+            T target = find(parts[0]).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+            if (target == null)
+            {
+                return report(false, "no " + typeof(T).Name + " named " + parts[0]);
+            }
+            apply(target, parts.Length > 1 ? parts[1] : "");
+            return true;
+        }
+
+        /// <summary>Prints the texts and buttons of the shown canvases.</summary>
+        private static void printScreen()
+        {
+            foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>().Where(c => c.enabled && isShown(c.gameObject)))
+            {
+                var items = new List<string>();
+                foreach (Component c in canvas.GetComponentsInChildren<Component>())
+                {
+                    if (c is TMP_Text text && text.enabled && !string.IsNullOrEmpty(text.text) && c.GetComponentInParent<Button>() == null)
+                    {
+                        items.Add(text.text.Replace("\n", " "));
+                    }
+                    else if (c is Button button && button.interactable)
+                    {
+                        TMP_Text label = button.GetComponentInChildren<TMP_Text>();
+                        items.Add("[" + button.name + (label != null ? ": " + label.text : "") + "]");
+                    }
+                }
+                Console.WriteLine("screen " + canvas.name + ": " + string.Join(" | ", items));
             }
         }
     }

@@ -10,10 +10,6 @@ using UnityEngine;
 
 namespace Aquaponics.Player
 {
-    public interface IHFSOfflinePlayerData : IOfflinePlayerData
-    {
-    }
-
     /// <summary>
     /// Player save data. Employee priorities live in dictionaries while playing and are written
     /// back into attributes only when serialising.

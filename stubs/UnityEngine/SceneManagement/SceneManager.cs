@@ -49,7 +49,8 @@ namespace UnityEngine.SceneManagement
         {
             if (!builders.TryGetValue(sceneName, out Action builder))
             {
-                throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+                return;
             }
             EngineLoop.DestroySceneObjects();
             activeSceneName = sceneName;

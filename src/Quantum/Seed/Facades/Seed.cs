@@ -1,6 +1,9 @@
+using Aquaponics.Player;
 using Quantum.Core.Common;
 using Quantum.Seed.Modules.Localizater;
 using Quantum.Seed.Modules.MonoProcess;
+using Quantum.Seed.Modules.Multiplayer;
+using Quantum.Seed.Modules.Player;
 using Quantum.Seed.Modules.SaveLoad;
 using Quantum.Seed.Modules.Scene;
 using Quantum.Seed.Modules.ServerRequest.Feedback;
@@ -29,6 +32,7 @@ namespace Quantum.Seed.Facades
         private SceneModule scene;
         private MonoProcessModule monoProcess;
         private SessionModule session;
+        private PlayerManagerLogic player;
 
         /// <summary>
         /// Always present: reading it creates the facade when there is none yet.
@@ -50,6 +54,17 @@ namespace Quantum.Seed.Facades
         public static MonoProcessModule MonoProcess => current != null ? current.monoProcess : null;
 
         public static SessionModule Session => current != null ? current.session : null;
+
+        /// <summary>
+        /// The game's player manager (HFSPlayerManager), made by load().
+        /// </summary>
+        public static IPlayerManager Player => current != null ? current.player : null;
+
+        /// <summary>
+        /// The scene's network manager, found whether or not the facade is loaded; null when the
+        /// scene has none.
+        /// </summary>
+        public static BasicQuantumNetworkManager NetworkManager => findNetworkManager();
 
         protected override void onAwake()
         {
@@ -85,7 +100,20 @@ namespace Quantum.Seed.Facades
             scene = gameObject.AddComponent<SceneModule>();
             monoProcess = gameObject.AddComponent<MonoProcessModule>();
             session = gameObject.AddComponent<SessionModule>();
+            player = gameObject.AddComponent<HFSPlayerManager>();
+            player.setup(new HFSPlayerFactory(), new HFSPlayerRegistry());
             steam.init();
+        }
+
+        private static BasicQuantumNetworkManager findNetworkManager()
+        {
+            BasicQuantumNetworkManager networkManager = Mirror.NetworkManager.singleton as BasicQuantumNetworkManager;
+            if (networkManager != null)
+            {
+                return networkManager;
+            }
+            networkManager = FindObjectOfType<BasicQuantumNetworkManager>();
+            return networkManager != null ? networkManager : null;
         }
 
         private void OnDestroy()

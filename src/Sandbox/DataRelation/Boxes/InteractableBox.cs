@@ -29,7 +29,7 @@ namespace Sandbox.DataRelation.Boxes
         public void server_setData(ITransient _data)
         {
             Debug.Log("InteractableBox setData: " + _data.toMultiplayerJson());
-            Networkdata = _data;
+            data = _data;
             // The RPC forces a UI refresh even when the SyncVar hook does not fire.
             rpcUpdateData(_data);
         }
@@ -60,7 +60,7 @@ namespace Sandbox.DataRelation.Boxes
             titleText.text = "BOX | ID: " + _box.getId();
             
             // Setting the SyncVar on a client changes only the local value.
-            Networkdata = _box;
+            data = _box;
         }
     }
 }

@@ -24,12 +24,12 @@ namespace Sandbox.DataRelation.CoopKilling
         {
             base.Awake();
 
-            Networkdata = Transient<Data.WeaponTransient>.make(null, false);
+            data = Transient<Data.WeaponTransient>.make(null, false);
         }
 
         public void setData(ITransient _data)
         {
-            Networkdata = _data;
+            data = _data;
         }
 
         public override void OnStartClient()

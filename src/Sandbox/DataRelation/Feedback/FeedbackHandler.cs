@@ -13,7 +13,7 @@ namespace Sandbox.DataRelation.Feedback
         [SerializeField] private TMP_InputField contentText;
         [SerializeField] private Button submitButton;
 
-        private void Start()
+        protected override void Start()
         {
             base.Start();
             

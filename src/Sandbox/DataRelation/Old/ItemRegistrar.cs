@@ -94,7 +94,7 @@ namespace Sandbox.DataRelation.Old
             var _transient = getItems().FirstOrDefault(_item => _item.getId() == _itemId);
             if (_transient != null)
             {
-                remove(_transient, overrideDestroyOnLoadIfServer: true);
+                remove(_transient, _destroyItem: true);
             }
         }
 

@@ -1,0 +1,134 @@
+// What a scene file does in Unity: objects with components, and their [SerializeField] fields set.
+// UI fields (texts, buttons, sliders, toggles, dropdowns, input fields, images, transforms) left unset are
+// wired to a child object named after the field, so a script can click or read it by that name.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Quantum.Core.View;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class SceneKit
+    {
+        private static readonly Type[] wiredTypes =
+        {
+            typeof(TMP_Text), typeof(TextMeshProUGUI), typeof(Button), typeof(Slider), typeof(Toggle),
+            typeof(TMP_Dropdown), typeof(TMP_InputField), typeof(Image), typeof(CanvasGroup), typeof(RectTransform),
+            typeof(Transform), typeof(GameObject)
+        };
+
+        /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>
+        public static GameObject Make(string name, Transform parent = null)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            else
+            {
+                go.SetActive(false);
+            }
+            return go;
+        }
+
+        /// <summary>Adds the component, sets the named fields, wires the UI fields left unset.</summary>
+        public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+        {
+            T component = go.GetComponent<T>() ?? go.AddComponent<T>();
+            if (component is CanvasView && go.GetComponent<Canvas>() == null)
+            {
+                go.AddComponent<Canvas>();
+            }
+            foreach ((string field, object value) in fields)
+            {
+                Set(component, field, value);
+            }
+            Wire(component);
+            return component;
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            FieldInfo info = fieldsOf(target.GetType()).FirstOrDefault(f => f.Name == field);
+            if (info == null)
+            {
+                throw new ArgumentException(target.GetType().Name + " has no field " + field);
+            }
+            info.SetValue(target, value);
+        }
+
+        private static IEnumerable<FieldInfo> fieldsOf(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return f;
+                }
+            }
+        }
+
+        /// <summary>Gives each unset serialized UI field a child object named after it.</summary>
+        public static void Wire(Component component)
+        {
+            foreach (FieldInfo f in fieldsOf(component.GetType()))
+            {
+                bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
+                if (!serialized || f.IsStatic || !wiredTypes.Contains(f.FieldType))
+                {
+                    continue;
+                }
+                object current = f.GetValue(component);
+                if (current is UnityEngine.Object o && o != null)
+                {
+                    continue;
+                }
+                f.SetValue(component, Child(component.transform, f.Name, f.FieldType));
+            }
+        }
+
+        /// <summary>A child object holding one UI part; buttons, toggles and dropdowns get a label.</summary>
+        public static object Child(Transform parent, string name, Type type)
+        {
+            GameObject go = Make(name, parent);
+            if (type == typeof(GameObject))
+            {
+                return go;
+            }
+            if (type == typeof(Transform))
+            {
+                return go.transform;
+            }
+            if (type == typeof(TMP_Text))
+            {
+                type = typeof(TextMeshProUGUI);
+            }
+            Component part = go.AddComponent(type);
+            if (part is Button || part is Toggle)
+            {
+                Make("Label", go.transform).AddComponent<TextMeshProUGUI>();
+            }
+            return part;
+        }
+
+        /// <summary>A button under the parent with its label.</summary>
+        public static Button Button(Transform parent, string name, string label = "")
+        {
+            Button button = (Button)Child(parent, name, typeof(Button));
+            button.GetComponentInChildren<TMP_Text>(true).text = label;
+            return button;
+        }
+
+        /// <summary>Activates a scene root: Awake and OnEnable run, as when a scene loads.</summary>
+        public static GameObject Activate(GameObject root)
+        {
+            root.SetActive(true);
+            return root;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Mirror;
+
+namespace Quantum.Seed.Modules.Multiplayer.Data
+{
+    /// <summary>
+    /// Sent by a client once it is ready: the server makes that client's player.
+    /// </summary>
+    public struct CreatePlayerMessage : NetworkMessage
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quantum.Seed.Modules.Player.Data
+{
+    /// <summary>
+    /// The default offline player data: identity only.
+    /// </summary>
+    public class OfflinePlayerData : BasePlayerData<OfflinePlayerData>, IOfflinePlayerData
+    {
+    }
+}
