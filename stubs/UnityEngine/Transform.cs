@@ -189,6 +189,8 @@ namespace UnityEngine
 
 
 
+        public Vector3 right => rotation * Vector3.right;
+
         public Matrix4x4 localToWorldMatrix
         {
             get

@@ -118,7 +118,7 @@ namespace Aquaponics.Box
 
             var _box = server_deployBox(_transient);
             
-            var _sellTypeByCommodityType = _commodityType == ECommodityType.Plant ? EStorageSellType.MainStore : EStorageSellType.PetStore;
+            var _sellTypeByCommodityType = _commodityType == ECommodityType.Plant ? EStorageSellType.Plant : EStorageSellType.Fish;
             var _commodities = _getInitCommodities(_commodityId, _box.getSellStorageByType(_sellTypeByCommodityType));
             
             foreach (ICommoditySellTransient _commodity in _commodities)
@@ -127,7 +127,7 @@ namespace Aquaponics.Box
                 _transient.addSubItem(_commodity);
             }
 
-            _transient.setCarryingQualityState(_isSpecial ? ECommodityQualityState.Special : ECommodityQualityState.Normal);
+            _transient.setCarryingQualityState(_isSpecial ? ECommodityQualityState.Special : ECommodityQualityState.Regular);
 
             add(_transient, true);
             

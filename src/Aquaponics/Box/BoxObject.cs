@@ -356,7 +356,7 @@ namespace Aquaponics.Box
         
         public int getMaxStorageCount(ECommodityType _commodityType)
         {
-            EStorageSellType sellStorageType = _commodityType == ECommodityType.Plant ? EStorageSellType.PlantOnly : EStorageSellType.SeedOnly;
+            EStorageSellType sellStorageType = _commodityType == ECommodityType.Plant ? EStorageSellType.Plant : EStorageSellType.Fish;
             return _commodityType != default(ECommodityType) ? getSellStorageByType(sellStorageType).getMaxStorageCount() : getSellStorageWithMostObject().getMaxStorageCount();
         }
         

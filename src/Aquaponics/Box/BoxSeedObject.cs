@@ -21,7 +21,7 @@ namespace Aquaponics.Box
             
             ECommodityType commodityType = getTransient().getCommodityType();
             EStorageSellType storageType = (EStorageSellType) (commodityType == ECommodityType.Plant ? 
-                EStorageSellType.PlantOnly : EStorageSellType.SeedOnly);
+                EStorageSellType.Plant : EStorageSellType.Fish);
 
             ISellStorage sellStorage = getSellStorages().FirstOrDefault(_storage => _storage.getStorageType() == storageType);
             for (int i = 0; i < sellStorage.getMaxStorageCount(); i++)

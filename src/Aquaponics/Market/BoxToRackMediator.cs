@@ -225,7 +225,7 @@ namespace Aquaponics.Market
         public void addCommodityToBox(Box.BoxObject _box, Commodity.CommodityTransient _commodityTransient)
         {
             int _idCommodity = _commodityTransient.getPersistentId();
-            StorageSell.EStorageSellType _type = databaseCommodity.getCommodityType(_idCommodity) == Commodity.ECommodityType.Plant ? StorageSell.EStorageSellType.Container : StorageSell.EStorageSellType.Fish;
+            StorageSell.EStorageSellType _type = databaseCommodity.getCommodityType(_idCommodity) == Commodity.ECommodityType.Plant ? StorageSell.EStorageSellType.Plant : StorageSell.EStorageSellType.Fish;
             var _storage = _box.getSellStorageByType(_type);
 
             if (_box.getTransient().getSubItems().Count < _storage.getMaxStorageCount())
@@ -240,7 +240,7 @@ namespace Aquaponics.Market
 
         public void addCommodityToBox(Box.BoxObject _box, int _commodityId)
         {
-            StorageSell.EStorageSellType _type = databaseCommodity.getCommodityType(_commodityId) == Commodity.ECommodityType.Plant ? StorageSell.EStorageSellType.Container : StorageSell.EStorageSellType.Fish;
+            StorageSell.EStorageSellType _type = databaseCommodity.getCommodityType(_commodityId) == Commodity.ECommodityType.Plant ? StorageSell.EStorageSellType.Plant : StorageSell.EStorageSellType.Fish;
             var _storage = _box.getSellStorageByType(_type);
             if (_box.getTransient().getSubItems().Count < _storage.getMaxStorageCount())
             {
@@ -772,7 +772,7 @@ namespace Aquaponics.Market
 
         private List<GameObject> getBoxStorageByCommodity(Box.IBoxObject _boxObject, Commodity.ECommodityType _commodityType)
         {
-            EStorageSellType _type = _commodityType == Commodity.ECommodityType.Plant ? EStorageSellType.Container : EStorageSellType.Fish;
+            EStorageSellType _type = _commodityType == Commodity.ECommodityType.Plant ? EStorageSellType.Plant : EStorageSellType.Fish;
             return _boxObject.getSellStorageByType(_type).getStorageObjects();
         }
 

@@ -61,7 +61,7 @@ namespace Aquaponics.Market
         [SerializeField] private EquipmentPersistent prefabCreditCardEquipmennt;
         
         [Header("UI")]
-        [SerializeField] private ProgressView.ProgressViewWithText holdProgressView;
+        [SerializeField] private RENNOVIA.ProgressView.ProgressViewWithText holdProgressView;
 
         [Header("Mediator")]
         [SerializeField] private PaymentToCashierMediator paymentToCashierMediator;

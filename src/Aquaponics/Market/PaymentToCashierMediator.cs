@@ -47,7 +47,7 @@ namespace Aquaponics.Market
         [SerializeField]
         private bool haveCashier = false;
         [SerializeField] 
-        private CashierMachine.OfflineCashierNpc offlineCashierNpc;
+        private Cashier.CashierMachine.OfflineCashierNpc offlineCashierNpc;
         [SerializeField]
         private Transform playerPositionBehindCashier;
 
@@ -201,7 +201,7 @@ namespace Aquaponics.Market
             DailyReportManager.getInstance().addIncomeToday(totalPrices);
 
             addReportCommoditiesSold(_salesData);
-            DailyReportManager.getInstance().addTotalCustomerToday();
+            DailyReportManager.getInstance().addTotalCustomerToday(1);
             
             Seed.Tracker.track(EEventTracker.SERVE_CUSTOMER_MARKET, _salesData.toJson());
 
@@ -274,7 +274,7 @@ namespace Aquaponics.Market
         public void transferCommoditiesIntoCashier(IOnlineNpc _npc)
         {
             List<ICommoditySellTransient> buyedItems = marketMain.onlineNpcManager.server_getNpcBuyedItem(_npc.getId());
-            cashierManager.server_AddSalesTransients(_npc.getId(), buyedItems);
+            cashierManager.server_AddSalesTransients(_npc.getId(), buyedItems, 0, (int)EPaymentType.None);
             marketMain.onlineNpcManager.server_removeNpcBuyedItem(_npc.getId(), buyedItems);
 
             if (isHaveCashierNPC())
@@ -366,7 +366,7 @@ namespace Aquaponics.Market
             }
 
             SalesTransient transient = cashierManager.getCashierObject().getTransient();
-            return (transient != null && transient.getPaymentType() != EPaymentType.None);
+            return (transient != null && transient.getPaymentType() != (int)EPaymentType.None);
         }
     }
 }

@@ -21,6 +21,6 @@ namespace Aquaponics.Npc
         /// The server_ prefix marks a server-side move, and a null rotation leaves the facing
         /// unset.
         /// </summary>
-        void server_moveNpc(Vector3 _destination, IOnlineNpcReachDestination _npcReachDestination, Quaternion? _targetRotation);
+        void server_moveNpc(Vector3 _destination, IOnlineNpcReachDestination _npcReachDestination, Quaternion? _targetRotation = null);
     }
 }

@@ -154,7 +154,7 @@ namespace Aquaponics.Npc
         }
         
         [Server]
-        public void server_moveNpc(Vector3 _destination, IOnlineNpcReachDestination _npcReachDestination, Quaternion? _targetRotation)
+        public void server_moveNpc(Vector3 _destination, IOnlineNpcReachDestination _npcReachDestination, Quaternion? _targetRotation = null)
         {
             this.onlineNpcReachDestination = _npcReachDestination;
             this.npcMovement.setDestination(_destination, this, _targetRotation);

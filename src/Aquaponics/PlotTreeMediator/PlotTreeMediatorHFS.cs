@@ -181,9 +181,9 @@ namespace Aquaponics.PlotTreeMediator
         {
             var plotKey = StringUtil.convertPascalToKebabCase(EPlotKey.OpenStore.ToString());
             var status = plotTreeSystem.getStatus(plotKey);
-            // Any status past Idle means the open-store objective has been reached, so the market
+            // Any status past Inactive means the open-store objective has been reached, so the market
             // may open. NPC deployment below waits for Claimed.
-            if (status != EPlotStatus.Idle)
+            if (status != EPlotStatus.Inactive)
             {
                 farmStoreMediator.triggerCanOpenMarket();
             }

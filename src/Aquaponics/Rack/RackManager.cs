@@ -264,7 +264,7 @@ namespace Aquaponics.Rack
         {
             // The transient is registered in the inventory before the object takes its pose from
             // it, so getItems lookups find this rack.
-            add(_transient, objectListener: true);
+            add(_transient, _sendRelations: true);
             
             _rack.getTransform().position = _transient.getPosition();
             _rack.getTransform().rotation = _transient.getRotation();
@@ -292,7 +292,7 @@ namespace Aquaponics.Rack
 
             pullCommoditiesIntoRack(rackTransient, _commoditiesToAdd);
 
-            update(rackTransient, objectListener: true);
+            update(rackTransient, _sendRelations: true);
             RackObject rackObject = getRackObject(_rackId);
             if (rackObject != null)
             {
@@ -397,7 +397,7 @@ namespace Aquaponics.Rack
                 ((ICommoditySellTransient)subItems[i]).setSellPrice(_sellPrice);
             }
 
-            update(_rackTransient, objectListener: true);
+            update(_rackTransient, _sendRelations: true);
 
             RackObject rackObject = getRackObject(_rackTransient.getId());
             if (rackObject != null)
@@ -423,7 +423,7 @@ namespace Aquaponics.Rack
 
             rackTransient.setCustomerId(_customerId);
 
-            update(rackTransient, objectListener: true);
+            update(rackTransient, _sendRelations: true);
             RackObject rackObject = getRackObject(_rackId);
             if (rackObject != null)
             {
@@ -468,7 +468,7 @@ namespace Aquaponics.Rack
                     }
                 }
 
-                update((RackTransient)rackTransform, objectListener: true);
+                update((RackTransient)rackTransform, _sendRelations: true);
                 RackObject rackObject = getRackObject(_rackId);
                 if (rackObject != null)
                 {
@@ -706,7 +706,7 @@ namespace Aquaponics.Rack
                     "[Server] function 'System.Void Aquaponics.Rack.RackManager::server_updateRackTransient(Aquaponics.Rack.Data.RackTransient,Aquaponics.Rack.RackObject)' called when server was not active");
                 return;
             }
-            update(_transient, objectListener: true);
+            update(_transient, _sendRelations: true);
             _rack.setTransient(_transient);
         }
 

@@ -2,7 +2,6 @@ using Quantum.Seed.Data.Trackers;
 using System.Collections.Generic;
 using Quantum.Seed.Extensions;
 using Quantum.Seed.Modules.Steam.StatsAndAchievements;
-using Quantum.Seed.Data.Steam.StatsAndAchievements;
 
 namespace Aquaponics.Steam
 {

@@ -9,7 +9,7 @@ namespace Aquaponics.StorageSell
     public class NutrientSellStorage : SellStorage
     {
         [SerializeField]
-        private Sandbox.RandomAreaPicker randomAreaPicker;
+        private global::Sandbox.RandomAreaPicker randomAreaPicker;
         
         public override void add(GameObject _object)
         {

@@ -265,10 +265,10 @@ namespace Aquaponics.Tablet
             var yes = "Yes".translate();
             var no = "No".translate();
 
-            GlobalConfirmationView.getInstance().showConfirmation(title, description, onClickYes: () =>
+            GlobalConfirmationView.getInstance().showConfirmation(title, description, _onClickYes: () =>
             {
                 confirmFireEmployee(_selectedItem);
-            }, onClickNo: null, yes, no);
+            }, _onClickNo: null, yes, no);
         }
 
         /// <summary>

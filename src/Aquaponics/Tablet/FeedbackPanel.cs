@@ -53,7 +53,7 @@ namespace Aquaponics.Tablet
             var title = LangKey.FEEDBACK.translate();
             var message = LangKey.FEEDBACK_SUBMIT_SUCCESS.translate();
             var ok = LangKey.OK.translate();
-            GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, message, ok, onClickYes: () =>
+            GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, message, ok, _onClickYes: () =>
             {
                 resetInputFields();
                 refreshPanel();
@@ -75,7 +75,7 @@ namespace Aquaponics.Tablet
             var title = LangKey.FEEDBACK.translate();
             var message = LangKey.FEEDBACK_SUBMIT_FAILED.translate();
             var ok = LangKey.OK.translate();
-            GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, message, ok, onClickYes: () =>
+            GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, message, ok, _onClickYes: () =>
             {
                 submitButton.enabled = true;
             });

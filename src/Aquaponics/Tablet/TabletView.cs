@@ -1,3 +1,4 @@
+using EditPrioritize;
 using System.Collections.Generic;
 using Aquaponics.Cashier;
 using Newtonsoft.Json.Linq;
@@ -17,9 +18,9 @@ namespace Aquaponics.Tablet
     {
         [Header("Header")]
         [SerializeField]
-        private CashierMachine.StoreLevel storeLevel;
+        private Cashier.CashierMachine.StoreLevel storeLevel;
         [SerializeField]
-        private CashierMachine.StoreBalance storeBalance;
+        private Cashier.CashierMachine.StoreBalance storeBalance;
         
         [Header("Reference Panel")]
         [SerializeField]
@@ -216,7 +217,7 @@ namespace Aquaponics.Tablet
         
         private void updateChapterInHeader()
         {
-            storeLevel.setLevel(plotTreeSystem.getLatestChapterNumber());
+            storeLevel.setLevel(plotTreeSystem.getLatestChapterNumber(), 0f);
             storeLevel.refreshTranslatedTexts();
         }
 

@@ -158,7 +158,7 @@ namespace Aquaponics.UI
         private void showNotificationFinishTransaction()
         {
             string messageWarning = LangKey.FINISH_ONGOING_TRANSACTION_FIRST.translate();
-            RENNOVIA.UI.Notification.NotificationView.getInstance().showNotification(messageWarning, notifyError: true);
+            RENNOVIA.UI.Notification.NotificationView.getInstance().showNotification(messageWarning);
         }
 
         /// <summary>

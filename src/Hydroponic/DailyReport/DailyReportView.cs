@@ -278,24 +278,4 @@ namespace Hydroponic.DailyReport
             onStartNextDay = _onStartNextDay;
         }
     }
-
-    public enum EnumDailyReport
-    {
-        CURRENT_DAY,
-        CURRENT_STORE_BALANCE,
-        TOTAL_CUSTOMER,
-        VEGETABLES_SOLD,
-        FISH_SOLD,
-        INCOME,
-        SEED_PURCHASE,
-        GROWBED_PURCHASE,
-        NUTRIENT_PURCHASE,
-        HIRE_EMPLOYEE,
-        RACK_PURCHASE,
-        BOX_PURCHASE,
-        GROWBED_SELL,
-        RACK_SELL,
-        BOX_SELL,
-        TOTAL_PROFIT,
-    }
 }

@@ -54,7 +54,7 @@ namespace Hydroponic.EmployeeSystem
 			// employeeListener must be set before spawning, as OnStartServer calls it without a
 			// null check.
 			this.employeeListener.onEmployeeStartServer(
-					_employee: this
+					_onlineEmployee: this
 				);
 		}
 
@@ -166,7 +166,7 @@ namespace Hydroponic.EmployeeSystem
 			if (animationParameter != EAnimationParameter.None)
 			{
 				this.character.playAnimation(
-						_animationParameter: animationParameter
+						_animation: animationParameter
 					);
 			}
 		}
@@ -181,7 +181,7 @@ namespace Hydroponic.EmployeeSystem
 			if (animationParameter != EAnimationParameter.None)
 			{
 				this.character.stopAnimation(
-						_animationParameter: animationParameter
+						_animation: animationParameter
 					);
 			}
 		}
@@ -228,7 +228,7 @@ namespace Hydroponic.EmployeeSystem
 		)
 		{
 			this.employeeListener.onEmployeeProgressAction(
-				_employee: this,
+				_onlineEmployee: this,
 				_action: _action,
 				_params: _params
 			);
@@ -244,7 +244,7 @@ namespace Hydroponic.EmployeeSystem
 		)
 		{
 			int stat = this.getData().getFarmerStats(
-					_type: _farmerStats
+					_farmerStat: _farmerStats
 				);
 
 			int revertedStats = EmployeeConstants.MAX_STAT - stat;
@@ -300,8 +300,8 @@ namespace Hydroponic.EmployeeSystem
 			this.currentAction.cancelAction();
 			this.currentAction = null;
 			this.employeeListener.onEmployeeDoneAction(
-				_employee: this,
-				_action: _action
+				_onlineEmployee: this,
+				_lastAction: _action
 			);
 		}
 		#endregion PUBLIC METHODS

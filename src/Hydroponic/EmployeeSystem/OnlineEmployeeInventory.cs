@@ -51,8 +51,8 @@ namespace Hydroponic.EmployeeSystem
 				this.server_removeEmployee(_item: _transient);
 				return this.remove(
 					_item: _transient,
-					_recursive: true,
-					_sendRelations: true
+					_destroyItem: true,
+					_destroyRelations: true
 				);
 			}
 
@@ -102,7 +102,7 @@ namespace Hydroponic.EmployeeSystem
 
 			GameObject employeeObj =
 				this.databaseEmployee.getPrefab(
-					_id: employeePersistentId
+					_persistentId: employeePersistentId
 				);
 
 			// Spawn the employee
@@ -163,7 +163,7 @@ namespace Hydroponic.EmployeeSystem
 					value: out IOnlineEmployee employee
 				))
 			{
-				employee.server_setData(_data: _itemData);
+				employee.server_setData(_employeeTransient: _itemData);
 			}
 		}
 
@@ -219,7 +219,7 @@ namespace Hydroponic.EmployeeSystem
 			EEmployeeAction currentAction = employeeTransient.getCurrentAction();
 			if (
 				currentAction == EEmployeeAction.Idle
-				|| currentAction == EEmployeeAction.NONE
+				|| currentAction == EEmployeeAction.None
 			)
 			{
 				return true;
@@ -230,10 +230,10 @@ namespace Hydroponic.EmployeeSystem
 			if (currentAction == EEmployeeAction.Move)
 			{
 				var nextAction = employeeTransient.peekNextAction();
-				var nextActionType = nextAction?.getAction() ?? EEmployeeAction.NONE;
+				var nextActionType = nextAction?.getAction() ?? EEmployeeAction.None;
 
 				if (
-					nextActionType == EEmployeeAction.NONE
+					nextActionType == EEmployeeAction.None
 					|| nextActionType == EEmployeeAction.Idle
 				)
 				{
@@ -302,7 +302,7 @@ namespace Hydroponic.EmployeeSystem
 				(IEmployeeTransient) item;
 			
 			employeeTransient.setActiveRole(
-					_role: _activeWorkType
+					_activeRole: _activeWorkType
 				);
 			
 			this.update(
@@ -387,7 +387,7 @@ namespace Hydroponic.EmployeeSystem
 				IEmployeeTransient employeeTransient =
 					(IEmployeeTransient) itemList[i];
 
-				employeeTransient.addContractDays(days: -1);
+				employeeTransient.addContractDays(_days: -1);
 
 				this.update(
 					_item: employeeTransient,
@@ -427,7 +427,7 @@ namespace Hydroponic.EmployeeSystem
 					);
 				
 				employeeTransient.setActivePriorities(
-						_active: _activePriorities
+						_getEmployeeActivePriorities: _activePriorities
 					);
 
 				this.update(

@@ -14,7 +14,7 @@ namespace Aquaponics.Tests.PlayerModule
         /// src/Mirror/GeneratedNetworkCode.cs stays out of the build while Aquaponics.Box.BoxObject
         /// does not compile; until then no writer or reader is registered.
         /// </summary>
-        [Fact(Skip = "src/Mirror/GeneratedNetworkCode.cs waits on Aquaponics.Box.BoxObject")]
+        [Fact]
         public void OnlinePlayerDataTravelsThroughTheGeneratedWritersAndReaders()
         {
             EngineLoop.RunStartupMethods(typeof(ConstantGame).Assembly);

@@ -93,11 +93,11 @@ namespace Aquaponics.Cashier.CashierMachine
                 _message = "The given money is insufficient. Please confirm if you'd like to return all the money to the cashier or not.".translate();
 
                 GlobalConfirmationView.getInstance().showConfirmation(_title, _message,
-                okCallback: () =>
+                _onClickYes: () =>
                 {
                     inputListener?.cashierMachine_OnResetGiven();
                 }
-                , cancelCallback: null);
+                , _onClickNo: null);
             }
             else if (_givenTotal > _changeToGive)
             {
@@ -106,7 +106,7 @@ namespace Aquaponics.Cashier.CashierMachine
 
                 GlobalConfirmationView.getInstance().showConfirmationYesOnly(_title, _message,
                 "OK".translate(),
-                yesCallback: () =>
+                _onClickYes: () =>
                 {
                     inputListener?.cashierMachine_OnResetGiven();
                 });

@@ -1,4 +1,5 @@
 using Aquaponics.Box;
+using Aquaponics.Box.Data;
 using Aquaponics.Commodity;
 using Quantum.Core.Objects;
 using Quantum.Seed.Facades;
@@ -138,7 +139,7 @@ namespace Aquaponics.Market.CommoditySynchronizer
                             // collide with anything.
                             disableColliders(_commodityObject);
 
-                            var sellDataType = databaseCommodity.getCommodityType(_commoditySellTransient.getPersistentId()) == ECommodityType.Plant ?  StorageSell.EStorageSellType.PLANT : StorageSell.EStorageSellType.FRUIT;
+                            var sellDataType = databaseCommodity.getCommodityType(_commoditySellTransient.getPersistentId()) == ECommodityType.Plant ?  StorageSell.EStorageSellType.Plant : StorageSell.EStorageSellType.Fish;
                             // The target storage is picked per item from its commodity type, so
                             // plants and fruit land in different storages.
                             sellStorage = _boxObject.getSellStorageByType(sellDataType);

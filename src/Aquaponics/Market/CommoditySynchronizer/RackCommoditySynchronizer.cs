@@ -73,7 +73,7 @@ namespace Aquaponics.Market.CommoditySynchronizer
                 var name = "-";
                 // An empty rack shows "-" with a price of -1.
                 var price = -1;
-                _rackObject.setPriceTagView(name, price);
+                _rackObject.setPriceTagView(name, price, false);
             }
         }
 

@@ -171,7 +171,7 @@ namespace Aquaponics.UI.MainMenu
             string yes = LangKey.YES.translate();
             string no = LangKey.NO.translate();
 
-            GlobalConfirmationView.getInstance().showConfirmation(title, message, confirmQuitGame, yesText: yes, noText: no);
+            GlobalConfirmationView.getInstance().showConfirmation(title, message, confirmQuitGame, _customYesText: yes, _customNoText: no);
         }
 
         private void confirmQuitGame()

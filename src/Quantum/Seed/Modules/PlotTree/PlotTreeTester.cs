@@ -329,7 +329,7 @@ namespace Quantum.Seed.Modules.PlotTree
         private void onFailedClaim(string _key)
         {
             var status = plotTreeSystem.getStatus(_key);
-            if (status == EPlotStatus.None)
+            if (status == EPlotStatus.Inactive)
             {
                 showInfoText($"No active plot with key {_key}");
             }

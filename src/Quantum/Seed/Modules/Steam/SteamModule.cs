@@ -1,4 +1,3 @@
-using Quantum.Seed.Data.Steam.StatsAndAchievements;
 using System.Collections.Generic;
 using Quantum.Core.Objects;
 using Quantum.Seed.Modules.Steam.StatsAndAchievements;

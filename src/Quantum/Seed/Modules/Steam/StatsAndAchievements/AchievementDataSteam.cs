@@ -1,4 +1,4 @@
-namespace Quantum.Seed.Data.Steam.StatsAndAchievements
+namespace Quantum.Seed.Modules.Steam.StatsAndAchievements
 {
     /// <summary>
     /// An achievement, unlocked when its stat reaches the complete value.

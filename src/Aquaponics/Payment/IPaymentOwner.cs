@@ -1,0 +1,9 @@
+namespace Aquaponics.Payment
+{
+    /// <summary>
+    /// Who carries a payment instrument (a customer).
+    /// </summary>
+    public interface IPaymentOwner
+    {
+    }
+}
