@@ -21,6 +21,13 @@ namespace Host
             typeof(Transform), typeof(GameObject)
         };
 
+        /// <summary>The game's small UI parts that a view owns: wired like the UI fields, their own fields too.</summary>
+        public static readonly List<Type> Parts = new List<Type>
+        {
+            typeof(Aquaponics.Cashier.CashierMachine.StoreLevel), typeof(Aquaponics.Cashier.CashierMachine.StoreBalance),
+            typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView)
+        };
+
         /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>
         public static GameObject Make(string name, Transform parent = null)
         {
@@ -79,7 +86,7 @@ namespace Host
             foreach (FieldInfo f in fieldsOf(component.GetType()))
             {
                 bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-                if (!serialized || f.IsStatic || !wiredTypes.Contains(f.FieldType))
+                if (!serialized || f.IsStatic || !(wiredTypes.Contains(f.FieldType) || Parts.Contains(f.FieldType)))
                 {
                     continue;
                 }
@@ -112,6 +119,14 @@ namespace Host
             if (part is Button || part is Toggle)
             {
                 Make("Label", go.transform).AddComponent<TextMeshProUGUI>();
+            }
+            if (part is CanvasView)
+            {
+                go.AddComponent<Canvas>();
+            }
+            if (Parts.Contains(type))
+            {
+                Wire(part);
             }
             return part;
         }

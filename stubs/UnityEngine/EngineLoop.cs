@@ -341,7 +341,7 @@ namespace UnityEngine
         /// <summary>Destroys every object: the end of the program or of a test.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).ToList())
+            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList())
             {
                 destroyNow(go);
             }

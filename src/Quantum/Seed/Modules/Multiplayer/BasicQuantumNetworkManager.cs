@@ -17,12 +17,6 @@ namespace Quantum.Seed.Modules.Multiplayer
         /// </summary>
         public event Action OnReady;
 
-        /// <summary>
-        /// For a scene with no script of its own to start the game: on Start the player data is
-        /// loaded, then this manager, and a host is started.
-        /// </summary>
-        [SerializeField] private bool hostOnStart;
-
         private bool loaded;
 
         private int hostPort = -1;
@@ -34,17 +28,6 @@ namespace Quantum.Seed.Modules.Multiplayer
         {
             base.Awake();
             autoCreatePlayer = false;
-        }
-
-        protected virtual void Start()
-        {
-            if (!hostOnStart)
-            {
-                return;
-            }
-            Facades.Seed.Player?.load();
-            load();
-            startHost();
         }
 
         public void load()

@@ -1,0 +1,49 @@
+using System.Collections;
+using Aquaponics.Clock;
+using Aquaponics.GameTick;
+using Aquaponics.Player;
+using Quantum.Core.Common;
+using Quantum.Core.Objects;
+using Quantum.Seed.Facades;
+
+namespace Aquaponics.Scene
+{
+    /// <summary>
+    /// The gameplay scene's start: the clock gets its units before the scene's views subscribe to
+    /// it; then the session runs as host, and the clock, the game tick and the player states begin.
+    /// </summary>
+    public class GameplaySceneStart : MonoObject
+    {
+        protected override void onAwake()
+        {
+            base.onAwake();
+            ClockManager clockManager = ClockManager.getInstance();
+            clockManager.init();
+            clockManager.addClockUnit(new ClockUnit(EClockUnitType.Minute, 0, 59));
+            clockManager.addClockUnit(new ClockUnit(EClockUnitType.Hour, ConstantGame.MIN_HOUR_DAY, 23));
+            clockManager.addClockUnit(new ClockUnit(EClockUnitType.Day, 1, int.MaxValue));
+        }
+
+        protected override void onStart()
+        {
+            base.onStart();
+            Seed.Session.start();
+            Seed.Player.load();
+            Seed.NetworkManager.load();
+            Seed.NetworkManager.startHost();
+            DDOLSingleton<PlayerStateManager>.getInstance().initState();
+            StartCoroutine(startClock());
+        }
+
+        /// <summary>
+        /// One frame later, so every view of the scene has subscribed when the clock first
+        /// publishes.
+        /// </summary>
+        private IEnumerator startClock()
+        {
+            yield return null;
+            ClockManager.getInstance().activate();
+            DDOLSingleton<GameTickManager>.getInstance().activate(true);
+        }
+    }
+}
