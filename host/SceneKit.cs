@@ -83,7 +83,8 @@ namespace Host
         /// <summary>Gives each unset serialized UI field a child object named after it.</summary>
         public static void Wire(Component component)
         {
-            foreach (FieldInfo f in fieldsOf(component.GetType()))
+            // Texts last, so that a "yes_txt" goes inside its "yes_btn", as a button's label.
+            foreach (FieldInfo f in fieldsOf(component.GetType()).OrderBy(f => typeof(TMP_Text).IsAssignableFrom(f.FieldType) ? 1 : 0))
             {
                 bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
                 if (!serialized || f.IsStatic || !(wiredTypes.Contains(f.FieldType) || Parts.Contains(f.FieldType)))
@@ -95,8 +96,29 @@ namespace Host
                 {
                     continue;
                 }
-                f.SetValue(component, Child(component.transform, f.Name, f.FieldType));
+                f.SetValue(component, Child(labelOwner(component, f.Name) ?? component.transform, f.Name, f.FieldType));
             }
+        }
+
+        /// <summary>The button a "name_txt" field labels ("name_btn"), its own label removed; else null.</summary>
+        private static Transform labelOwner(Component component, string field)
+        {
+            if (!field.EndsWith("_txt"))
+            {
+                return null;
+            }
+            string buttonField = field.Substring(0, field.Length - 4) + "_btn";
+            Button button = fieldsOf(component.GetType()).FirstOrDefault(f => f.Name == buttonField)?.GetValue(component) as Button;
+            if (button == null)
+            {
+                return null;
+            }
+            Transform label = button.transform.Find("Label");
+            if (label != null)
+            {
+                UnityEngine.Object.DestroyImmediate(label.gameObject);
+            }
+            return button.transform;
         }
 
         /// <summary>A child object holding one UI part; buttons, toggles and dropdowns get a label.</summary>

@@ -1,7 +1,11 @@
 // One builder per scene name that the game loads: each creates that scene's objects with the project's
 // components and sets their fields, as the scene file would. Art is blank; only what the jobs use.
 // The gameplay scene's areas (growing, store, story, staff) add their objects in their own files.
+using System.Collections.Generic;
+using Aquaponics.CameraControl.CCTV;
+using Aquaponics.CameraControl.FlyCamera;
 using Aquaponics.Character;
+using Cinemachine;
 using Aquaponics.FirstPersonSandbox;
 using Aquaponics.HFSPlayerDataMediator;
 using Aquaponics.InteractableSystem;
@@ -20,7 +24,9 @@ using HUD;
 using kcp2k;
 using Mirror;
 using Quantum.Seed.Modules.FocusItemInteraction;
+using Quantum.Seed.Modules.FSandbox.Strategies;
 using Quantum.Seed.Modules.LoadingScreen.Data;
+using Quantum.Seed.Modules.ScreenFaders;
 using Quantum.UI.Confirmation;
 using RENNOVIA.UI.Notification;
 using UnityEngine;
@@ -163,6 +169,16 @@ namespace Host
             mediator.AddComponent<NetworkIdentity>();
             scene.playerDataMediator = Add<HFSPlayerDataMediator>(mediator, ("hudMoneyView", money), ("hudButtonView", buttons), ("tabletView", tablet));
 
+            Activate(Add<ScreenFader>(Make("ScreenFader")).gameObject);
+            Add<FlyCameraToggle>(Make("FlyCameraToggle", root.transform));
+            GameObject cctv = Make("CCTV", root.transform);
+            var cameras = new List<CCTVObject>();
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject vcam = Make("CCTVCamera" + i, cctv.transform);
+                cameras.Add(Add<CCTVObject>(vcam, ("vCam", vcam.AddComponent<CinemachineVirtualCamera>())));
+            }
+            Add<CCTVManager>(cctv, ("cctvObjects", cameras));
             pickableItem(root.transform);
             buildGrowing(scene);
             buildStore(scene);
@@ -222,7 +238,7 @@ namespace Host
             }
         }
 
-        /// <summary>A crate to pick up, carry and put down (sandbox item interaction).</summary>
+        /// <summary>A crate to pick up, carry with its preview and put down (sandbox item interaction).</summary>
         private static void pickableItem(Transform parent)
         {
             GameObject crate = Make("Crate", parent);
@@ -230,6 +246,7 @@ namespace Host
             crate.transform.position = new Vector3(2f, 0.5f, 0f);
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<NetworkIdentity>();
+            Add<CloneObjectStrategy>(crate, ("groundLayer", (LayerMask)(1 << GROUND_LAYER)));
             Add<SandboxItem>(crate);
         }
     }

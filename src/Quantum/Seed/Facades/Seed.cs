@@ -17,7 +17,9 @@ namespace Quantum.Seed.Facades
     /// <summary>
     /// The facade of the service modules. The modules are components on this persistent object,
     /// created by load(); before it they are null, except Version, which is there as soon as the
-    /// facade is, so the edition is known everywhere.
+    /// facade is, so the edition is known everywhere. After the facade is destroyed its modules
+    /// stay reachable until the next facade loads, so views torn down with the scene can still
+    /// unsubscribe.
     /// </summary>
     public class Seed : DDOLSingleton<Seed>
     {
@@ -39,26 +41,26 @@ namespace Quantum.Seed.Facades
         /// </summary>
         public static VersionModule Version => getInstance().getVersionModule();
 
-        public static SaveLoadModule SaveLoad => current != null ? current.saveLoad : null;
+        public static SaveLoadModule SaveLoad => !ReferenceEquals(current, null) ? current.saveLoad : null;
 
-        public static LangModule Lang => current != null ? current.lang : null;
+        public static LangModule Lang => !ReferenceEquals(current, null) ? current.lang : null;
 
-        public static TrackerModule Tracker => current != null ? current.tracker : null;
+        public static TrackerModule Tracker => !ReferenceEquals(current, null) ? current.tracker : null;
 
-        public static FeedbackModule Feedback => current != null ? current.feedback : null;
+        public static FeedbackModule Feedback => !ReferenceEquals(current, null) ? current.feedback : null;
 
-        public static SteamModule Steam => current != null ? current.steam : null;
+        public static SteamModule Steam => !ReferenceEquals(current, null) ? current.steam : null;
 
-        public static SceneModule Scene => current != null ? current.scene : null;
+        public static SceneModule Scene => !ReferenceEquals(current, null) ? current.scene : null;
 
-        public static MonoProcessModule MonoProcess => current != null ? current.monoProcess : null;
+        public static MonoProcessModule MonoProcess => !ReferenceEquals(current, null) ? current.monoProcess : null;
 
-        public static SessionModule Session => current != null ? current.session : null;
+        public static SessionModule Session => !ReferenceEquals(current, null) ? current.session : null;
 
         /// <summary>
         /// The game's player manager (HFSPlayerManager), made by load().
         /// </summary>
-        public static IPlayerManager Player => current != null ? current.player : null;
+        public static IPlayerManager Player => !ReferenceEquals(current, null) ? current.player : null;
 
         /// <summary>
         /// The scene's network manager, found whether or not the facade is loaded; null when the
@@ -114,14 +116,6 @@ namespace Quantum.Seed.Facades
             }
             networkManager = FindObjectOfType<BasicQuantumNetworkManager>();
             return networkManager != null ? networkManager : null;
-        }
-
-        private void OnDestroy()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
         }
     }
 }
