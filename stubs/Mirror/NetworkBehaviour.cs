@@ -52,7 +52,7 @@ namespace Mirror
         /// <summary>This component's index among its NetworkIdentity's NetworkBehaviours.</summary>
         public byte ComponentIndex => netIdentity != null ? (byte)Math.Max(0, Array.IndexOf(netIdentity.NetworkBehaviours, this)) : (byte)0;
 
-        /// <summary>Registers a SyncDictionary/SyncList of this component (Weaver does it for fields).</summary>
+        /// <summary>Registers a SyncDictionary of this component (Weaver does it for fields).</summary>
         protected void InitSyncObject(SyncObject syncObject)
         {
             if (syncObject == null)
