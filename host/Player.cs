@@ -18,12 +18,13 @@ namespace Host
 
         private bool quitRequested;
 
-        public void start()
+        /// <summary>Starts the loop with the first scene (the game's, unless another is named).</summary>
+        public void start(string _firstScene = Scenes.FIRST)
         {
             EngineLoop.Init();
             EngineLoop.RunStartupMethods(typeof(ConstantGame).Assembly);
             Scenes.register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.FIRST);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(_firstScene);
             EngineLoop.Step();
         }
 
@@ -76,6 +77,9 @@ namespace Host
                     return report(console != null && console.InvokeCommand(rest) != null || console != null, "no console in the scene");
                 case "screen":
                     printScreen();
+                    return true;
+                case "files":
+                    printFiles();
                     return true;
                 case "quit":
                     quitRequested = true;
@@ -199,6 +203,20 @@ namespace Host
             }
             apply(target, parts.Length > 1 ? parts[1] : "");
             return true;
+        }
+
+        /// <summary>Prints the files of the data folder (saves, PlayerPrefs, screenshots), with their sizes.</summary>
+        private static void printFiles()
+        {
+            string root = System.IO.Path.GetFullPath(Application.persistentDataPath);
+            if (!System.IO.Directory.Exists(root))
+            {
+                return;
+            }
+            foreach (string file in System.IO.Directory.GetFiles(root, "*", System.IO.SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                Console.WriteLine("file " + System.IO.Path.GetRelativePath(root, file) + " (" + new System.IO.FileInfo(file).Length + " bytes)");
+            }
         }
 
         /// <summary>Prints the texts and buttons of the shown canvases.</summary>

@@ -12,6 +12,7 @@ namespace Host
         public static int Main(string[] args)
         {
             string script = null;
+            string scene = Scenes.FIRST;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
@@ -22,6 +23,9 @@ namespace Host
                     case "--script":
                         script = args[++i];
                         break;
+                    case "--scene":
+                        scene = args[++i];
+                        break;
                     case "--seed":
                         UnityEngine.Random.InitState(int.Parse(args[++i], CultureInfo.InvariantCulture));
                         break;
@@ -31,7 +35,7 @@ namespace Host
                 }
             }
             Player player = new Player();
-            player.start();
+            player.start(scene);
             TextReader input = script != null ? new StreamReader(script) : Console.In;
             string line;
             while (!player.hasQuit && (line = input.ReadLine()) != null)

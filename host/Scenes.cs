@@ -53,6 +53,8 @@ namespace Host
             SceneManager.RegisterScene("MainMenuScene", mainMenu);
             SceneManager.RegisterScene("LoadDataScene", loadData);
             SceneManager.RegisterScene("GameplayScene", gameplay);
+            SceneManager.RegisterScene(SANDBOX, sandbox);
+            SceneManager.RegisterScene(SANDBOX_OLD, sandboxOld);
         }
 
         private static void initLoading()

@@ -316,6 +316,12 @@ namespace UnityEngine
                 }
                 return copy;
             }
+            // An input action embedded in a component: the copy answers the same action (the host presses
+            // actions, not bindings, so one action serves both).
+            if (value is UnityEngine.InputSystem.InputAction)
+            {
+                return value;
+            }
             // Unity serializes no other type: the copy keeps its own initial value.
             return notSerialized;
         }

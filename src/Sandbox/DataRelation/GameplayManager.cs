@@ -56,10 +56,6 @@ namespace Sandbox.DataRelation
 				cmdDeployGrowbed(2);
 			}
 
-			if (Keyboard.current.digit2Key.wasPressedThisFrame)
-			{
-				cmdDeployGrowbed(2);
-			}
 		}
 	}
 }

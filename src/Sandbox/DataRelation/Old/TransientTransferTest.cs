@@ -18,6 +18,7 @@ namespace Sandbox.DataRelation.Old
 
         protected override void Awake()
         {
+            base.Awake();
             meshRenderer = GetComponent<Renderer>();
         }
 
