@@ -4,6 +4,7 @@
 // form, a label facing the camera, and the developer tools (dev console, screenshots, profiler). "MainOld"
 // is the same scene with the earlier glass house (Old/OnlineItemManager + ItemRegistrar) in place of the
 // new one: both answer the same item keys, so one scene holds one of them. Start: --scene Main.
+// Also here: the screen fader, a shared view that the gameplay scene holds for its respawn.
 using System.Collections.Generic;
 using Aquaponics.FirstPersonSandbox;
 using kcp2k;
@@ -14,6 +15,7 @@ using Quantum.Seed.Modules.CoopHunting;
 using Quantum.Seed.Modules.FSandbox;
 using Quantum.Seed.Modules.Multiplayer;
 using Quantum.Seed.Modules.Player;
+using Quantum.Seed.Modules.ScreenFaders;
 using RENNOVIA.DevMode;
 using RENNOVIA.Profiler;
 using RENNOVIA.Screenshot;
@@ -280,6 +282,21 @@ namespace Host
                 Add<Spear>(spear);
                 return spear;
             }
+        }
+
+        /// <summary>
+        /// The screen fader the gameplay scene's respawn fades with (a shared view, kept across scenes): its
+        /// black group starts hidden.
+        /// </summary>
+        private static void screenFader()
+        {
+            GameObject fader = Make("ScreenFader");
+            fader.AddComponent<Canvas>();
+            Add<ScreenFader>(fader);
+            CanvasGroup group = fader.transform.Find("faderCanvasGroup").GetComponent<CanvasGroup>();
+            group.alpha = 0f;
+            group.gameObject.SetActive(false);
+            Activate(fader);
         }
 
         /// <summary>The enemy ahead of the weapon area, its HP on a label that faces the camera.</summary>

@@ -170,6 +170,7 @@ namespace Host
             buildStore(scene);
             buildStory(scene);
             buildStaff(scene);
+            screenFader();
             Activate(network);
             Activate(root);
         }

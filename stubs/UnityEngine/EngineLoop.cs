@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (the Unity engine is not available here): one static step that the
-// host calls each frame with a fixed delta time. Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy,
+// host calls each frame with a fixed delta time. Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy,
 // coroutines, Invoke, end-of-frame Destroy, and a SynchronizationContext pumped each frame so that `await`
 // resumes on the loop, as Unity's does.
 using System;
@@ -542,6 +542,8 @@ namespace UnityEngine
             Time.advance(FixedStep);
             runStarts();
             context.pump();
+            // The physics step equals the frame step: one FixedUpdate a frame, before Update.
+            callEach("FixedUpdate", true);
             callEach("Update", true);
             runInvokes();
             runCoroutines(false);

@@ -1,5 +1,6 @@
 using Aquaponics.Tests.Game;
 using Quantum.Seed.Modules.BlinkingCanvas;
+using Quantum.Seed.Modules.ScreenFaders;
 using Quantum.UI.Confirmation;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,27 @@ namespace Aquaponics.Tests.SandboxScene
             run("click no_btn");
             Assert.False(dialog.isShown());
             Assert.False(Application.isQuitting);
+        }
+
+        [Fact]
+        public void AFallenPlayerIsRespawnedBehindTheScreenFader()
+        {
+            startNewGame();
+            Transform body = Mirror.NetworkClient.localPlayer.transform;
+            Vector3 start = body.position;
+            CanvasGroup black = Object.FindObjectOfType<ScreenFader>().transform.Find("faderCanvasGroup").GetComponent<CanvasGroup>();
+            body.position = start + Vector3.down * 25f;
+            run("wait 0.5");
+            Assert.True(ScreenFader.IsFading);
+            Assert.True(black.gameObject.activeSelf);
+            Assert.InRange(black.alpha, 0.3f, 0.7f);
+
+            run("wait 1.5");
+            Assert.Equal(start, body.position);
+            run("wait 1.5");
+            Assert.False(ScreenFader.IsFading);
+            Assert.Equal(0f, black.alpha);
+            Assert.False(black.gameObject.activeSelf);
         }
 
         [Fact]
