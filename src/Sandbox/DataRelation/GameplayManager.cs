@@ -55,7 +55,6 @@ namespace Sandbox.DataRelation
 			{
 				cmdDeployGrowbed(2);
 			}
-
 		}
 	}
 }
