@@ -59,6 +59,8 @@ namespace Host
             SceneManager.RegisterScene("MainMenuScene", mainMenu);
             SceneManager.RegisterScene("LoadDataScene", loadData);
             SceneManager.RegisterScene("GameplayScene", gameplay);
+            SceneManager.RegisterScene(SANDBOX, sandbox);
+            SceneManager.RegisterScene(SANDBOX_OLD, sandboxOld);
         }
 
         private static void initLoading()
@@ -169,7 +171,6 @@ namespace Host
             mediator.AddComponent<NetworkIdentity>();
             scene.playerDataMediator = Add<HFSPlayerDataMediator>(mediator, ("hudMoneyView", money), ("hudButtonView", buttons), ("tabletView", tablet));
 
-            Activate(Add<ScreenFader>(Make("ScreenFader")).gameObject);
             Add<FlyCameraToggle>(Make("FlyCameraToggle", root.transform));
             GameObject cctv = Make("CCTV", root.transform);
             var cameras = new List<CCTVObject>();
@@ -184,6 +185,7 @@ namespace Host
             buildStore(scene);
             buildStory(scene);
             buildStaff(scene);
+            screenFader();
             Activate(network);
             Activate(root);
         }

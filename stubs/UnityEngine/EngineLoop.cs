@@ -351,6 +351,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             OnFrameUpdate = null;
             Time.reset();
+            Application.resetQuit();
             context.clear();
         }
 
@@ -542,6 +543,7 @@ namespace UnityEngine
             Time.advance(FixedStep);
             runStarts();
             context.pump();
+            // The physics step equals the frame step: one FixedUpdate a frame, before Update.
             callEach("FixedUpdate", true);
             callEach("Update", true);
             runInvokes();
