@@ -2,6 +2,7 @@ using System.Collections;
 using Aquaponics.Clock;
 using Aquaponics.GameTick;
 using Aquaponics.Player;
+using Aquaponics.PlotTreeMediator;
 using Quantum.Core.Common;
 using Quantum.Core.Objects;
 using Quantum.Seed.Facades;
@@ -10,7 +11,8 @@ namespace Aquaponics.Scene
 {
     /// <summary>
     /// The gameplay scene's start: the clock gets its units before the scene's views subscribe to
-    /// it; then the session runs as host, and the clock, the game tick and the player states begin.
+    /// it; then the session runs as host, and the clock, the game tick and the player states begin;
+    /// the plot tree starts with the clock.
     /// </summary>
     public class GameplaySceneStart : MonoObject
     {
@@ -37,11 +39,12 @@ namespace Aquaponics.Scene
 
         /// <summary>
         /// One frame later, so every view of the scene has subscribed when the clock first
-        /// publishes.
+        /// publishes (the objective view too, which hides itself at its start).
         /// </summary>
         private IEnumerator startClock()
         {
             yield return null;
+            PlotTreeMediatorHFS.getInstance().activatePlotTree();
             ClockManager.getInstance().activate();
             DDOLSingleton<GameTickManager>.getInstance().activate(true);
         }

@@ -1,0 +1,238 @@
+// The gameplay scene's story and tablet: the plot tree mediator with its databases, the objective HUD, the
+// tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's) and
+// the plot tree tester (F9). The parts of other areas the mediator and the shops hand on to are found in the
+// scene; an area whose builder is not in yet gets an inactive stand-in of the same type (never awake, never
+// spawned) so the story still starts.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Aquaponics.AquaponicsGrowbed;
+using Aquaponics.Box.Data;
+using Aquaponics.Commodity;
+using Aquaponics.FarmStore;
+using Aquaponics.Market;
+using Aquaponics.Objective;
+using Aquaponics.PlayerGrowbed;
+using Aquaponics.PlotTreeMediator;
+using Aquaponics.Rack.Data;
+using Aquaponics.Tablet;
+using ChartGraph;
+using Hydroponic.EmployeeSystem;
+using Nutrient;
+using Quantum.Seed.Modules.PlotTree;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.SceneKit;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The demo tree's chapters have at most this many levels and keys a level.</summary>
+        private const int PLOT_LEVELS = 6;
+
+        private const int PLOT_SLOTS = 3;
+
+        static partial void buildStory(Gameplay scene)
+        {
+            Parts.Add(typeof(SingleStepperNumberWithInput));
+            Parts.Add(typeof(InfoFullVersionPlot));
+
+            PlotTreeDatabase plotTree = ScriptableObject.CreateInstance<PlotTreeDatabase>();
+            ObjectiveView objectives = objectiveView(scene.ui);
+            Add<PlotTreeMediatorHFS>(Make("PlotTreeMediator", scene.world.transform),
+                ("plotTreeDatabase", plotTree),
+                ("objectiveView", objectives),
+                ("paymentToCashierMediator", tillMediator()),
+                ("marketMain", found<MarketMain>()),
+                ("farmStoreMediator", found<FarmStoreMediator>(("databaseBox", asset<DatabaseBox>()))),
+                ("playerGrowbedMediator", found<PlayerGrowbedMediator>()),
+                ("playerInteractableRackMediator", found<PlayerInteractableRackMediator>()),
+                ("databaseCommodity", asset<DatabaseCommodity>()),
+                ("databaseGrowbed", asset<DatabaseAquaponicsGrowbed>()),
+                ("rackDatabase", asset<DatabaseRack>()));
+
+            TabletView tablet = scene.ui.Find("Tablet").GetComponent<TabletView>();
+            Transform panels = tablet.transform;
+            Set(tablet, "myStoryPanel", myStoryPanel(panels));
+            Set(tablet, "buySeedPanel", seedPanel(panels, "BuySeedPanel", ECommodityType.Plant));
+            Set(tablet, "buyFishPanel", seedPanel(panels, "BuyFishPanel", ECommodityType.Fish));
+            Set(tablet, "buyGrowbedPanel", shopPanel<BuyGrowbedPanel, SingleBuyGrowbedItem>(panels, "BuyGrowbedPanel",
+                ("databaseGrowbed", asset<DatabaseAquaponicsGrowbed>()), "growbedSingleItem"));
+            Set(tablet, "buyRackPanel", shopPanel<BuyRackPanel, SingleBuyRackItem>(panels, "BuyRackPanel",
+                ("databaseRack", asset<DatabaseRack>()), "rackSingleItem"));
+            Set(tablet, "buyNutrientPanel", shopPanel<BuyNutrientPanel, SingleBuyNutrientItem>(panels, "BuyNutrientPanel",
+                ("databaseNutrient", asset<DatabaseNutrient>()), "nutrientSingleItem"));
+            GameObject cashflow = Make("CashflowPanel", panels);
+            Add<CashflowPanel>(cashflow, ("chartGraph", Make("chartGraph", cashflow.transform).AddComponent<WindowGraph>()));
+            Set(tablet, "cashflowPanel", cashflow);
+            Set(tablet, "feedbackFormPanel", Add<FeedbackPanel>(Make("FeedbackPanel", panels)).gameObject);
+            employeePanel(tablet);
+
+            plotTreeTester(scene.ui, plotTree);
+        }
+
+        /// <summary>The objective HUD: a header and one item (title, progress) per active or completed key.</summary>
+        private static ObjectiveView objectiveView(Transform _ui)
+        {
+            ObjectiveItem item;
+            using (EngineLoop.PrefabScope())
+            {
+                item = Add<ObjectiveItem>(new GameObject("ObjectiveItem"));
+            }
+            return Add<ObjectiveView>(Make("Objective", _ui), ("objectiveItemPrefab", item));
+        }
+
+        /// <summary>My Story: the chapter list and the diagram of levels of plot slots with their CLAIM buttons.</summary>
+        private static GameObject myStoryPanel(Transform _parent)
+        {
+            PlotImageDatabase images = ScriptableObject.CreateInstance<PlotImageDatabase>();
+            PlotImagePersistent image = ScriptableObject.CreateInstance<PlotImagePersistent>();
+            Set(image, "plot_key", "open-store");
+            Set(images, "scriptableObjectData", new List<PlotImagePersistent> { image });
+            PlotLineDatabase lines = ScriptableObject.CreateInstance<PlotLineDatabase>();
+            PlotLinePersistent line = new PlotLinePersistent();
+            Set(line, "chapter_key", "Opening Day");
+            Set(lines, "scriptableObjectData", new List<PlotLinePersistent> { line });
+
+            GameObject panel = Make("MyStoryPanel", _parent);
+            GameObject chapterItem;
+            using (EngineLoop.PrefabScope())
+            {
+                chapterItem = new GameObject("ChapterItem");
+                chapterItem.AddComponent<Image>();
+                chapterItem.AddComponent<Button>();
+                Add<ChapterSelectionItem>(chapterItem);
+            }
+            ChapterSelectionArea chapters = Add<ChapterSelectionArea>(Make("Chapters", panel.transform), ("chapterSelectionItemPrefab", chapterItem));
+
+            GameObject diagram = Make("PlotDiagram", panel.transform);
+            diagram.AddComponent<Image>();
+            GameObject[] levels = new GameObject[PLOT_LEVELS];
+            for (int level = 0; level < PLOT_LEVELS; level++)
+            {
+                levels[level] = Make("Level" + (level + 1), diagram.transform);
+                for (int slot = 0; slot < PLOT_SLOTS; slot++)
+                {
+                    GameObject plot = Make("Plot" + (level + 1) + "_" + (slot + 1), levels[level].transform);
+                    plot.AddComponent<Image>();
+                    GameObject blocker = Make("blockerLockGroup", plot.transform);
+                    blocker.AddComponent<Image>();
+                    Button claim = Button(plot.transform, "claim_btn");
+                    Add<SinglePlotItem>(plot, ("blockerLockGroup", blocker), ("claim_btn", claim),
+                        ("claim_txt", claim.GetComponentInChildren<TMPro.TMP_Text>(true)));
+                }
+            }
+            GameObject locked = Make("BuyFullVersionInfo", diagram.transform);
+            Add<InfoFullVersionPlot>(locked);
+            PlotDiagramView view = Add<PlotDiagramView>(diagram, ("arrOfPlotGroup", levels), ("buyFullVersionInfoGroup", locked));
+
+            Add<MyStoryPanel>(panel,
+                ("plotImageDatabase", images),
+                ("plotLineDatabase", lines),
+                ("chapterSelectionArea", chapters),
+                ("plotDiagramView", view));
+            return panel;
+        }
+
+        /// <summary>The seed (plants) or fry (fish) shop: items of the commodity database with a quantity stepper.</summary>
+        private static GameObject seedPanel(Transform _parent, string _name, ECommodityType _type)
+        {
+            GameObject panel = shopPanel<BuySeedPanel, SingleBuySeedItem>(_parent, _name,
+                ("databaseCommodity", asset<DatabaseCommodity>()), "seedSingleItem");
+            Set(panel.GetComponent<BuySeedPanel>(), "currentCategoryState", _type);
+            return panel;
+        }
+
+        /// <summary>A shop panel with its database and its item prefab (name, description, price, buy button).</summary>
+        private static GameObject shopPanel<TPanel, TItem>(Transform _parent, string _name, (string, object) _database, string _itemField)
+            where TPanel : Component where TItem : Component
+        {
+            GameObject item;
+            using (EngineLoop.PrefabScope())
+            {
+                item = new GameObject(typeof(TItem).Name);
+                Add<TItem>(item);
+            }
+            GameObject panel = Make(_name, _parent);
+            Add<TPanel>(panel, _database, (_itemField, item));
+            return panel;
+        }
+
+        /// <summary>
+        /// The employee tab is the staff area's panel; until it is built the tablet's panel slot holds an
+        /// employee panel with an empty database, so the tablet can switch its tabs.
+        /// </summary>
+        private static void employeePanel(TabletView _tablet)
+        {
+            FieldInfo field = typeof(TabletView).GetField("employeePanel", BindingFlags.Instance | BindingFlags.NonPublic);
+            GameObject panel = (GameObject)field.GetValue(_tablet);
+            if (panel.GetComponent<ITabletPanelView>() == null)
+            {
+                Add<EmployeeManagePanel>(panel, ("databaseEmployee", asset<EmployeeDatabase>()));
+            }
+        }
+
+        /// <summary>The plot tree tester: hidden until F9; fields to set variables, trigger actions, claim keys.</summary>
+        private static void plotTreeTester(Transform _ui, PlotTreeDatabase _plotTree)
+        {
+            Add<PlotTreeTester>(Make("PlotTreeTester", _ui), ("plotTreeDatabase", _plotTree));
+        }
+
+        /// <summary>
+        /// The scene's object of that type (another area's), or an inactive stand-in with the given fields until
+        /// that area is built.
+        /// </summary>
+        private static T found<T>(params (string field, object value)[] _standInFields) where T : Component
+        {
+            T existing = Object.FindObjectOfType<T>(true);
+            if (existing != null)
+            {
+                return existing;
+            }
+            GameObject standIn = new GameObject(typeof(T).Name + " (stand-in)");
+            standIn.SetActive(false);
+            T part = standIn.AddComponent<T>();
+            foreach ((string field, object value) in _standInFields)
+            {
+                Set(part, field, value);
+            }
+            return part;
+        }
+
+        /// <summary>
+        /// The store's till mediator. The tablet asks it whether a sale is in progress before it opens, so until
+        /// the store is built its stand-in is found in the scene (a disabled part: it never starts), with the
+        /// till left to a hired cashier: no sale is in progress.
+        /// </summary>
+        private static PaymentToCashierMediator tillMediator()
+        {
+            PaymentToCashierMediator till = found<PaymentToCashierMediator>();
+            if (till.gameObject.name.EndsWith("(stand-in)"))
+            {
+                till.enabled = false;
+                Set(till, "haveCashier", true);
+                till.gameObject.SetActive(true);
+            }
+            return till;
+        }
+
+        /// <summary>The data asset the scene's objects already hold (as a scene file shares one asset), else an empty one.</summary>
+        private static T asset<T>() where T : ScriptableObject
+        {
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>(true))
+            {
+                for (System.Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    FieldInfo field = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(f => f.FieldType == typeof(T) && f.GetValue(behaviour) is T held && held != null);
+                    if (field != null)
+                    {
+                        return (T)field.GetValue(behaviour);
+                    }
+                }
+            }
+            return ScriptableObject.CreateInstance<T>();
+        }
+    }
+}
