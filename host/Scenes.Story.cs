@@ -1,8 +1,8 @@
 // The gameplay scene's story and tablet: the plot tree mediator with its databases, the objective HUD, the
-// tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's) and
-// the plot tree tester (F9). The parts of other areas the mediator and the shops hand on to are found in the
-// scene; an area whose builder is not in yet gets an inactive stand-in of the same type (never awake, never
-// spawned) so the story still starts.
+// tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's), the
+// plot tree tester (F9) and the unlock manager (networked: the host spawns it). The parts of other areas that
+// the mediator and the shops hand on to are found in the scene; an area whose builder is not in yet gets an
+// inactive stand-in of the same type (never awake, never spawned) so the story still starts.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -16,6 +16,7 @@ using Aquaponics.PlayerGrowbed;
 using Aquaponics.PlotTreeMediator;
 using Aquaponics.Rack.Data;
 using Aquaponics.Tablet;
+using Aquaponics.UnlockSystem;
 using ChartGraph;
 using Hydroponic.EmployeeSystem;
 using Nutrient;
@@ -70,6 +71,10 @@ namespace Host
             employeePanel(tablet);
 
             plotTreeTester(scene.ui, plotTree);
+
+            GameObject unlocks = Make("UnlockManager");
+            unlocks.AddComponent<Mirror.NetworkIdentity>();
+            Add<UnlockManager>(unlocks);
         }
 
         /// <summary>The objective HUD: a header and one item (title, progress) per active or completed key.</summary>

@@ -729,7 +729,7 @@ namespace Aquaponics.PlotTreeMediator
         {
             // With no argument the type is "plant".
             int totalOwnedShelf = playerInteractableRackMediator.getTotalOwnedRackByType(_type);
-            setVariable(EPlotCompleteVariable.ShelfOwnedSpesific.toKebabCase(), totalOwnedShelf, new List<string> { _type });
+            setVariable(EPlotCompleteVariable.ShelfOwnedType.toKebabCase(), totalOwnedShelf, new List<string> { _type });
             triggerAction(EPlotActionToDo.OwnShelfType.ToString());
         }
 

@@ -201,7 +201,7 @@ namespace Aquaponics.Tablet
         }
         private void showMessageBalanceNotEnough()
         {
-            string title = "Buy Seed Failed".translate();
+            string title = "Buy Nutrient Failed".translate();
             string content = "Your balance is not enough.".translate();
             string buttonConfirmationText = "OK".translate();
             GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, content, buttonConfirmationText, null);

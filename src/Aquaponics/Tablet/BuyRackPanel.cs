@@ -196,7 +196,7 @@ namespace Aquaponics.Tablet
 
         private void showMessageBalanceNotEnough()
         {
-            string title = "Buy Growbed Failed".translate();
+            string title = "Buy Rack Failed".translate();
             string content = "Your balance is not enough.".translate();
             string buttonConfirmationText = "OK".translate();
             GlobalConfirmationView.getInstance().showConfirmationYesOnly(title, content, buttonConfirmationText, null);
