@@ -53,22 +53,21 @@ namespace Host
                 ("databaseGrowbed", asset<DatabaseAquaponicsGrowbed>()),
                 ("rackDatabase", asset<DatabaseRack>()));
 
+            // The tablet's panel slots (empty objects the base scene wired) become its panels.
             TabletView tablet = scene.ui.Find("Tablet").GetComponent<TabletView>();
-            Transform panels = tablet.transform;
-            Set(tablet, "myStoryPanel", myStoryPanel(panels));
-            Set(tablet, "buySeedPanel", seedPanel(panels, "BuySeedPanel", ECommodityType.Plant));
-            Set(tablet, "buyFishPanel", seedPanel(panels, "BuyFishPanel", ECommodityType.Fish));
-            Set(tablet, "buyGrowbedPanel", shopPanel<BuyGrowbedPanel, SingleBuyGrowbedItem>(panels, "BuyGrowbedPanel",
-                ("databaseGrowbed", asset<DatabaseAquaponicsGrowbed>()), "growbedSingleItem"));
-            Set(tablet, "buyRackPanel", shopPanel<BuyRackPanel, SingleBuyRackItem>(panels, "BuyRackPanel",
-                ("databaseRack", asset<DatabaseRack>()), "rackSingleItem"));
-            Set(tablet, "buyNutrientPanel", shopPanel<BuyNutrientPanel, SingleBuyNutrientItem>(panels, "BuyNutrientPanel",
-                ("databaseNutrient", asset<DatabaseNutrient>()), "nutrientSingleItem"));
-            GameObject cashflow = Make("CashflowPanel", panels);
+            myStoryPanel(slot(tablet, "myStoryPanel"));
+            seedPanel(slot(tablet, "buySeedPanel"), ECommodityType.Plant);
+            seedPanel(slot(tablet, "buyFishPanel"), ECommodityType.Fish);
+            shopPanel<BuyGrowbedPanel, SingleBuyGrowbedItem>(slot(tablet, "buyGrowbedPanel"),
+                ("databaseGrowbed", asset<DatabaseAquaponicsGrowbed>()), "growbedSingleItem");
+            shopPanel<BuyRackPanel, SingleBuyRackItem>(slot(tablet, "buyRackPanel"),
+                ("databaseRack", asset<DatabaseRack>()), "rackSingleItem");
+            shopPanel<BuyNutrientPanel, SingleBuyNutrientItem>(slot(tablet, "buyNutrientPanel"),
+                ("databaseNutrient", asset<DatabaseNutrient>()), "nutrientSingleItem");
+            GameObject cashflow = slot(tablet, "cashflowPanel");
             Add<CashflowPanel>(cashflow, ("chartGraph", Make("chartGraph", cashflow.transform).AddComponent<WindowGraph>()));
-            Set(tablet, "cashflowPanel", cashflow);
-            Set(tablet, "feedbackFormPanel", Add<FeedbackPanel>(Make("FeedbackPanel", panels)).gameObject);
-            employeePanel(tablet);
+            Add<FeedbackPanel>(slot(tablet, "feedbackFormPanel"));
+            employeePanel(slot(tablet, "employeePanel"));
 
             plotTreeTester(scene.ui, plotTree);
 
@@ -89,7 +88,7 @@ namespace Host
         }
 
         /// <summary>My Story: the chapter list and the diagram of levels of plot slots with their CLAIM buttons.</summary>
-        private static GameObject myStoryPanel(Transform _parent)
+        private static void myStoryPanel(GameObject _panel)
         {
             PlotImageDatabase images = ScriptableObject.CreateInstance<PlotImageDatabase>();
             PlotImagePersistent image = ScriptableObject.CreateInstance<PlotImagePersistent>();
@@ -100,7 +99,6 @@ namespace Host
             Set(line, "chapter_key", "Opening Day");
             Set(lines, "scriptableObjectData", new List<PlotLinePersistent> { line });
 
-            GameObject panel = Make("MyStoryPanel", _parent);
             GameObject chapterItem;
             using (EngineLoop.PrefabScope())
             {
@@ -109,9 +107,9 @@ namespace Host
                 chapterItem.AddComponent<Button>();
                 Add<ChapterSelectionItem>(chapterItem);
             }
-            ChapterSelectionArea chapters = Add<ChapterSelectionArea>(Make("Chapters", panel.transform), ("chapterSelectionItemPrefab", chapterItem));
+            ChapterSelectionArea chapters = Add<ChapterSelectionArea>(Make("Chapters", _panel.transform), ("chapterSelectionItemPrefab", chapterItem));
 
-            GameObject diagram = Make("PlotDiagram", panel.transform);
+            GameObject diagram = Make("PlotDiagram", _panel.transform);
             diagram.AddComponent<Image>();
             GameObject[] levels = new GameObject[PLOT_LEVELS];
             for (int level = 0; level < PLOT_LEVELS; level++)
@@ -132,25 +130,22 @@ namespace Host
             Add<InfoFullVersionPlot>(locked);
             PlotDiagramView view = Add<PlotDiagramView>(diagram, ("arrOfPlotGroup", levels), ("buyFullVersionInfoGroup", locked));
 
-            Add<MyStoryPanel>(panel,
+            Add<MyStoryPanel>(_panel,
                 ("plotImageDatabase", images),
                 ("plotLineDatabase", lines),
                 ("chapterSelectionArea", chapters),
                 ("plotDiagramView", view));
-            return panel;
         }
 
         /// <summary>The seed (plants) or fry (fish) shop: items of the commodity database with a quantity stepper.</summary>
-        private static GameObject seedPanel(Transform _parent, string _name, ECommodityType _type)
+        private static void seedPanel(GameObject _panel, ECommodityType _type)
         {
-            GameObject panel = shopPanel<BuySeedPanel, SingleBuySeedItem>(_parent, _name,
-                ("databaseCommodity", asset<DatabaseCommodity>()), "seedSingleItem");
-            Set(panel.GetComponent<BuySeedPanel>(), "currentCategoryState", _type);
-            return panel;
+            shopPanel<BuySeedPanel, SingleBuySeedItem>(_panel, ("databaseCommodity", asset<DatabaseCommodity>()), "seedSingleItem");
+            Set(_panel.GetComponent<BuySeedPanel>(), "currentCategoryState", _type);
         }
 
         /// <summary>A shop panel with its database and its item prefab (name, description, price, buy button).</summary>
-        private static GameObject shopPanel<TPanel, TItem>(Transform _parent, string _name, (string, object) _database, string _itemField)
+        private static void shopPanel<TPanel, TItem>(GameObject _panel, (string, object) _database, string _itemField)
             where TPanel : Component where TItem : Component
         {
             GameObject item;
@@ -159,23 +154,26 @@ namespace Host
                 item = new GameObject(typeof(TItem).Name);
                 Add<TItem>(item);
             }
-            GameObject panel = Make(_name, _parent);
-            Add<TPanel>(panel, _database, (_itemField, item));
-            return panel;
+            Add<TPanel>(_panel, _database, (_itemField, item));
         }
 
         /// <summary>
-        /// The employee tab is the staff area's panel; until it is built the tablet's panel slot holds an
-        /// employee panel with an empty database, so the tablet can switch its tabs.
+        /// The employee tab is the staff area's panel (its builder runs after this one and completes it: Add on
+        /// this object finds this component). Here it gets the panel with an empty database, so that the tablet
+        /// can switch its tabs.
         /// </summary>
-        private static void employeePanel(TabletView _tablet)
+        private static void employeePanel(GameObject _panel)
         {
-            FieldInfo field = typeof(TabletView).GetField("employeePanel", BindingFlags.Instance | BindingFlags.NonPublic);
-            GameObject panel = (GameObject)field.GetValue(_tablet);
-            if (panel.GetComponent<ITabletPanelView>() == null)
+            if (_panel.GetComponent<ITabletPanelView>() == null)
             {
-                Add<EmployeeManagePanel>(panel, ("databaseEmployee", asset<EmployeeDatabase>()));
+                Add<EmployeeManagePanel>(_panel, ("databaseEmployee", asset<EmployeeDatabase>()));
             }
+        }
+
+        /// <summary>The object in one of the tablet's panel fields.</summary>
+        private static GameObject slot(TabletView _tablet, string _field)
+        {
+            return (GameObject)typeof(TabletView).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_tablet);
         }
 
         /// <summary>The plot tree tester: hidden until F9; fields to set variables, trigger actions, claim keys.</summary>

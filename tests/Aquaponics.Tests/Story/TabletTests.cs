@@ -16,7 +16,7 @@ namespace Aquaponics.Tests.Story
             run("action UI/ToggleTablet");
             Assert.True(tablet.isShown());
             Assert.Contains("CHAPTER 1", texts("storeLevel"));
-            Assert.True(GameObject.Find("MyStoryPanel"));
+            Assert.True(GameObject.Find("myStoryPanel"));
             // Chapter 1 and the 13 chapters the demo shows locked.
             Assert.Equal(14, Object.FindObjectsOfType<ChapterSelectionItem>().Length);
             Assert.Contains("CHECK YOUR BALANCE", texts("PlotDiagram"));
@@ -25,7 +25,7 @@ namespace Aquaponics.Tests.Story
             Assert.True(GameObject.Find("BuyFullVersionInfo"));
 
             run("click cashflowButton/tab_btn");
-            Assert.False(GameObject.Find("MyStoryPanel"));
+            Assert.False(GameObject.Find("myStoryPanel"));
             Assert.Equal(15, Object.FindObjectOfType<WindowGraph>().Values.Count);
 
             run("action UI/ToggleTablet");
