@@ -1,8 +1,8 @@
 // The gameplay scene's story and tablet: the plot tree mediator with its databases, the objective HUD, the
 // tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's), the
 // plot tree tester (F9) and the unlock manager (networked: the host spawns it). The parts of other areas that
-// the mediator and the shops hand on to are found in the scene; an area whose builder is not in yet gets an
-// inactive stand-in of the same type (never awake, never spawned) so the story still starts.
+// the mediator and the shops hand on to are found in the scene; an area whose builder is not in yet gets a
+// stand-in of the same type (never started, never spawned) so the story still starts.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
