@@ -19,7 +19,7 @@ namespace UnityEngine
         private static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly LoopSynchronizationContext context = new LoopSynchronizationContext();
+        private static LoopSynchronizationContext context = new LoopSynchronizationContext();
         private static int suspended;
         private static int prefabDepth;
 
@@ -341,9 +341,13 @@ namespace UnityEngine
         /// <summary>Destroys every object: the end of the program or of a test.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList())
+            // Teardown code may make new objects (a singleton asked for in OnDestroy): they go too.
+            for (int round = 0; round < 5 && objects.Any(g => !g.destroyed); round++)
             {
-                destroyNow(go);
+                foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList())
+                {
+                    destroyNow(go);
+                }
             }
             objects.Clear();
             coroutines.Clear();
@@ -352,7 +356,8 @@ namespace UnityEngine
             OnFrameUpdate = null;
             Time.reset();
             Application.resetQuit();
-            context.clear();
+            // A new context: continuations of the ended run (a reply still on its way) never run.
+            context = new LoopSynchronizationContext();
         }
 
         // ---- coroutines and invokes ----
@@ -593,13 +598,6 @@ namespace UnityEngine
                     {
                         Debug.LogException(e);
                     }
-                }
-            }
-
-            public void clear()
-            {
-                while (queue.TryDequeue(out _))
-                {
                 }
             }
         }

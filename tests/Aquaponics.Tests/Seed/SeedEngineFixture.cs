@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Quantum.Core.Data.Transient;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 namespace Aquaponics.Tests.SeedModules
 {
@@ -16,7 +17,19 @@ namespace Aquaponics.Tests.SeedModules
         protected SeedEngineFixture()
         {
             EngineLoop.Reset();
+            EngineLoop.Init();
             BaseTransient.destroyAllInstances();
+            // The input maps and the cursor are process-wide, as in a fresh start of the program.
+            InputSystemFeed.reset();
+            InputManager.Player.Enable();
+            InputManager.UI.Enable();
+            InputManager.Cashier.Enable();
+            InputManager.CreditCard.Enable();
+            InputManager.Camera.Enable();
+            InputManager.Item.Enable();
+            InputManager.DebugMode.Enable();
+            Cursor.lockState = CursorLockMode.None;
+            Cursor.visible = true;
             dataPath = Path.Combine(Path.GetTempPath(), "aquaponics-seed-" + Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = dataPath;
         }
