@@ -1,0 +1,36 @@
+using System.Linq;
+using Aquaponics.Tests.Game;
+using Hydroponic.EmployeeSystem;
+using TMPro;
+using UnityEngine;
+
+namespace Aquaponics.Tests.Staff
+{
+    /// <summary>A new game with the staff objects of the gameplay scene at hand.</summary>
+    public abstract class StaffFixture : GameFixture
+    {
+        protected OnlineEmployeeManager manager => Object.FindObjectOfType<OnlineEmployeeManager>();
+
+        /// <summary>
+        /// The hire as the tablet's employee panel makes it (the panel also takes the money and
+        /// adds the daily metric).
+        /// </summary>
+        protected OnlineEmployee hire(int _persistentId, EEmployeeWorkType _role)
+        {
+            manager.hireEmployee(_persistentId, _role);
+            run("wait 0.1");
+            return Object.FindObjectsOfType<OnlineEmployee>().Single(e => e.getData().getPersistentId() == _persistentId);
+        }
+
+        protected static string text(string _name)
+        {
+            return GameObject.Find(_name).GetComponent<TMP_Text>().text;
+        }
+
+        /// <summary>Every shown text, as the host's `screen` reads them.</summary>
+        protected static string screenText()
+        {
+            return string.Join(" | ", Object.FindObjectsOfType<TMP_Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy).Select(t => t.text));
+        }
+    }
+}
