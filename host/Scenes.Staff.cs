@@ -159,6 +159,8 @@ namespace Host
             GameObject screen = Make("Screen", machine.transform);
             screen.transform.localPosition = new Vector3(0f, 1.2f, 0f);
             screen.layer = ITEM_LAYER;
+            // Ranks above the player's own collider, which the focus cast starts inside.
+            screen.tag = InteractablePriority.PRIORITY_1;
             screen.AddComponent<BoxCollider>();
             Add<InteractableObject>(screen);
             GameObject panel = Make("ManagementPanel", machine.transform);
