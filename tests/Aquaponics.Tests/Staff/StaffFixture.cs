@@ -1,4 +1,5 @@
 using System.Linq;
+using Aquaponics.Clock;
 using Aquaponics.Tests.Game;
 using Hydroponic.EmployeeSystem;
 using TMPro;
@@ -9,6 +10,12 @@ namespace Aquaponics.Tests.Staff
     /// <summary>A new game with the staff objects of the gameplay scene at hand.</summary>
     public abstract class StaffFixture : GameFixture
     {
+        /// <summary>The clock is a process-wide singleton: each test starts at a minute a second.</summary>
+        protected StaffFixture()
+        {
+            ClockManager.getInstance().setUpdateInterval(1f);
+        }
+
         protected OnlineEmployeeManager manager => Object.FindObjectOfType<OnlineEmployeeManager>();
 
         /// <summary>
