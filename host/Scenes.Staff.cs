@@ -30,7 +30,7 @@ namespace Host
         {
             Parts.Add(typeof(SingleContentReport));
 
-            EmployeeDatabase database = employeeDatabase(employeePrefab());
+            EmployeeDatabase database = employeeDatabase();
             Transform deployPoint = Make("EmployeeDeployPoint", scene.world.transform).transform;
             deployPoint.position = new Vector3(4f, 0f, -3f);
 
@@ -43,8 +43,7 @@ namespace Host
             mediator.AddComponent<NetworkIdentity>();
             Add<EmployeeMediatorHFS>(mediator);
 
-            DailyReportView report = Add<DailyReportView>(Make("DailyReport", scene.ui));
-            Add<DailyReportToFarmStoreMediator>(Make("DailyReportMediator", scene.world.transform), ("dailyReportView", report));
+            dailyReportMediator(scene);
 
             dayNight(scene.world.transform);
             Add<DebugModeHandler>(Make("DebugMode", scene.world.transform),
@@ -92,36 +91,65 @@ namespace Host
             }
         }
 
-        /// <summary>The catalogue: one entry per employee; DatabaseEmployee.tsv overrides by key.</summary>
-        private static EmployeeDatabase employeeDatabase(GameObject prefab)
+        private static (Gameplay scene, DailyReportToFarmStoreMediator mediator) dailyReport;
+
+        /// <summary>
+        /// The daily report view and its mediator, made once per gameplay scene: the store's
+        /// builder (which runs first) takes the mediator for its FarmStoreMediator through this.
+        /// </summary>
+        public static DailyReportToFarmStoreMediator dailyReportMediator(Gameplay scene)
         {
-            EmployeeDatabase database = ScriptableObject.CreateInstance<EmployeeDatabase>();
-            var entries = new List<EmployeePersistent>();
-            (int id, string key, string name, EEmployeeWorkType role)[] staff =
+            if (dailyReport.scene != scene || dailyReport.mediator == null)
             {
-                (1, "employee_farmer", "Budi", EEmployeeWorkType.Farmer),
-                (2, "employee_builder", "Sari", EEmployeeWorkType.Builder),
-                (3, "employee_cashier", "Tono", EEmployeeWorkType.Cashier),
+                DailyReportView view = Add<DailyReportView>(Make("DailyReport", scene.ui));
+                dailyReport = (scene, Add<DailyReportToFarmStoreMediator>(Make("DailyReportMediator", scene.world.transform), ("dailyReportView", view)));
+            }
+            return dailyReport.mediator;
+        }
+
+        private static EmployeeDatabase staffDatabase;
+
+        /// <summary>
+        /// The employee catalogue, one asset for the whole run as in the game's project (the
+        /// tablet's employee panel takes the same one): one entry per row of DatabaseEmployee.tsv,
+        /// which overrides the entries by key once the database is loaded.
+        /// </summary>
+        public static EmployeeDatabase employeeDatabase()
+        {
+            if (staffDatabase != null && staffDatabase.getPrefab(1) != null)
+            {
+                return staffDatabase;
+            }
+            GameObject prefab = employeePrefab();
+            staffDatabase = ScriptableObject.CreateInstance<EmployeeDatabase>();
+            var entries = new List<EmployeePersistent>();
+            (int id, string key, string name, EEmployeeWorkType role, int hireCost, int chapter, int[] stats)[] staff =
+            {
+                // stats: farming, stocking, cashier, builder, hard work, planting, maintenance, harvest
+                (1, "employee_farmer", "Budi", EEmployeeWorkType.Farmer, 300, 1, new[] { 70, 30, 20, 20, 60, 70, 60, 80 }),
+                (2, "employee_builder", "Sari", EEmployeeWorkType.Builder, 400, 1, new[] { 30, 20, 20, 80, 70, 30, 30, 30 }),
+                (3, "employee_cashier", "Tono", EEmployeeWorkType.Cashier, 350, 2, new[] { 20, 40, 80, 20, 50, 20, 20, 20 }),
             };
-            foreach (var (id, key, name, role) in staff)
+            string[] statFields = { "statFarming", "statStocking", "statCashier", "statBuilder", "statHardWork", "statPlanting", "statMaintenance", "statHarvest" };
+            foreach (var (id, key, name, role, hireCost, chapter, stats) in staff)
             {
                 EmployeePersistent entry = ScriptableObject.CreateInstance<EmployeePersistent>();
                 Set(entry, "id", id);
                 Set(entry, "key", key);
                 Set(entry, "employeeName", name);
                 Set(entry, "defaultActiveRole", role);
-                Set(entry, "hireCost", 300);
+                Set(entry, "hireCost", hireCost);
                 Set(entry, "contractDays", 7);
-                Set(entry, "statFarming", 50);
-                Set(entry, "statBuilder", 50);
-                Set(entry, "statPlanting", 50);
-                Set(entry, "statMaintenance", 50);
-                Set(entry, "statHarvest", 50);
+                Set(entry, "requiredChapterToUnlock", chapter);
+                for (int i = 0; i < statFields.Length; i++)
+                {
+                    Set(entry, statFields[i], stats[i]);
+                }
                 Set(entry, "prefab", prefab);
                 entries.Add(entry);
             }
-            Set(database, "scriptableObjectData", entries);
-            return database;
+            Set(staffDatabase, "scriptableObjectData", entries);
+            return staffDatabase;
         }
 
         /// <summary>Day (7 to 19: the sun) and night (19 to 24: the lamps).</summary>
@@ -166,9 +194,27 @@ namespace Host
             GameObject panel = Make("ManagementPanel", machine.transform);
             CinemachineVirtualCamera camera = Make("MachineCamera", machine.transform).AddComponent<CinemachineVirtualCamera>();
             camera.m_Priority = 5;
-            ManagementPanel managementPanel = Add<ManagementPanel>(panel,
-                ("graphicRaycaster", panel.AddComponent<GraphicRaycaster>()),
-                ("virtualCamera", camera));
+            // Each tab holds a plant and a fish list; a label stands for each list's contents.
+            var contents = new List<(string, object)>();
+            foreach (string tab in new[] { "seed", "stock" })
+            {
+                Transform tabContent = Make(tab + "Content", panel.transform).transform;
+                contents.Add((tab + "Content", tabContent));
+                foreach (string menu in new[] { "plant", "fish" })
+                {
+                    string field = menu + char.ToUpper(tab[0]) + tab.Substring(1) + "Content";
+                    Transform list = Make(field, tabContent).transform;
+                    Make("Label", list).AddComponent<TextMeshProUGUI>().text = menu + " " + tab + " list";
+                    contents.Add((field, list));
+                }
+            }
+            contents.Add(("graphicRaycaster", panel.AddComponent<GraphicRaycaster>()));
+            contents.Add(("virtualCamera", camera));
+            ManagementPanel managementPanel = Add<ManagementPanel>(panel, contents.ToArray());
+            foreach ((string button, string label) in new[] { ("logoutBtn", "Logout"), ("seedTab", "Seed"), ("stockTab", "Stock"), ("plantSeedMenu", "Plant"), ("fishSeedMenu", "Fish"), ("plantStockMenu", "Plant"), ("fishStockMenu", "Fish") })
+            {
+                panel.transform.Find(button).GetComponentInChildren<TMP_Text>(true).text = label;
+            }
             Add<ManagementMachineView>(machine, ("managementPanel", managementPanel));
         }
     }
