@@ -28,8 +28,6 @@ namespace Host
     {
         static partial void buildStaff(Gameplay scene)
         {
-            Parts.Add(typeof(SingleContentReport));
-
             EmployeeDatabase database = employeeDatabase();
             Transform deployPoint = Make("EmployeeDeployPoint", scene.world.transform).transform;
             deployPoint.position = new Vector3(4f, 0f, -3f);
@@ -80,6 +78,10 @@ namespace Host
                 NavMeshAgent agent = employee.AddComponent<NavMeshAgent>();
                 NpcMovement movement = Add<NpcMovement>(employee, ("agent", agent));
                 GameObject body = Make("Character", employee.transform);
+                // The hand that carries boxes (the character point type is internal to the game).
+                Component hand = Make("LeftHand", body.transform).AddComponent(typeof(CharacterObject).Assembly.GetType("Aquaponics.Character.CharacterPointEquipment"));
+                Set(hand, "pointTarget", EEquipmentPoint.LeftHand);
+                hand.transform.localPosition = new Vector3(0f, 1f, 0.3f);
                 Add<CharacterObject>(body,
                     ("animationControl", Add<CharacterAnimationControl>(body, ("animator", body.AddComponent<Animator>()))),
                     ("equipmentControl", Add<CharacterEquipmentControl>(body)),
@@ -101,6 +103,10 @@ namespace Host
         {
             if (dailyReport.scene != scene || dailyReport.mediator == null)
             {
+                if (!Parts.Contains(typeof(SingleContentReport)))
+                {
+                    Parts.Add(typeof(SingleContentReport));
+                }
                 DailyReportView view = Add<DailyReportView>(Make("DailyReport", scene.ui));
                 dailyReport = (scene, Add<DailyReportToFarmStoreMediator>(Make("DailyReportMediator", scene.world.transform), ("dailyReportView", view)));
             }
