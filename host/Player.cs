@@ -74,6 +74,8 @@ namespace Host
                 case "console":
                     QuantumConsole console = UnityEngine.Object.FindObjectOfType<QuantumConsole>();
                     return report(console != null && console.InvokeCommand(rest) != null || console != null, "no console in the scene");
+                case "plot":
+                    return report(Scenes.plot(rest), "no store step " + rest);
                 case "screen":
                     printScreen();
                     return true;
@@ -154,6 +156,8 @@ namespace Host
             Vector3 stand = target.transform.position + away * 1.5f;
             stand.y = player.transform.position.y;
             player.transform.position = stand;
+            // one frame, so the camera follows the player before it turns to the target
+            EngineLoop.Step();
             return aim(name);
         }
 

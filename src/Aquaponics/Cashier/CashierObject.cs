@@ -118,6 +118,7 @@ namespace Aquaponics.Cashier
 			interactableObject.enableCollider(_enableCollider);
 		}
 
+		[ClientRpc]
 		public void rpcInitPaymentDisplay(ITransient _transient)
 		{
 			synchronizeDisplay(_transient);

@@ -487,7 +487,7 @@ namespace Aquaponics.Market
             // (int)Random.Range(0, 2) yields 0 or 1, a 50/50 choice of payment equipment.
             bool _isPayByMoney = (int)UnityEngine.Random.Range(0, 2) == 0;
             EquipmentPersistent _equipment =
-                _isPayByMoney ? prefabCreditCardEquipmennt : prefabMoneyEquipment;
+                _isPayByMoney ? prefabMoneyEquipment : prefabCreditCardEquipmennt;
             // The bag equipment is removed first, and the tote bag appears on the counter 1.25 s
             // later. The commodities are transferred, then the payment equipment is set 0.25 s
             // after that.

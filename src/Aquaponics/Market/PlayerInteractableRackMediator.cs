@@ -448,7 +448,7 @@ namespace Aquaponics.Market
         }
 
         /// <summary>
-        /// Counts shelves whose getId matches, so several copies of the same kind each count.
+        /// Counts shelves whose persistent id matches, so several copies of the same kind each count.
         /// </summary>
         public int getTotalOwnedRack(int _idPersistent)
         {
@@ -456,7 +456,7 @@ namespace Aquaponics.Market
             int rackCount = 0;
             for (int rackListIndex = 0; rackListIndex < rackList.Count; rackListIndex++)
             {
-                if (rackList[rackListIndex].getId() == _idPersistent)
+                if (rackList[rackListIndex].getPersistent().getId() == _idPersistent)
                 {
                     rackCount += 1;
                 }
@@ -483,7 +483,7 @@ namespace Aquaponics.Market
         }
 
         /// <summary>
-        /// getId 1 and 2 count as plant shelves and 3 and 4 as fish shelves. Any other type string
+        /// Persistent ids 1 and 2 count as plant shelves and 3 and 4 as fish shelves. Any other type string
         /// returns 0.
         /// </summary>
         public int getTotalOwnedRackByType(string _type = "plant")
@@ -494,14 +494,14 @@ namespace Aquaponics.Market
             {
                 if (_type == "plant")
                 {
-                    if (rackList[rackListIndex].getId() == 1 || rackList[rackListIndex].getId() == 2)
+                    if (rackList[rackListIndex].getPersistent().getId() == 1 || rackList[rackListIndex].getPersistent().getId() == 2)
                     {
                         rackCount += 1;
                     }
                 }
                 else if (_type == "fish")
                 {
-                    if (rackList[rackListIndex].getId() == 3 || rackList[rackListIndex].getId() == 4)
+                    if (rackList[rackListIndex].getPersistent().getId() == 3 || rackList[rackListIndex].getPersistent().getId() == 4)
                     {
                         rackCount += 1;
                     }

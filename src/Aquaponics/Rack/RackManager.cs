@@ -348,6 +348,7 @@ namespace Aquaponics.Rack
             return 0;
         }
 
+        [Command(requiresAuthority = false)]
         public void cmd_UpdateSellPrices(ECommodityType _commodityType, int _rackCommodityId, int _sellPrice)
         {
             server_UpdateSellPrices(_commodityType, _rackCommodityId, _sellPrice);

@@ -77,6 +77,7 @@ namespace Aquaponics.Rack
         {
         }
 
+        [ClientRpc]
         private void rpcTransientChanged(ITransient _newData)
         {
             synchronizeCommodities(_newData);
