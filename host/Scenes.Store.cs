@@ -120,6 +120,7 @@ namespace Host
             // where the player finds the initial shelves and their price tags (the spawned shelves share one name)
             point(store, "ShelfSpot1", new Vector3(1f, 0.6f, 8f));
             point(store, "ShelfSpot2", new Vector3(3f, 0.6f, 8f));
+            point(store, "HarvestBoxSpot2", new Vector3(-10f, 0.3f, -0.5f));
             point(store, "PriceTagSpot1", new Vector3(1f, 1.4f, 7.6f));
             point(store, "PriceTagSpot2", new Vector3(3f, 1.4f, 7.6f));
             foreach (GameObject template in templates)
@@ -144,7 +145,7 @@ namespace Host
             DatabaseNpc npcs = ScriptableObject.CreateInstance<DatabaseNpc>();
             Set(npcs, "scriptableObjectData", new List<NpcPersistent> { persistent<NpcPersistent>(1, ("npcName", "Customer"), ("prefab", npcPrefab)) });
             OnlineNpcManager npcManager = Add<OnlineNpcManager>(networked("OnlineNpcManager"), ("databaseNpc", npcs), ("maxNpc", 3));
-            NpcSpawner spawner = Add<NpcSpawner>(Make("NpcSpawner", store),
+            NpcSpawner spawner = Add<NpcSpawner>(Make("NpcSpawner", store), ("intervalDeployNpc", new Vector2(3f, 5f)),
                 ("npcDeployPoints", new List<Transform> { point(store, "NpcDeployPoint", new Vector3(0f, 0f, 20f)) }),
                 ("onlineNpcManager", npcManager));
             QueueManager queue = Add<QueueManager>(networked("QueueManager"), ("queuePoints", new List<Transform>
