@@ -146,7 +146,7 @@ namespace Host
             Set(npcs, "scriptableObjectData", new List<NpcPersistent> { persistent<NpcPersistent>(1, ("npcName", "Customer"), ("prefab", npcPrefab)) });
             OnlineNpcManager npcManager = Add<OnlineNpcManager>(networked("OnlineNpcManager"), ("databaseNpc", npcs), ("maxNpc", 3));
             NpcSpawner spawner = Add<NpcSpawner>(Make("NpcSpawner", store), ("intervalDeployNpc", new Vector2(3f, 5f)),
-                ("npcDeployPoints", new List<Transform> { point(store, "NpcDeployPoint", new Vector3(0f, 0f, 20f)) }),
+                ("npcDeployPoints", new List<Transform> { point(store, "NpcDeployPoint", new Vector3(0f, 0f, 13f)) }),
                 ("onlineNpcManager", npcManager));
             QueueManager queue = Add<QueueManager>(networked("QueueManager"), ("queuePoints", new List<Transform>
             {

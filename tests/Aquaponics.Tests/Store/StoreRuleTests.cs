@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.Linq;
+using Aquaponics.Cashier;
+using Aquaponics.Commodity;
+using Aquaponics.Market;
+using Aquaponics.Payment;
+using Aquaponics.Player;
+using Aquaponics.Queue;
+using Quantum.Core.Data.Transient;
+using Quantum.Seed.Facades;
+using UnityEngine;
+using Xunit;
+
+namespace Aquaponics.Tests.Store
+{
+    /// <summary>The rules the store jobs rest on: change due, over-price, queue order, shelves bought and sold.</summary>
+    public class StoreRuleTests : StoreFixture
+    {
+        private sealed class Shopper : IQueueObject
+        {
+            private readonly int id;
+
+            public Shopper(int _id)
+            {
+                id = _id;
+            }
+
+            public int getQueueObjectId()
+            {
+                return id;
+            }
+        }
+
+        [Theory]
+        [InlineData(30, EPaymentType.Money, 50)]
+        [InlineData(49, EPaymentType.Money, 50)]
+        [InlineData(50, EPaymentType.Money, 100)]
+        [InlineData(30, EPaymentType.CreditCard, 30)]
+        public void CashRoundsUpPastTheTotalToTheNext50AndACardPaysTheTotal(int _total, EPaymentType _type, int _paid)
+        {
+            startNewGame();
+            CashierManager cashier = Object.FindObjectOfType<CashierManager>();
+            CommoditySellTransient item = Transient<CommoditySellTransient>.make(null, true);
+            item.setSellPrice(_total);
+
+            cashier.server_AddSalesTransients(900, new List<ICommoditySellTransient> { item }, 0, (int)EPaymentType.None);
+            cashier.cmd_UpdateSalesPayment(900, _type);
+
+            SalesTransient sale = cashier.getCashierObject().getTransient();
+            Assert.Equal(_paid, sale.getTotalPayment());
+            Assert.Equal((int)_type, sale.getPaymentType());
+        }
+
+        [Fact]
+        public void GoodsAreOverPricedOnlyAboveTheirHighPrice()
+        {
+            startStoreDay();
+            stockFirstShelf();
+            ICommoditySellTransient first = (ICommoditySellTransient)firstShelf().getTransient().getSubItems()[0];
+
+            setPrice(first.getHighSellPrice());
+            Assert.False(first.isOverPrice());
+            setPrice(first.getHighSellPrice() + 1);
+            Assert.True(first.isOverPrice());
+        }
+
+        [Fact]
+        public void TheQueueServesInArrivalOrderAndHoldsOnlyItsPoints()
+        {
+            startNewGame();
+            QueueManager queue = Object.FindObjectOfType<QueueManager>();
+            Vector3 head = GameObject.Find("QueuePoint1").transform.position;
+
+            Assert.True(queue.JoinQueue(new Shopper(901)));
+            Assert.True(queue.JoinQueue(new Shopper(902)));
+            Assert.True(queue.JoinQueue(new Shopper(903)));
+            Assert.False(queue.JoinQueue(new Shopper(904)));
+            Assert.True(queue.isTheNextDequeueObject(new Shopper(901)));
+
+            queue.nextQueue();
+            Assert.True(queue.isTheNextDequeueObject(new Shopper(902)));
+            Assert.Equal(head, queue.getQueueTransient(new Shopper(902)).getPosition());
+            Assert.True(queue.JoinQueue(new Shopper(904)));
+        }
+
+        [Fact]
+        public void ABoughtShelfWaitsAtTheDockAndAShelfSellsOnlyWhenEmpty()
+        {
+            startStoreDay();
+            PlayerInteractableRackMediator shelves = PlayerInteractableRackMediator.getInstance();
+
+            // as the tablet's shelf shop does
+            shelves.buyRack(2, 200);
+            Assert.Equal(300, money);
+            Assert.Equal(3, rackManager.getRacks().Count);
+            Assert.True(rackManager.isRackDockHasRackObject());
+            Assert.Equal(1, shelves.getTotalOwnedRack(2));
+            shelves.buyRack(2, 200);
+            Assert.Equal(300, money);
+
+            run("goto LargePlantShelf(Clone)");
+            run("action Player/InteractAlt2");
+            run("click yes_btn");
+            run("wait 0.3");
+            Assert.Equal(500, money);
+            Assert.Equal(2, rackManager.getRacks().Count);
+            Assert.False(rackManager.isRackDockHasRackObject());
+
+            stockFirstShelf();
+            run("goto ShelfSpot1");
+            run("action Player/InteractAlt2");
+            run("wait 0.3");
+            Assert.Equal(2, rackManager.getRacks().Count);
+            Assert.Equal(500, money);
+        }
+    }
+}
