@@ -61,18 +61,18 @@ namespace Aquaponics.FarmStore
 
         /// <summary>
         /// The mediator is registered with BoxManager during awake so it is set before boxes ask
-        /// for it.
+        /// for it; the local player is listened for there too, before any player client starts.
         /// </summary>
         protected override void onAwake()
         {
             base.onAwake();
             BoxManager.setMediator(this);
+            Aquaponics.Player.OnlinePlayer.OnClientStarted += onPlayerStarted;
         }
 
         protected override void onStart()
         {
             base.onStart();
-            Aquaponics.Player.OnlinePlayer.OnClientStarted += onPlayerStarted;
             Quantum.Seed.Modules.PlotTree.PlotTreeSystem seedPlot = Singleton<Quantum.Seed.Modules.PlotTree.PlotTreeSystem>.getInstance();
 
             Seed.Lang.subscribe(this);

@@ -84,7 +84,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void ABoughtShelfWaitsAtTheDockAndAShelfSellsOnlyWhenEmpty()
+        public void ABoughtShelfWaitsAtTheDockIsPickedUpToMoveAndAShelfSellsOnlyWhenEmpty()
         {
             startStoreDay();
             PlayerInteractableRackMediator shelves = PlayerInteractableRackMediator.getInstance();
@@ -97,6 +97,17 @@ namespace Aquaponics.Tests.Store
             Assert.Equal(1, shelves.getTotalOwnedRack(2));
             shelves.buyRack(2, 200);
             Assert.Equal(300, money);
+
+            // picked up to move: held 1.5 s with empty hands; letting go puts it back on the dock
+            Aquaponics.Rack.RackObject bought = rackManager.getRacks().Single(r => r.getPersistent().getId() == 2);
+            Aquaponics.FirstPersonSandbox.SandboxItemInteraction hands = Object.FindObjectOfType<Aquaponics.FirstPersonSandbox.SandboxItemInteraction>();
+            run("goto LargePlantShelf(Clone)");
+            run("action Player/Interact 2.5");
+            Assert.Equal(bought.netIdentity, hands.getHeldItemIdentity());
+            run("action Player/ReleaseCarryingObject");
+            run("wait 0.5");
+            Assert.Null(hands.getHeldItemIdentity());
+            Assert.True(rackManager.isRackDockHasRackObject());
 
             run("goto LargePlantShelf(Clone)");
             run("action Player/InteractAlt2");
@@ -111,6 +122,25 @@ namespace Aquaponics.Tests.Store
             run("action Player/InteractAlt2");
             run("wait 0.3");
             Assert.Equal(2, rackManager.getRacks().Count);
+            Assert.Equal(500, money);
+        }
+
+        [Fact]
+        public void TheFarmStoreHandsOutANewHarvestBoxAndChargesTheGreenhouse()
+        {
+            startNewGame();
+            run("goto NewHarvestBox");
+            run("action Player/Interact");
+            run("wait 1.5");
+            GameObject carried = Mirror.NetworkClient.localPlayer.GetComponent<OnlinePlayer>().getCharacter().getCarryingEquipment();
+            Assert.Equal(Aquaponics.Box.Data.EBoxType.Harvest, carried.GetComponent<Aquaponics.Box.BoxObject>().getBoxType());
+
+            run("plot EnableGreenhouseDoor");
+            run("goto GreenhouseDoorClosed");
+            run("action Player/Interact");
+            run("click yes_btn");
+            run("wait 0.3");
+            Assert.Contains("Your balance is not enough.", GameObject.Find("GlobalConfirmation").GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text));
             Assert.Equal(500, money);
         }
     }
