@@ -121,6 +121,7 @@ namespace Host
             point(store, "ShelfSpot1", new Vector3(1f, 0.6f, 8f));
             point(store, "ShelfSpot2", new Vector3(3f, 0.6f, 8f));
             point(store, "HarvestBoxSpot2", new Vector3(-10f, 0.3f, -0.5f));
+            point(store, "ShelfMoveSpot", new Vector3(-3f, 0f, 4.5f));
             point(store, "PriceTagSpot1", new Vector3(1f, 1.4f, 7.6f));
             point(store, "PriceTagSpot2", new Vector3(3f, 1.4f, 7.6f));
             foreach (GameObject template in templates)
@@ -389,7 +390,14 @@ namespace Host
                 rackPoint.transform.localPosition = new Vector3(0f, 0f, -1f);
                 HoldInteractableObject hold = Add<HoldInteractableObject>(shelf);
                 Add<RackPersistentReference>(shelf, ("persistent", _persistent));
-                Add<SandboxItem>(shelf);
+                // moving places a preview of the shelf where the player looks; the preview's body
+                // sits on the player's layer, so the aim at the shelf itself never stops on it
+                GameObject preview = new GameObject("Preview");
+                preview.transform.SetParent(shelf.transform, false);
+                preview.layer = PLAYER_LAYER;
+                Add<BoxCollider>(preview, ("m_Size", new Vector3(1.2f, 1.2f, 0.5f)), ("m_Center", new Vector3(0f, 0.6f, 0f)));
+                Add<SandboxItem>(shelf, ("itemCloneContainer", preview));
+                Add<HFSCloneObjectStrategy>(shelf, ("groundLayer", (LayerMask)(1 << GROUND_LAYER)));
                 GameObject storage = new GameObject("Storage");
                 storage.transform.SetParent(shelf.transform, false);
                 List<Transform> slots = new List<Transform>();

@@ -84,7 +84,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void ABoughtShelfWaitsAtTheDockIsPickedUpToMoveAndAShelfSellsOnlyWhenEmpty()
+        public void ABoughtShelfWaitsAtTheDockUntilMovedAndAShelfSellsOnlyWhenEmpty()
         {
             startStoreDay();
             PlayerInteractableRackMediator shelves = PlayerInteractableRackMediator.getInstance();
@@ -98,16 +98,19 @@ namespace Aquaponics.Tests.Store
             shelves.buyRack(2, 200);
             Assert.Equal(300, money);
 
-            // picked up to move: held 1.5 s with empty hands; letting go puts it back on the dock
+            // moved off the dock: held 1.5 s with empty hands, put down where the player looks
             Aquaponics.Rack.RackObject bought = rackManager.getRacks().Single(r => r.getPersistent().getId() == 2);
             Aquaponics.FirstPersonSandbox.SandboxItemInteraction hands = Object.FindObjectOfType<Aquaponics.FirstPersonSandbox.SandboxItemInteraction>();
             run("goto LargePlantShelf(Clone)");
             run("action Player/Interact 2.5");
             Assert.Equal(bought.netIdentity, hands.getHeldItemIdentity());
-            run("action Player/ReleaseCarryingObject");
+            run("aim ShelfMoveSpot");
+            run("action Item/PickupItem");
             run("wait 0.5");
             Assert.Null(hands.getHeldItemIdentity());
-            Assert.True(rackManager.isRackDockHasRackObject());
+            Assert.Equal(GameObject.Find("ShelfMoveSpot").transform.position, bought.transform.position);
+            Assert.Equal(bought.transform.position, bought.getTransient().getPosition());
+            Assert.False(rackManager.isRackDockHasRackObject());
 
             run("goto LargePlantShelf(Clone)");
             run("action Player/InteractAlt2");
@@ -115,7 +118,6 @@ namespace Aquaponics.Tests.Store
             run("wait 0.3");
             Assert.Equal(500, money);
             Assert.Equal(2, rackManager.getRacks().Count);
-            Assert.False(rackManager.isRackDockHasRackObject());
 
             stockFirstShelf();
             run("goto ShelfSpot1");
