@@ -168,6 +168,7 @@ namespace Host
                 ("pickupShoppingPoint", point(store, "PickupShoppingPoint", new Vector3(7f, 0f, 3f))),
                 ("toteBag", Make("ToteBagOnCounter", store)), ("boxBag", Make("BoxBagOnCounter", store)),
                 ("rackManager", rackManager), ("queueManager", queue), ("npcSpawner", spawner),
+                ("factoryShoppingList", Add<Aquaponics.ShoppingList.FactoryShoppingList>(Make("FactoryShoppingList", store), ("databaseCommodity", commodities))),
                 ("prefabLBagEquipment", equipment.find(1)), ("prefabRBagEquipment", equipment.find(2)), ("prefabBoxEquipment", equipment.find(3)),
                 ("prefabMoneyEquipment", equipment.find(MONEY_EQUIPMENT_ID)), ("prefabCreditCardEquipmennt", equipment.find(CARD_EQUIPMENT_ID)),
                 ("holdProgressView", holdProgress), ("paymentToCashierMediator", payment), ("playerInteractableRackMediator", rackMediator),

@@ -104,9 +104,6 @@ namespace Aquaponics.PriceTag
                 priceTagInput?.init(data.getMinValue() * SPECIAL_MULTIPLIER, data.getMaxValue() * SPECIAL_MULTIPLIER,
                     data.getCurrentValue() * SPECIAL_MULTIPLIER);
 
-                priceTagInput?.init(data.getMinValue() * SPECIAL_MULTIPLIER, data.getMaxValue() * SPECIAL_MULTIPLIER,
-                    data.getCurrentValue() * SPECIAL_MULTIPLIER);
-
                 if (priceTagInputStepper != null)
                 {
                     priceTagInputStepper.setIncrementalValue(2);
@@ -121,8 +118,6 @@ namespace Aquaponics.PriceTag
             {
                 priceTagInput?.setSliderIncrementalValue(1);
                 priceTagInput?.init(data.getMinValue(), data.getMaxValue(), data.getCurrentValue());
-                
-                priceTagInput?.init(data.getMinValue(), data.getMaxValue(), data.getCurrentValue());               
                 if (priceTagInputStepper != null)
                 {
                     priceTagInputStepper.setIncrementalValue(1);
