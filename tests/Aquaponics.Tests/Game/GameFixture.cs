@@ -27,6 +27,18 @@ namespace Aquaponics.Tests.Game
             run("wait 1");
         }
 
+        /// <summary>Opens the store at its door: the day's clock runs from then on.</summary>
+        protected void openStore()
+        {
+            run("plot OpenStore");
+            run("plot BuyerStartComing");
+            run("goto StoreDoorClosed");
+            run("action Player/Interact");
+            run("wait 0.3");
+            run("click yes_btn");
+            run("wait 0.3");
+        }
+
         /// <summary>Runs a typed command; it must be understood and done.</summary>
         protected void run(string _line)
         {

@@ -23,11 +23,13 @@ namespace Aquaponics.Tests.Staff
         public void MinutesCarryIntoHoursAndTheDayEndsAtSevenPmWithTheNightVisuals()
         {
             startNewGame();
+            openStore();
             int ticks = 0;
             DDOLSingleton<GameTickManager>.getInstance().OnTickUpdate += () => ticks++;
+            string opened = text("clock_txt");
             run("wait 1");
             Assert.InRange(ticks, 29, 31);
-            Assert.Equal("07:02", text("clock_txt"));
+            Assert.Equal(int.Parse(opened.Substring(3)) + 1, int.Parse(text("clock_txt").Substring(3)));
             Assert.True(visual("Sun").activeSelf);
 
             fastClock();
@@ -47,6 +49,7 @@ namespace Aquaponics.Tests.Staff
         public void SkipNextDayResetsTheHoursToSevenAndResumesTheClock()
         {
             startNewGame();
+            openStore();
             fastClock();
             run("wait 25");
             Assert.True(ClockManager.getInstance().isPaused());
