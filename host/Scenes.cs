@@ -40,6 +40,11 @@ namespace Host
         public UIManager uiManager;
         public HFSPlayerDataMediator playerDataMediator;
         public GameObject playerPrefab;
+        // Growing's objects that the store's and the story's builders may wire to.
+        public Aquaponics.Box.BoxManager boxManager;
+        public Aquaponics.Commodity.DatabaseCommodity databaseCommodity;
+        public Aquaponics.PlayerGrowbed.PlayerGrowbedMediator playerGrowbedMediator;
+        public Nutrient.Mediator.NutrientMediator nutrientMediator;
     }
 
     public static partial class Scenes

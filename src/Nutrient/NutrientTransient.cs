@@ -71,12 +71,9 @@ namespace Nutrient
             return getAttribute<float>(NUTRIENT_PERCENTAGE_EFFECT);
         }
 
-        /// <summary>
-        /// Read as int and widened to float, so fractional stored values are not kept.
-        /// </summary>
         public float getSpecialCommodityPercentageEffect()
         {
-            return getAttribute<int>(SPECIAL_COMMODITY_PERCENTAGE_EFFECT);
+            return getAttribute<float>(SPECIAL_COMMODITY_PERCENTAGE_EFFECT);
         }
 
         public int getNutrientCount()

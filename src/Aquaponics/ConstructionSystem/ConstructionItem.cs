@@ -304,7 +304,7 @@ namespace Aquaponics.ConstructionSystem
         {
             // The copied original may be inactive; it is activated only after its key is set.
             GameObject          _deployedOb     = Instantiate(_constructionPart.getGameObject(), deployPoint);
-            IConstructionPart   _deployedPart   = _deployedOb.GetComponentInChildren<IConstructionPart>();
+            IConstructionPart   _deployedPart   = _deployedOb.GetComponentInChildren<IConstructionPart>(true);
 
             _deployedOb.transform.localPosition = Vector3.zero;
             _deployedPart.setPartKey(_constructionPart.getPartKey());
