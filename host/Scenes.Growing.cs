@@ -59,6 +59,8 @@ namespace Host
             // The construction system, its loading dock and the kit catalogue.
             GameObject dock = Make("LoadingDock", world);
             dock.transform.position = LOADING_DOCK;
+            // The dock's area only answers its overlap check ("Ignore Raycast": the aim casts pass through).
+            dock.layer = 2;
             BoxCollider dockArea = Add<BoxCollider>(dock, ("m_Size", new Vector3(4f, 2f, 4f)), ("m_Center", new Vector3(0f, 1f, 0f)));
             GameObject partArea = Make("PartLoadingArea", dock.transform);
             partArea.transform.localPosition = new Vector3(0f, 0f, -2.5f);
@@ -110,8 +112,68 @@ namespace Host
                 ("spatialGrowbedAnalyticsView", spatial),
                 ("growbedAnalyticsUIView", table));
 
+            boxCarrying(scene, boxes, world);
             Add<GrowingDelivery>(Make("GrowingDelivery", world),
-                ("constructionSystem", constructionSystem), ("nutrientManager", nutrientManager), ("nutrientPoints", nutrientPoints));
+                ("constructionSystem", constructionSystem), ("nutrientManager", nutrientManager), ("nutrientPoints", nutrientPoints),
+                ("seedBoxPoints", seedBoxPoints), ("fryBoxPoints", fryBoxPoints));
+        }
+
+        /// <summary>
+        /// What carrying a box or a nutrient goes through: the box-to-rack mediator (take, put down) and
+        /// the farm store mediator (the growbeds' interaction mode by what is held, the box info view,
+        /// the new harvest box), with the bare parts they look up. They belong to the store (issue 8)
+        /// and the days (issue 10); the store's builder can complete them through scene.boxToRackMediator
+        /// and scene.farmStoreMediator rather than make second ones.
+        /// </summary>
+        private static void boxCarrying(Gameplay scene, DatabaseBox boxes, Transform world)
+        {
+            GameObject rackManagerObject = Make("RackManager");
+            rackManagerObject.AddComponent<NetworkIdentity>();
+            Aquaponics.Rack.RackManager rackManager = Add<Aquaponics.Rack.RackManager>(rackManagerObject);
+            GameObject boxDeploy = Make("HarvestBoxDeploy", world);
+            boxDeploy.transform.position = new Vector3(-2f, 0f, -4f);
+            GameObject boxToRackObject = Make("BoxToRackMediator");
+            boxToRackObject.AddComponent<NetworkIdentity>();
+            scene.boxToRackMediator = Add<Aquaponics.Market.BoxToRackMediator>(boxToRackObject,
+                ("databaseCommodity", scene.databaseCommodity),
+                ("databaseRack", ScriptableObject.CreateInstance<Aquaponics.Rack.Data.DatabaseRack>()),
+                ("rackManager", rackManager),
+                ("boxManager", scene.boxManager),
+                ("boxDeployPoint", boxDeploy.transform));
+            SceneKit.Set(scene.playerGrowbedMediator, "boxToRackMediator", scene.boxToRackMediator);
+
+            if (Object.FindObjectOfType<Aquaponics.DayNight.DayNightManager>() == null)
+            {
+                Add<Aquaponics.DayNight.DayNightManager>(Make("DayNightManager", world));
+            }
+            // A root: the legend keeps itself across scenes.
+            Activate(Add<RENNOVIA.UI.Legend.GlobalLegendView>(Make("GlobalLegend")).gameObject);
+            GameObject newHarvestBox = Make("NewHarvestBox", world);
+            newHarvestBox.transform.position = new Vector3(-2f, 0.5f, -5f);
+            newHarvestBox.layer = ITEM_LAYER;
+            newHarvestBox.AddComponent<BoxCollider>();
+            GameObject farmStoreObject = Make("FarmStoreMediator");
+            farmStoreObject.AddComponent<NetworkIdentity>();
+            scene.farmStoreMediator = Add<Aquaponics.FarmStore.FarmStoreMediator>(farmStoreObject,
+                ("nutrientMediator", scene.nutrientMediator),
+                ("boxToRackMediator", scene.boxToRackMediator),
+                ("playerGrowbedMediator", scene.playerGrowbedMediator),
+                ("databaseBox", boxes),
+                ("marketMain", Add<Aquaponics.Market.MarketMain>(Make("MarketMain", world))),
+                ("databaseCommodity", scene.databaseCommodity),
+                ("harvestBoxDeployPoint", deployPoint(world, "PutHarvestBoxPoint", new Vector3(-2f, 0f, -6f), 4)),
+                ("deployBoxObject", Add<Aquaponics.InteractableSystem.HoldInteractableObject>(newHarvestBox)),
+                ("initBoxPoints", new List<Transform> { boxDeploy.transform }),
+                ("moveBoxPoints", new List<Transform>()),
+                ("boxInfoViewPrefab", boxInfoViewPrefab()));
+        }
+
+        private static BoxInfoView boxInfoViewPrefab()
+        {
+            using (EngineLoop.PrefabScope())
+            {
+                return Add<BoxInfoView>(new GameObject("BoxInfo"));
+            }
         }
 
         // ---- data assets ----
@@ -192,12 +254,13 @@ namespace Host
         private static DatabaseBox databaseBox(DatabaseCommodity commodities)
         {
             DatabaseBox db = ScriptableObject.CreateInstance<DatabaseBox>();
+            GameObject carryPoint = model("BoxCarryPoint", Vector3.one);
             Set(db, "scriptableObjectData", new List<BoxPersistent>
             {
-                entry<BoxPersistent>(1, ("key", "box-seed"), ("boxName", "Seed Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("prefab", boxPrefab("SeedBox", commodities, true))),
-                entry<BoxPersistent>(2, ("key", "box-fry"), ("boxName", "Fry Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Fish), ("capacity", 8), ("prefab", boxPrefab("FryBox", commodities, true))),
-                entry<BoxPersistent>(3, ("key", "box-harvest"), ("boxName", "Harvest Box"), ("boxType", EBoxType.Harvest), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("prefab", boxPrefab("HarvestBox", commodities, false))),
-                entry<BoxPersistent>(4, ("key", "box-container"), ("boxName", "Container Box"), ("boxType", EBoxType.Container), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("prefab", boxPrefab("ContainerBox", commodities, false)))
+                entry<BoxPersistent>(1, ("key", "box-seed"), ("boxName", "Seed Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("SeedBox", commodities, true))),
+                entry<BoxPersistent>(2, ("key", "box-fry"), ("boxName", "Fry Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Fish), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("FryBox", commodities, true))),
+                entry<BoxPersistent>(3, ("key", "box-harvest"), ("boxName", "Harvest Box"), ("boxType", EBoxType.Harvest), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("HarvestBox", commodities, false))),
+                entry<BoxPersistent>(4, ("key", "box-container"), ("boxName", "Container Box"), ("boxType", EBoxType.Container), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("ContainerBox", commodities, false)))
             });
             return db;
         }
@@ -245,7 +308,9 @@ namespace Host
             using (EngineLoop.PrefabScope())
             {
                 commodity = new GameObject("InteractableCommodity");
-                Add<InteractableCommodity>(commodity, ("healthProgress", Add<ProgressView>(new GameObject("HealthProgress"))));
+                GameObject health = new GameObject("HealthProgress");
+                health.transform.SetParent(commodity.transform, false);
+                Add<InteractableCommodity>(commodity, ("healthProgress", Add<ProgressView>(health)));
             }
             using (EngineLoop.PrefabScope())
             {
@@ -355,7 +420,6 @@ namespace Host
                 go.layer = ITEM_LAYER;
                 go.AddComponent<NetworkIdentity>();
                 modelChild("Model", go.transform, new Vector3(0f, 0.15f, 0f), new Vector3(0.6f, 0.3f, 0.4f));
-                Add<BoxCollider>(go, ("m_Size", new Vector3(0.6f, 0.3f, 0.4f)), ("m_Center", new Vector3(0f, 0.15f, 0f)));
                 GameObject plantContainer = new GameObject("PlantContainer");
                 plantContainer.transform.SetParent(go.transform, false);
                 var containers = new List<Transform>();
@@ -377,6 +441,8 @@ namespace Host
                 Add<FishSellStorage>(fishContainer);
                 GameObject hold = new GameObject("Interactable");
                 hold.transform.SetParent(go.transform, false);
+                hold.layer = ITEM_LAYER;
+                Add<BoxCollider>(hold, ("m_Size", new Vector3(0.6f, 0.3f, 0.4f)), ("m_Center", new Vector3(0f, 0.15f, 0f)));
                 hold.AddComponent<Aquaponics.InteractableSystem.HoldInteractableObject>();
                 if (seed)
                 {
@@ -442,6 +508,8 @@ namespace Host
         [SerializeField] private ConstructionSystemManager constructionSystem;
         [SerializeField] private NutrientManager nutrientManager;
         [SerializeField] private DeployPoint nutrientPoints;
+        [SerializeField] private DeployPoint seedBoxPoints;
+        [SerializeField] private DeployPoint fryBoxPoints;
 
         private System.Collections.IEnumerator Start()
         {
@@ -454,6 +522,10 @@ namespace Host
             }
             constructionSystem.deployItemOnLoadingDock(1);
             nutrientManager.cmd_deployNutrient(1, nutrientPoints.getRoundRobinDeployPoint().position);
+            // A seed box of romaine lettuce and a fry box of tilapia, as the seed shop delivers them.
+            Aquaponics.Market.BoxToRackMediator boxToRack = FindObjectOfType<Aquaponics.Market.BoxToRackMediator>();
+            boxToRack.deployBoxSeed(seedBoxPoints.getRoundRobinDeployPoint().position, 1, 1);
+            boxToRack.deployBoxSeed(fryBoxPoints.getRoundRobinDeployPoint().position, 2, 6);
         }
     }
 }

@@ -45,6 +45,8 @@ namespace Host
         public Aquaponics.Commodity.DatabaseCommodity databaseCommodity;
         public Aquaponics.PlayerGrowbed.PlayerGrowbedMediator playerGrowbedMediator;
         public Nutrient.Mediator.NutrientMediator nutrientMediator;
+        public Aquaponics.Market.BoxToRackMediator boxToRackMediator;
+        public Aquaponics.FarmStore.FarmStoreMediator farmStoreMediator;
     }
 
     public static partial class Scenes
@@ -205,6 +207,8 @@ namespace Host
             {
                 GameObject player = new GameObject("Player");
                 player.tag = "Player";
+                // Unity's "Ignore Raycast" layer, outside the aim cast's layers: the camera sits inside the body.
+                player.layer = 2;
                 player.AddComponent<NetworkIdentity>();
                 Add<BoxCollider>(player, ("m_Size", new Vector3(0.6f, 1.8f, 0.6f)), ("m_Center", new Vector3(0f, 0.9f, 0f)));
                 Transform head = Make("CameraPoint", player.transform).transform;
@@ -212,13 +216,21 @@ namespace Host
                 Add<ThirdPersonController>(player, ("firstPersonCameraTransform", head));
                 Add<OnlinePlayer>(player, ("rendererHides", new Renderer[0]));
                 Add<RespawnManager>(player);
-                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(-1)), ("raycastDistance", 3f));
+                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(~(1 << 2))), ("raycastDistance", 3f));
                 Add<SandboxItemInteraction>(player,
                     ("groundLayer", (LayerMask)(1 << GROUND_LAYER)),
                     ("itemLayer", (LayerMask)(1 << ITEM_LAYER)),
                     ("pickupRange", 3f),
                     ("raycastDropPositionInputAction", InputManager.Player.RaycastDropPosition));
                 GameObject body = Make("Character", player.transform);
+                // The hands that carried boxes and nutrients are attached to.
+                System.Type handPoint = typeof(CharacterObject).Assembly.GetType("Aquaponics.Character.CharacterPointEquipment");
+                foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
+                {
+                    GameObject point = Make(hand.ToString(), body.transform);
+                    point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.4f);
+                    Set(point.AddComponent(handPoint), "pointTarget", hand);
+                }
                 Add<CharacterObject>(body,
                     ("animationControl", Add<CharacterAnimationControl>(body, ("animator", body.AddComponent<Animator>()))),
                     ("equipmentControl", Add<CharacterEquipmentControl>(body)),

@@ -379,7 +379,7 @@ namespace Aquaponics.InteractableGrowbed {
                     
                 } else if (isSpecial()) {
                     healthProgress.setWarningStatus(false);
-                    healthProgress.setSpecialStatus(false);
+                    healthProgress.setSpecialStatus(true);
                     healthProgress.show();
                     showVisualSpecial();
                     
