@@ -77,6 +77,8 @@ namespace Host
                 case "screen":
                     printScreen();
                     return true;
+                case "where":
+                    return where(rest);
                 case "quit":
                     quitRequested = true;
                     return true;
@@ -169,6 +171,17 @@ namespace Host
             Vector3 point = collider != null ? collider.bounds.center : target.transform.position;
             camera.transform.rotation = Quaternion.LookRotation(point - camera.transform.position);
             return true;
+        }
+
+        /// <summary>Prints where the named objects are (live ones, in the world).</summary>
+        private static bool where(string name)
+        {
+            List<GameObject> found = find(name);
+            foreach (GameObject go in found)
+            {
+                Console.WriteLine("where " + path(go.transform) + ": " + go.transform.position);
+            }
+            return report(found.Count > 0, "nothing named " + name);
         }
 
         private bool click(string name)

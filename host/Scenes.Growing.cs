@@ -112,6 +112,8 @@ namespace Host
                 ("spatialGrowbedAnalyticsView", spatial),
                 ("growbedAnalyticsUIView", table));
 
+            // A free spot in the greenhouse to move a growbed to.
+            Make("GrowbedSpot", world).transform.position = new Vector3(3f, 0f, 3f);
             boxCarrying(scene, boxes, world);
             Add<GrowingDelivery>(Make("GrowingDelivery", world),
                 ("constructionSystem", constructionSystem), ("nutrientManager", nutrientManager), ("nutrientPoints", nutrientPoints),
@@ -285,6 +287,7 @@ namespace Host
                 GameObject go = new GameObject(name);
                 Set(go.AddComponent<MeshFilter>(), "m_Mesh", new Mesh());
                 go.AddComponent<MeshRenderer>();
+                go.AddComponent<Outline>();
                 go.transform.localScale = size;
                 return go;
             }
@@ -320,7 +323,7 @@ namespace Host
                 new GameObject("Placeholder").transform.SetParent(go.transform, false);
                 go.transform.GetChild(0).gameObject.SetActive(false);
                 SandboxItem sandboxItem = Add<SandboxItem>(go);
-                go.AddComponent<HFSCloneObjectStrategy>();
+                Add<HFSCloneObjectStrategy>(go, ("groundLayer", (LayerMask)(1 << GROUND_LAYER)));
                 return Add<InteractableGrowbedItem>(go,
                     ("databaseAquaponicsGrowbed", growbeds),
                     ("sandboxItem", sandboxItem),
@@ -356,7 +359,8 @@ namespace Host
                 water.transform.SetParent(tank.transform, false);
                 water.transform.localPosition = new Vector3(0f, 1.05f, -0.3f);
                 Add<BoxCollider>(water, ("m_Size", new Vector3(plantSlots * 0.4f, 0.1f, 0.3f)));
-                FlockManager flock = Add<FlockManager>(new GameObject("Flock"), ("flockUnitPrefab", flockUnitPrefab()), ("swimLimits", new Vector3(0.5f, 0.2f, 0.1f)));
+                FlockManager flock = Add<FlockManager>(new GameObject("Flock"), ("flockUnitPrefab", flockUnitPrefab()), ("swimLimits", new Vector3(0.8f, 0.2f, 0.2f)),
+                    ("minSpeed", 0.2f), ("maxSpeed", 0.5f), ("neighbourDistance", 0.5f), ("rotationSpeedBoundary", 2f), ("distanceObstacle", 0.2f), ("rotationSpeedObstacle", 2f));
                 flock.transform.SetParent(tank.transform, false);
                 flock.transform.localPosition = new Vector3(0f, 0.7f, -0.3f);
                 AquaponicsFishStorage fishStorage = Add<AquaponicsFishStorage>(tank,

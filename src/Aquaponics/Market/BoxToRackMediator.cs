@@ -287,6 +287,9 @@ namespace Aquaponics.Market
                 ObjectCurveMover.curveMovement(_boxObject.transform, _endPoint, _endRotation, 0.5f, 0.35f, delegate ()
                 {
                     _boxObject.setColliderEnabled(true);
+                    // Raised while the box still has its owner: the listeners act only for the
+                    // local player's box, and on a host the owner is cleared at once below.
+                    OnPutBox?.Invoke(_boxObject);
                     bool _isNoCommodity = _boxObject.getCommodityCount() <= 0;
                     bool _isContainer = _boxObject.getBoxType() == Box.Data.EBoxType.Container;
 
@@ -303,7 +306,6 @@ namespace Aquaponics.Market
                     _boxObject.setMoving(false);
                     isPutingBox = false;
                     enableInteractRacks();
-                    OnPutBox?.Invoke(_boxObject);
                     GlobalLegendView.getInstance().removeLegendText(LegendCreator.getLegendModeBox());
                     if (_boxObject.getTransient().getBoxType() == Box.Data.EBoxType.Harvest)
                     {
