@@ -96,6 +96,9 @@ namespace Host
             SpatialGrowbedAnalyticsView spatial = Add<SpatialGrowbedAnalyticsView>(Make("SpatialGrowbedAnalytics", scene.ui));
             GrowbedAnalyticsUIView table = Add<GrowbedAnalyticsUIView>(Make("GrowbedAnalyticsUI", scene.ui),
                 ("itemPrefab", analyticsRowPrefab(commodities)));
+            Make("empty_txt", table.transform.Find("emptyContainer")).AddComponent<TMPro.TextMeshProUGUI>();
+            // The scene's OK button closes the table (a persistent listener in Unity).
+            table.transform.Find("ok_btn").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(table.hide);
             ProgressViewWithText holdProgress = Add<ProgressViewWithText>(Make("HoldProgress", scene.ui));
 
             GameObject mediatorObject = Make("PlayerGrowbedMediator");
@@ -151,7 +154,7 @@ namespace Host
             // A root: the legend keeps itself across scenes.
             Activate(Add<RENNOVIA.UI.Legend.GlobalLegendView>(Make("GlobalLegend")).gameObject);
             GameObject newHarvestBox = Make("NewHarvestBox", world);
-            newHarvestBox.transform.position = new Vector3(-2f, 0.5f, -5f);
+            newHarvestBox.transform.position = new Vector3(-4f, 0.5f, -5f);
             newHarvestBox.layer = ITEM_LAYER;
             newHarvestBox.AddComponent<BoxCollider>();
             GameObject farmStoreObject = Make("FarmStoreMediator");
@@ -163,7 +166,7 @@ namespace Host
                 ("databaseBox", boxes),
                 ("marketMain", Add<Aquaponics.Market.MarketMain>(Make("MarketMain", world))),
                 ("databaseCommodity", scene.databaseCommodity),
-                ("harvestBoxDeployPoint", deployPoint(world, "PutHarvestBoxPoint", new Vector3(-2f, 0f, -6f), 4)),
+                ("harvestBoxDeployPoint", deployPoint(world, "PutHarvestBoxPoint", new Vector3(0f, 0f, -6f), 4)),
                 ("deployBoxObject", Add<Aquaponics.InteractableSystem.HoldInteractableObject>(newHarvestBox)),
                 ("initBoxPoints", new List<Transform> { boxDeploy.transform }),
                 ("moveBoxPoints", new List<Transform>()),
@@ -174,7 +177,16 @@ namespace Host
         {
             using (EngineLoop.PrefabScope())
             {
-                return Add<BoxInfoView>(new GameObject("BoxInfo"));
+                // The name and icon sit in the content container, the empty text in the empty one.
+                GameObject go = new GameObject("BoxInfo");
+                Transform content = Make("contentContainer", go.transform).transform;
+                Transform empty = Make("emptyContainer", go.transform).transform;
+                return Add<BoxInfoView>(go,
+                    ("contentContainer", content),
+                    ("name_txt", Child(content, "name_txt", typeof(TMPro.TextMeshProUGUI))),
+                    ("icon_img", Child(content, "icon_img", typeof(UnityEngine.UI.Image))),
+                    ("emptyContainer", empty),
+                    ("empty_txt", Child(empty, "empty_txt", typeof(TMPro.TextMeshProUGUI))));
             }
         }
 
@@ -259,10 +271,10 @@ namespace Host
             GameObject carryPoint = model("BoxCarryPoint", Vector3.one);
             Set(db, "scriptableObjectData", new List<BoxPersistent>
             {
-                entry<BoxPersistent>(1, ("key", "box-seed"), ("boxName", "Seed Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("SeedBox", commodities, true))),
-                entry<BoxPersistent>(2, ("key", "box-fry"), ("boxName", "Fry Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Fish), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("FryBox", commodities, true))),
-                entry<BoxPersistent>(3, ("key", "box-harvest"), ("boxName", "Harvest Box"), ("boxType", EBoxType.Harvest), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("HarvestBox", commodities, false))),
-                entry<BoxPersistent>(4, ("key", "box-container"), ("boxName", "Container Box"), ("boxType", EBoxType.Container), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("ContainerBox", commodities, false)))
+                entry<BoxPersistent>(1, ("key", "box-seed"), ("boxName", "Seed Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("carryAnimation", Aquaponics.Character.EAnimationParameter.CarryTwoHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("SeedBox", commodities, true))),
+                entry<BoxPersistent>(2, ("key", "box-fry"), ("boxName", "Fry Box"), ("boxType", EBoxType.Seed), ("commodityType", ECommodityType.Fish), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("carryAnimation", Aquaponics.Character.EAnimationParameter.CarryTwoHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("FryBox", commodities, true))),
+                entry<BoxPersistent>(3, ("key", "box-harvest"), ("boxName", "Harvest Box"), ("boxType", EBoxType.Harvest), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("carryAnimation", Aquaponics.Character.EAnimationParameter.CarryTwoHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("HarvestBox", commodities, false))),
+                entry<BoxPersistent>(4, ("key", "box-container"), ("boxName", "Container Box"), ("boxType", EBoxType.Container), ("commodityType", ECommodityType.Plant), ("capacity", 8), ("handCarryPoint", Aquaponics.Character.EEquipmentPoint.RightHand), ("carryAnimation", Aquaponics.Character.EAnimationParameter.CarryTwoHand), ("prefabCarryPoint", carryPoint), ("prefab", boxPrefab("ContainerBox", commodities, false)))
             });
             return db;
         }

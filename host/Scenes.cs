@@ -231,8 +231,16 @@ namespace Host
                     point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.4f);
                     Set(point.AddComponent(handPoint), "pointTarget", hand);
                 }
+                // The carry poses of the character's controller: leaving one ends the carry (AnimationCallback).
+                Animator animator = body.AddComponent<Animator>();
+                foreach (EAnimationParameter pose in new[] { EAnimationParameter.CarryTwoHand, EAnimationParameter.CarryLeftHand, EAnimationParameter.CarryRightHand, EAnimationParameter.ExtendRightHand, EAnimationParameter.CarryTwoHandBottom })
+                {
+                    AnimationCallback callback = ScriptableObject.CreateInstance<AnimationCallback>();
+                    Set(callback, "animationParameter", pose);
+                    animator.AddStateBehaviour(pose.ToString(), callback);
+                }
                 Add<CharacterObject>(body,
-                    ("animationControl", Add<CharacterAnimationControl>(body, ("animator", body.AddComponent<Animator>()))),
+                    ("animationControl", Add<CharacterAnimationControl>(body, ("animator", animator))),
                     ("equipmentControl", Add<CharacterEquipmentControl>(body)),
                     ("databaseEquipment", ScriptableObject.CreateInstance<DatabaseEquipment>()));
                 return player;

@@ -67,12 +67,14 @@ namespace Aquaponics.FarmStore
         {
             base.onAwake();
             BoxManager.setMediator(this);
+            // Subscribed in Awake, as the other mediators do, so a player that starts before this
+            // object's Start (a host spawns its own at once) is not missed.
+            Aquaponics.Player.OnlinePlayer.OnClientStarted += onPlayerStarted;
         }
 
         protected override void onStart()
         {
             base.onStart();
-            Aquaponics.Player.OnlinePlayer.OnClientStarted += onPlayerStarted;
             Quantum.Seed.Modules.PlotTree.PlotTreeSystem seedPlot = Singleton<Quantum.Seed.Modules.PlotTree.PlotTreeSystem>.getInstance();
 
             Seed.Lang.subscribe(this);

@@ -30,6 +30,8 @@ namespace Aquaponics.GrowbedAnalytics
         protected override void onStart()
         {
             base.onStart();
+            if (emptyContainer != null)
+                emptyContainer_txt = emptyContainer.GetComponentInChildren<TextMeshProUGUI>(true);
             hide();
         }
 

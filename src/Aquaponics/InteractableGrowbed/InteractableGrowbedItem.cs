@@ -169,6 +169,10 @@ namespace Aquaponics.InteractableGrowbed
 
         private void initSandboxItem()
         {
+            // The model may be replaced (the id hook runs again on a host), so the clone container
+            // follows the current one; the drop handler is added once.
+            sandboxItem.setItemCloneContainer(growbedItem.getTransform());
+
             if (sandboxItemInitiated)
             {
                 return;
@@ -176,7 +180,6 @@ namespace Aquaponics.InteractableGrowbed
 
             sandboxItemInitiated = true;
 
-            sandboxItem.setItemCloneContainer(growbedItem.getTransform());
             sandboxItem.Server_OnDropped += SandboxItem_OnDropped;
         }
         
