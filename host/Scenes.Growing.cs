@@ -325,7 +325,8 @@ namespace Host
                 commodity = new GameObject("InteractableCommodity");
                 GameObject health = new GameObject("HealthProgress");
                 health.transform.SetParent(commodity.transform, false);
-                Add<InteractableCommodity>(commodity, ("healthProgress", Add<ProgressView>(health)));
+                GameObject special = new GameObject("SpecialParticle");
+                Add<InteractableCommodity>(commodity, ("healthProgress", Add<ProgressView>(health)), ("prefabParticleSpecial", special));
             }
             using (EngineLoop.PrefabScope())
             {

@@ -341,9 +341,14 @@ namespace UnityEngine
         /// <summary>Destroys every object: the end of the program or of a test.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList())
+            // Teardown code may make objects (a singleton looked up in OnDestroy): those go too.
+            List<GameObject> roots;
+            for (int pass = 0; pass < 4 && (roots = objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList()).Count > 0; pass++)
             {
-                destroyNow(go);
+                foreach (GameObject go in roots)
+                {
+                    destroyNow(go);
+                }
             }
             objects.Clear();
             coroutines.Clear();

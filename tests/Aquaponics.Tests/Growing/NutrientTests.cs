@@ -1,0 +1,46 @@
+using Nutrient;
+using UnityEngine;
+using Xunit;
+
+namespace Aquaponics.Tests.Growing
+{
+    public class NutrientTests : GrowingFixture
+    {
+        /// <summary>Job 23: the nutrient picked up, poured into the tank unit by unit, its effects applied, then put down and gone.</summary>
+        [Fact]
+        public void TheHeldNutrientIsPouredIntoTheTankAndItsEffectsApplied()
+        {
+            startWithGrowbed();
+            NutrientObject nutrient = Object.FindObjectOfType<NutrientObject>();
+            Assert.Equal(4, nutrient.getTransient().getNutrientCount());
+            run("goto Nutrient(Clone)");
+            run("aim Nutrient(Clone)");
+            run("action Player/Interact");
+            run("wait 1");
+            Assert.Contains("Basic Nutrient (x4)", text("BoxInfo(Clone)"));
+
+            clickAt("FishTank", 3f);
+            Assert.Equal(0, nutrient.getTransient().getNutrientCount());
+            Assert.Equal(50f, growbed.getNutrientPercentageEffect());
+            Assert.Equal(10f, growbed.getSpecialCommodityPercentageEffect());
+
+            run("action Player/ReleaseCarryingObject");
+            run("wait 1");
+            Assert.False(nutrient);
+        }
+
+        /// <summary>Nutrients go only into the water.</summary>
+        [Fact]
+        public void NutrientIsNotPutOnAPlantSpot()
+        {
+            startWithGrowbed();
+            run("goto Nutrient(Clone)");
+            run("aim Nutrient(Clone)");
+            run("action Player/Interact");
+            run("wait 1");
+            clickAt("PlantSlot1");
+            Assert.Contains("The nutrients can only be placed in water.", text("Notifications"));
+            Assert.Equal(0f, growbed.getNutrientPercentageEffect());
+        }
+    }
+}

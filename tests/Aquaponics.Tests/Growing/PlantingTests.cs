@@ -1,0 +1,37 @@
+using Aquaponics.Commodity;
+using Xunit;
+
+namespace Aquaponics.Tests.Growing
+{
+    public class PlantingTests : GrowingFixture
+    {
+        /// <summary>Job 22: seedlings from the held seed box fill the plant spots; fry from the fry box fill the tank.</summary>
+        [Fact]
+        public void SeedlingsAndFryArePlantedFromTheHeldBoxes()
+        {
+            startWithGrowbed();
+            take("SeedBox(Clone)");
+            clickAt("PlantSlot1");
+            Assert.Equal(4, commodities(ECommodityType.Plant).Length);
+            Assert.Contains("Romaine Lettuce (4/8)", text("BoxInfo(Clone)"));
+            putDownAt("SeedBoxDeployPoint_2");
+
+            take("FryBox(Clone)");
+            clickAt("FishTank");
+            Assert.Equal(6, commodities(ECommodityType.Fish).Length);
+            Assert.Equal(10, growbedData.getCommodities().Count);
+            Assert.Contains("Tilapia (2/8)", text("BoxInfo(Clone)"));
+        }
+
+        /// <summary>Seedlings go only into plant spots.</summary>
+        [Fact]
+        public void SeedlingsAreNotPutInTheFishTank()
+        {
+            startWithGrowbed();
+            take("SeedBox(Clone)");
+            clickAt("FishTank");
+            Assert.Empty(growbedData.getCommodities());
+            Assert.Contains("Incorrect deploy spot.", text("Notifications"));
+        }
+    }
+}
