@@ -203,29 +203,32 @@ namespace Host
             return persistent;
         }
 
-        /// <summary>Two open plants, three lettuces and two fish the demo locks (the TSV sets the flags).</summary>
+        /// <summary>
+        /// Five plants and two fish (names, prices and growth in DatabaseCommodity.tsv). The asset's lock
+        /// flag is what the demo falls back to: the three other lettuces and pangasius stay locked.
+        /// </summary>
         private static DatabaseCommodity databaseCommodity()
         {
             var list = new List<CommodityPersistent>();
-            string[] plants = { "romaine-lettuce", "spinach", "butterhead-lettuce", "iceberg-lettuce", "oak-leaf-lettuce" };
-            string[] fish = { "tilapia", "pangasius" };
+            (string key, bool locked)[] plants = { ("romaine-lettuce", false), ("spinach", false), ("butterhead-lettuce", true), ("iceberg-lettuce", true), ("oak-leaf-lettuce", true) };
+            (string key, bool locked)[] fish = { ("tilapia", false), ("pangasius", true) };
             int id = 1;
-            foreach (string key in plants)
+            foreach ((string key, bool locked) in plants)
             {
-                list.Add(commodity(id++, key, ECommodityType.Plant, model("Plant_" + key, new Vector3(0.3f, 0.4f, 0.3f))));
+                list.Add(commodity(id++, key, locked, ECommodityType.Plant, model("Plant_" + key, new Vector3(0.3f, 0.4f, 0.3f))));
             }
-            foreach (string key in fish)
+            foreach ((string key, bool locked) in fish)
             {
-                list.Add(commodity(id++, key, ECommodityType.Fish, model("Fish_" + key, new Vector3(0.1f, 0.1f, 0.3f))));
+                list.Add(commodity(id++, key, locked, ECommodityType.Fish, model("Fish_" + key, new Vector3(0.1f, 0.1f, 0.3f))));
             }
             DatabaseCommodity db = ScriptableObject.CreateInstance<DatabaseCommodity>();
             Set(db, "scriptableObjectData", list);
             return db;
         }
 
-        private static CommodityPersistent commodity(int id, string key, ECommodityType type, GameObject prefab)
+        private static CommodityPersistent commodity(int id, string key, bool locked, ECommodityType type, GameObject prefab)
         {
-            CommodityPersistent persistent = entry<CommodityPersistent>(id, ("key", key), ("commodityType", type), ("prefab", prefab), ("prefabSell", prefab));
+            CommodityPersistent persistent = entry<CommodityPersistent>(id, ("key", key), ("locked", locked), ("commodityType", type), ("prefab", prefab), ("prefabSell", prefab));
             // Two growth phases: the seedling (where sickness can strike) up to half grown, then grown.
             System.Type phaseType = typeof(CommodityPersistent).Assembly.GetType("Aquaponics.Commodity.CommodityPhasePersistent");
             var phases = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(phaseType));
@@ -247,8 +250,8 @@ namespace Host
             DatabaseAquaponicsGrowbed db = ScriptableObject.CreateInstance<DatabaseAquaponicsGrowbed>();
             Set(db, "scriptableObjectData", new List<AquaponicsGrowbedPersistent>
             {
-                entry<AquaponicsGrowbedPersistent>(1, ("key", "growbed-small"), ("prefab", growbedModel(4))),
-                entry<AquaponicsGrowbedPersistent>(2, ("key", "growbed-large"), ("prefab", growbedModel(8)))
+                entry<AquaponicsGrowbedPersistent>(1, ("key", "growbed-small"), ("locked", false), ("prefab", growbedModel(4))),
+                entry<AquaponicsGrowbedPersistent>(2, ("key", "growbed-large"), ("locked", true), ("prefab", growbedModel(8)))
             });
             return db;
         }
@@ -284,7 +287,7 @@ namespace Host
             DatabaseNutrient db = ScriptableObject.CreateInstance<DatabaseNutrient>();
             Set(db, "scriptableObjectData", new List<NutrientPersistent>
             {
-                entry<NutrientPersistent>(1, ("key", "nutrient-basic"), ("prefab", nutrientPrefab(db)), ("prefabTakePoint", model("NutrientTakePoint", Vector3.one)), ("prefabNutrientItem", model("NutrientItem", new Vector3(0.1f, 0.2f, 0.1f))))
+                entry<NutrientPersistent>(1, ("key", "nutrient-basic"), ("locked", false), ("prefab", nutrientPrefab(db)), ("prefabTakePoint", model("NutrientTakePoint", Vector3.one)), ("prefabNutrientItem", model("NutrientItem", new Vector3(0.1f, 0.2f, 0.1f))))
             });
             return db;
         }

@@ -100,7 +100,7 @@ namespace Nutrient
                 transient.updateNutrientCount(_updateCount);
                 update(transient);
 
-                var nutrientObject = spawnedNutrient[_idNutrientTransient];
+                spawnedNutrient.TryGetValue(_idNutrientTransient, out NutrientObject nutrientObject);
                 if (nutrientObject != null)
                 {
                     nutrientObject.setTransient(transient);
@@ -140,7 +140,7 @@ namespace Nutrient
                 transient.setRotation(_rotation);
                 update(transient);
 
-                var nutrientObject = spawnedNutrient[_idNutrientTransient];
+                spawnedNutrient.TryGetValue(_idNutrientTransient, out NutrientObject nutrientObject);
                 if (nutrientObject != null)
                 {
                     nutrientObject.setTransient(transient);

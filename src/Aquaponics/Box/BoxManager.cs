@@ -185,6 +185,7 @@ namespace Aquaponics.Box
             OnBoxDeployed?.Invoke(_box, _caller);
         }
         
+        [Command(requiresAuthority = false)]
         public void cmd_addCommodity(int _idBox, List<ITransient> _commodities)
         {
             server_addCommodity(_idBox, _commodities);
@@ -218,7 +219,7 @@ namespace Aquaponics.Box
                 
                 update(_boxTransient, true);
 
-                var _boxObject = spawnedBox[_idBox];
+                spawnedBox.TryGetValue(_idBox, out BoxObject _boxObject);
 
                 if (_boxObject != null)
                 {
@@ -257,7 +258,7 @@ namespace Aquaponics.Box
 
                 update(_boxTransient, true);
                 
-                var _boxObject = spawnedBox[_idBox];
+                spawnedBox.TryGetValue(_idBox, out BoxObject _boxObject);
 
                 if (_boxObject != null)
                 {
@@ -292,7 +293,7 @@ namespace Aquaponics.Box
                 
                 update(_boxTransient, true);
                 
-                var _boxObject = spawnedBox[_idBox];
+                spawnedBox.TryGetValue(_idBox, out BoxObject _boxObject);
 
                 if (_boxObject != null)
                 {

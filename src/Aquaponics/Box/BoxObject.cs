@@ -122,6 +122,7 @@ namespace Aquaponics.Box
             }
         }
 
+        [ClientRpc]
         private void rpcTransientChanged(ITransient _newData)
         {
             synchronizeCommodities(_newData); 

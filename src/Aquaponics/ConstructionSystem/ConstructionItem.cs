@@ -193,6 +193,7 @@ namespace Aquaponics.ConstructionSystem
         /// Removes only the first deployed copy matching the key, scanning backwards over the
         /// deploy point's children.
         /// </summary>
+        [ClientRpc]
         public void rpcDestroyDeployedPartToAttach(int   _partKey)
         {
             for (int _i = deployPoint.childCount - 1; _i >= 0; _i--)

@@ -22,6 +22,6 @@ namespace Aquaponics.FishFlock
             MyManager = _flockManager as FlockManager;
         }
 
-        public GameObject GameObject { get; }
+        public GameObject GameObject => gameObject;
     }
 }

@@ -67,6 +67,12 @@ namespace Aquaponics.Tests.Growing
             run("wait 1");
         }
 
+        private static bool shown(Component _part)
+        {
+            Canvas canvas = _part.GetComponentInParent<Canvas>();
+            return canvas == null || canvas.enabled;
+        }
+
         /// <summary>Under an object of that name, or that path end ("HUDMoney/money_txt").</summary>
         private static bool under(Transform _transform, string _name)
         {
@@ -92,7 +98,7 @@ namespace Aquaponics.Tests.Growing
         protected string text(string _name)
         {
             return string.Join(" | ", Object.FindObjectsOfType<TMPro.TMP_Text>()
-                .Where(t => t.enabled && t.gameObject.activeInHierarchy && under(t.transform, _name))
+                .Where(t => t.enabled && t.gameObject.activeInHierarchy && under(t.transform, _name) && shown(t))
                 .Select(t => t.text));
         }
     }

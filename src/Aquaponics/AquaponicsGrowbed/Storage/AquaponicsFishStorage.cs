@@ -37,7 +37,8 @@ namespace Aquaponics.AquaponicsGrowbed.Storage
 		protected override void remove(IAquaponicsStorageObject _object)
 		{
 			// The parent is read before the base call destroys the object.
-			GameObject parent = _object.getGameObject().transform.parent.gameObject;
+			Transform parentTransform = _object.getGameObject().transform.parent;
+			GameObject parent = parentTransform != null ? parentTransform.gameObject : null;
 
 			base.remove(_object);
 

@@ -1,0 +1,49 @@
+using System.Linq;
+using Aquaponics.Box;
+using Aquaponics.Commodity;
+using Aquaponics.PlayerGrowbed;
+using Mirror;
+using UnityEngine;
+using Xunit;
+
+namespace Aquaponics.Tests.Growing
+{
+    public class BoxTests : GrowingFixture
+    {
+        /// <summary>Job 27: a delivered seed box taken into the hands with its info view, then put down where aimed.</summary>
+        [Fact]
+        public void ABoxIsTakenWithItsInfoAndPutDown()
+        {
+            startNewGame();
+            BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.name == "SeedBox(Clone)");
+            Assert.Equal(8, box.getCommodityCount());
+            take("SeedBox(Clone)");
+            Assert.Equal(NetworkClient.localPlayer, box.getOwner());
+            Assert.Equal(box.gameObject, NetworkClient.localPlayer.GetComponentInChildren<Aquaponics.Character.CharacterObject>().getCarryingEquipment());
+            Assert.Equal("Romaine Lettuce (8/8)", text("BoxInfo(Clone)"));
+
+            putDownAt("GrowbedSpot");
+            Assert.Null(box.getOwner());
+            Assert.True(Vector3.Distance(new Vector3(3f, 0f, 3f), box.getTransient().getPosition()) < 0.1f);
+            Assert.Equal("", text("BoxInfo(Clone)"));
+        }
+
+        /// <summary>Job 27, demo: romaine lettuce and spinach open, the other lettuces and pangasius locked; growbed 1 open, 2 locked.</summary>
+        [Fact]
+        public void TheDemoLocksCommoditiesAndTheLargeGrowbed()
+        {
+            startNewGame();
+            CommodityManager commodities = CommodityManager.getInstance();
+            Assert.False(commodities.isLocked(1));
+            Assert.False(commodities.isLocked(2));
+            Assert.True(commodities.isLocked(3));
+            Assert.True(commodities.isLocked(4));
+            Assert.True(commodities.isLocked(5));
+            Assert.False(commodities.isLocked(6));
+            Assert.True(commodities.isLocked(7));
+            PlayerGrowbedMediator growbeds = PlayerGrowbedMediator.getInstance();
+            Assert.False(growbeds.isGrowbedLocked(1));
+            Assert.True(growbeds.isGrowbedLocked(2));
+        }
+    }
+}
