@@ -10,7 +10,7 @@ namespace Aquaponics.Tests.Growing
         {
             startWithGrowbed();
             plantSeeds();
-            run("wait 10");
+            run("wait 17");
             run("goto Growbed(Clone)");
             run("aim Growbed(Clone)/GrowbedModel(Clone)");
             run("wait 0.1");

@@ -28,6 +28,27 @@ namespace Aquaponics.Tests.Growing
             Assert.Equal("", text("BoxInfo(Clone)"));
         }
 
+        /// <summary>Job 27: saved boxes come back where they were put, with their contents, when the game is loaded.</summary>
+        [Fact]
+        public void SavedBoxesAreLoadedBack()
+        {
+            startNewGame();
+            take("SeedBox(Clone)");
+            putDownAt("GrowbedSpot");
+            run("action UI/TogglePauseMenu");
+            run("click savegame_btn");
+            run("click yes_btn");
+            run("click mainmenu_btn");
+            run("click yes_btn");
+            run("wait 2.5");
+            run("click loadGameButton");
+            run("wait 2");
+            BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.name == "SeedBox(Clone)");
+            Assert.True(Vector3.Distance(new Vector3(3f, 0f, 3f), box.transform.position) < 0.1f);
+            Assert.Equal(8, box.getCommodityCount());
+            Assert.Equal(2, Object.FindObjectsOfType<BoxObject>().Length);
+        }
+
         /// <summary>Job 27, demo: romaine lettuce and spinach open, the other lettuces and pangasius locked; growbed 1 open, 2 locked.</summary>
         [Fact]
         public void TheDemoLocksCommoditiesAndTheLargeGrowbed()

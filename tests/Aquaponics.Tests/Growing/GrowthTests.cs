@@ -16,8 +16,8 @@ namespace Aquaponics.Tests.Growing
             InteractableCommodity[] plants = commodities(ECommodityType.Plant);
             float before = plants.Sum(p => p.getTransient().getGrowthPercent());
             run("wait 2");
-            Assert.True(plants.Sum(p => p.getTransient().getGrowthPercent()) > before + 0.5f);
-            run("wait 9");
+            Assert.True(plants.Sum(p => p.getTransient().getGrowthPercent()) > before + 0.2f);
+            run("wait 16");
             InteractableCommodity[] healthy = plants.Where(p => !p.isSick()).ToArray();
             Assert.NotEmpty(healthy);
             Assert.All(healthy, p => Assert.True(p.isReadyToHarvest()));
@@ -26,7 +26,7 @@ namespace Aquaponics.Tests.Growing
             Assert.Equal(healthy.Length, analytics.getCountHarvestable());
         }
 
-        // ---- the growth and health rules, on one planted seedling (rate 0.1, harvest from 0.9, seedling phase below 0.5) ----
+        // ---- the growth and health rules, on one planted seedling (rate 0.05, harvest from 0.9, seedling phase below 0.5) ----
 
         private CommodityTransient seedling(float _health, float _growth)
         {
@@ -49,22 +49,22 @@ namespace Aquaponics.Tests.Growing
         {
             CommodityTransient data = seedling(100f, 0.2f);
             seedlingView.server_updateGrowth(0f, 0f);
-            Assert.Equal(0.3f, data.getGrowthPercent(), 3);
+            Assert.Equal(0.25f, data.getGrowthPercent(), 3);
         }
 
         [Fact]
         public void LowHealthHoldsGrowthShortOfHarvest()
         {
-            CommodityTransient data = seedling(20f, 0.8f);
+            CommodityTransient data = seedling(20f, 0.84f);
             seedlingView.server_updateGrowth(0f, 0f);
-            Assert.Equal(0.8f, data.getGrowthPercent(), 3);
+            Assert.Equal(0.85f, data.getGrowthPercent(), 3);
             Assert.False(data.isReadyToHarvest());
         }
 
         [Fact]
         public void NutrientLiftsLowHealthSoGrowthReachesHarvest()
         {
-            CommodityTransient data = seedling(20f, 0.8f);
+            CommodityTransient data = seedling(20f, 0.86f);
             seedlingView.server_updateGrowth(50f, 0f);
             Assert.True(data.isReadyToHarvest());
         }
@@ -83,7 +83,7 @@ namespace Aquaponics.Tests.Growing
             CommodityTransient data = seedling(30f, 0.2f);
             seedlingView.server_updateHealth(0f);
             Assert.False(data.isSick());
-            Assert.Equal(20f, data.getHealth(), 3);
+            Assert.Equal(25f, data.getHealth(), 3);
         }
 
         [Fact]
@@ -98,7 +98,7 @@ namespace Aquaponics.Tests.Growing
         [Fact]
         public void NearlyGrownWithFullSpecialChanceTurnsSpecial()
         {
-            CommodityTransient data = seedling(100f, 0.86f);
+            CommodityTransient data = seedling(100f, 0.91f);
             seedlingView.server_updateGrowth(0f, 100f);
             Assert.True(data.isSpecial());
         }
@@ -106,7 +106,7 @@ namespace Aquaponics.Tests.Growing
         [Fact]
         public void WithoutSpecialChanceItStaysRegular()
         {
-            CommodityTransient data = seedling(100f, 0.86f);
+            CommodityTransient data = seedling(100f, 0.91f);
             seedlingView.server_updateGrowth(0f, -5f);
             Assert.False(data.isSpecial());
         }

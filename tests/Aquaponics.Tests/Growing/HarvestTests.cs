@@ -21,7 +21,7 @@ namespace Aquaponics.Tests.Growing
         {
             startWithGrowbed();
             plantSeeds();
-            run("wait 10");
+            run("wait 17");
             int ready = commodities(ECommodityType.Plant).Count(p => p.isReadyToHarvest());
             Assert.True(ready > 0);
 
