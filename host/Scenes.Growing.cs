@@ -147,14 +147,10 @@ namespace Host
                 ("boxDeployPoint", boxDeploy.transform));
             SceneKit.Set(scene.playerGrowbedMediator, "boxToRackMediator", scene.boxToRackMediator);
 
-            if (Object.FindObjectOfType<Aquaponics.DayNight.DayNightManager>() == null)
-            {
-                Add<Aquaponics.DayNight.DayNightManager>(Make("DayNightManager", world));
-            }
             // A root: the legend keeps itself across scenes.
             Activate(Add<RENNOVIA.UI.Legend.GlobalLegendView>(Make("GlobalLegend")).gameObject);
             GameObject newHarvestBox = Make("NewHarvestBox", world);
-            newHarvestBox.transform.position = new Vector3(-4f, 0.5f, -5f);
+            newHarvestBox.transform.position = new Vector3(-6f, 0.5f, -7f);
             newHarvestBox.layer = ITEM_LAYER;
             newHarvestBox.AddComponent<BoxCollider>();
             GameObject farmStoreObject = Make("FarmStoreMediator");
@@ -168,9 +164,18 @@ namespace Host
                 ("databaseCommodity", scene.databaseCommodity),
                 ("harvestBoxDeployPoint", deployPoint(world, "PutHarvestBoxPoint", new Vector3(0f, 0f, -6f), 4)),
                 ("deployBoxObject", Add<Aquaponics.InteractableSystem.HoldInteractableObject>(newHarvestBox)),
-                ("initBoxPoints", new List<Transform> { boxDeploy.transform }),
+                ("initBoxPoints", new List<Transform> { initBoxPoint(world, "InitBoxPoint_1", new Vector3(8f, 0f, -8f)), initBoxPoint(world, "InitBoxPoint_2", new Vector3(8f, 0f, -11f)) }),
                 ("moveBoxPoints", new List<Transform>()),
-                ("boxInfoViewPrefab", boxInfoViewPrefab()));
+                ("boxInfoViewPrefab", boxInfoViewPrefab()),
+                ("dailyReportMediator", dailyReportMediator(scene)));
+        }
+
+        /// <summary>Where the story's first game lays out the store's filled harvest boxes.</summary>
+        private static Transform initBoxPoint(Transform parent, string name, Vector3 position)
+        {
+            GameObject point = Make(name, parent);
+            point.transform.position = position;
+            return point.transform;
         }
 
         private static BoxInfoView boxInfoViewPrefab()
@@ -204,13 +209,14 @@ namespace Host
         }
 
         /// <summary>
-        /// Five plants and two fish (names, prices and growth in DatabaseCommodity.tsv). The asset's lock
+        /// Seven plants and two fish (names, prices and growth in DatabaseCommodity.tsv; bok choy and arugula
+        /// fill the store's first harvest boxes). The asset's lock
         /// flag is what the demo falls back to: the three other lettuces and pangasius stay locked.
         /// </summary>
         private static DatabaseCommodity databaseCommodity()
         {
             var list = new List<CommodityPersistent>();
-            (string key, bool locked)[] plants = { ("romaine-lettuce", false), ("spinach", false), ("butterhead-lettuce", true), ("iceberg-lettuce", true), ("oak-leaf-lettuce", true) };
+            (string key, bool locked)[] plants = { ("romaine-lettuce", false), ("spinach", false), ("butterhead-lettuce", true), ("iceberg-lettuce", true), ("oak-leaf-lettuce", true), ("bok-choy", false), ("arugula", false) };
             (string key, bool locked)[] fish = { ("tilapia", false), ("pangasius", true) };
             int id = 1;
             foreach ((string key, bool locked) in plants)
@@ -545,7 +551,7 @@ namespace Host
             // A seed box of romaine lettuce and a fry box of tilapia, as the seed shop delivers them.
             Aquaponics.Market.BoxToRackMediator boxToRack = FindObjectOfType<Aquaponics.Market.BoxToRackMediator>();
             boxToRack.deployBoxSeed(seedBoxPoints.getRoundRobinDeployPoint().position, 1, 1);
-            boxToRack.deployBoxSeed(fryBoxPoints.getRoundRobinDeployPoint().position, 2, 6);
+            boxToRack.deployBoxSeed(fryBoxPoints.getRoundRobinDeployPoint().position, 2, 8);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (the Unity engine is not available here): one static step that the
-// host calls each frame with a fixed delta time. Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy,
+// host calls each frame with a fixed delta time. Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy,
 // coroutines, Invoke, end-of-frame Destroy, and a SynchronizationContext pumped each frame so that `await`
 // resumes on the loop, as Unity's does.
 using System;
@@ -19,7 +19,7 @@ namespace UnityEngine
         private static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly LoopSynchronizationContext context = new LoopSynchronizationContext();
+        private static LoopSynchronizationContext context = new LoopSynchronizationContext();
         private static int suspended;
         private static int prefabDepth;
 
@@ -341,11 +341,10 @@ namespace UnityEngine
         /// <summary>Destroys every object: the end of the program or of a test.</summary>
         public static void Reset()
         {
-            // Teardown code may make objects (a singleton looked up in OnDestroy): those go too.
-            List<GameObject> roots;
-            for (int pass = 0; pass < 4 && (roots = objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList()).Count > 0; pass++)
+            // Teardown code may make new objects (a singleton asked for in OnDestroy): they go too.
+            for (int round = 0; round < 5 && objects.Any(g => !g.destroyed); round++)
             {
-                foreach (GameObject go in roots)
+                foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToList())
                 {
                     destroyNow(go);
                 }
@@ -356,7 +355,9 @@ namespace UnityEngine
             destroyQueue.Clear();
             OnFrameUpdate = null;
             Time.reset();
-            context.clear();
+            Application.resetQuit();
+            // A new context: continuations of the ended run (a reply still on its way) never run.
+            context = new LoopSynchronizationContext();
         }
 
         // ---- coroutines and invokes ----
@@ -547,6 +548,8 @@ namespace UnityEngine
             Time.advance(FixedStep);
             runStarts();
             context.pump();
+            // The physics step equals the frame step: one FixedUpdate a frame, before Update.
+            callEach("FixedUpdate", true);
             callEach("Update", true);
             runInvokes();
             runCoroutines(false);
@@ -595,13 +598,6 @@ namespace UnityEngine
                     {
                         Debug.LogException(e);
                     }
-                }
-            }
-
-            public void clear()
-            {
-                while (queue.TryDequeue(out _))
-                {
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace Aquaponics.Tests.Growing
             BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.name == "SeedBox(Clone)");
             Assert.True(Vector3.Distance(new Vector3(3f, 0f, 3f), box.transform.position) < 0.1f);
             Assert.Equal(8, box.getCommodityCount());
-            Assert.Equal(2, Object.FindObjectsOfType<BoxObject>().Length);
+            Assert.Single(Object.FindObjectsOfType<BoxObject>(), b => b.name == "FryBox(Clone)");
         }
 
         /// <summary>Job 27, demo: romaine lettuce and spinach open, the other lettuces and pangasius locked; growbed 1 open, 2 locked.</summary>
@@ -55,13 +55,15 @@ namespace Aquaponics.Tests.Growing
         {
             startNewGame();
             CommodityManager commodities = CommodityManager.getInstance();
+            // Ids in DatabaseCommodity order: romaine 1, spinach 2, butterhead 3, iceberg 4, oak leaf 5, bok choy 6,
+            // arugula 7, tilapia 8, pangasius 9.
             Assert.False(commodities.isLocked(1));
             Assert.False(commodities.isLocked(2));
             Assert.True(commodities.isLocked(3));
             Assert.True(commodities.isLocked(4));
             Assert.True(commodities.isLocked(5));
-            Assert.False(commodities.isLocked(6));
-            Assert.True(commodities.isLocked(7));
+            Assert.False(commodities.isLocked(8));
+            Assert.True(commodities.isLocked(9));
             PlayerGrowbedMediator growbeds = PlayerGrowbedMediator.getInstance();
             Assert.False(growbeds.isGrowbedLocked(1));
             Assert.True(growbeds.isGrowbedLocked(2));

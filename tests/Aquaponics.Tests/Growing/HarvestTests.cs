@@ -29,7 +29,7 @@ namespace Aquaponics.Tests.Growing
             run("aim NewHarvestBox");
             run("action Player/Interact");
             run("wait 1.5");
-            BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.getBoxType() == EBoxType.Harvest);
+            BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.getBoxType() == EBoxType.Harvest && b.getOwner() != null);
             Assert.Contains("Empty box", text("BoxInfo(Clone)"));
 
             InteractableCommodity first = commodities(ECommodityType.Plant).First(p => p.isReadyToHarvest());
