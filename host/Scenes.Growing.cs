@@ -525,9 +525,9 @@ namespace Host
     }
 
     /// <summary>
-    /// Stands in for the tablet's shops on a new game (the story's tablet buys them there): once the
-    /// host runs, one growbed kit is delivered to the loading dock and one nutrient to its area, through
-    /// the project's own delivery calls. A loaded game, which has its own, gets nothing.
+    /// The growing area's start stock on a new game, delivered through the calls the tablet's shops end
+    /// in (without their price): once the host runs, one growbed kit to the loading dock, one nutrient,
+    /// one seed box and one fry box to their delivery spots. A loaded game, which has its own, gets nothing.
     /// </summary>
     public class GrowingDelivery : MonoBehaviour
     {
