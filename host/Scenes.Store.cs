@@ -96,11 +96,7 @@ namespace Host
             ProgressViewWithText holdProgress = Add<ProgressViewWithText>(Make("StoreHoldProgress", scene.ui));
             holdProgress.gameObject.AddComponent<Canvas>();
             EditPriceTagView editPriceTagView = Add<EditPriceTagView>(Make("EditPriceTag", scene.ui));
-            BoxInfoView boxInfoPrefab;
-            using (EngineLoop.PrefabScope())
-            {
-                boxInfoPrefab = Add<BoxInfoView>(new GameObject("BoxInfo"));
-            }
+            BoxInfoView boxInfoPrefab = boxInfoViewPrefab();
 
             // growing's objects the store leans on (boxes, growbed and nutrient mediators)
             BoxManager boxManager = existing<BoxManager>() ?? Add<BoxManager>(networked("BoxManager"), ("databaseBox", boxes));
@@ -201,6 +197,7 @@ namespace Host
                 ("boxInfoViewPrefab", boxInfoPrefab));
 
             Set(scene.playerDataMediator, "cashierObject", cashierObject);
+            Set(playerGrowbedMediator, "boxToRackMediator", boxToRack);
         }
 
         /// <summary>

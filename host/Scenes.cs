@@ -46,6 +46,13 @@ namespace Host
         public UIManager uiManager;
         public HFSPlayerDataMediator playerDataMediator;
         public GameObject playerPrefab;
+        // Growing's objects that the store's and the story's builders may wire to.
+        public Aquaponics.Box.BoxManager boxManager;
+        public Aquaponics.Commodity.DatabaseCommodity databaseCommodity;
+        public Aquaponics.PlayerGrowbed.PlayerGrowbedMediator playerGrowbedMediator;
+        public Nutrient.Mediator.NutrientMediator nutrientMediator;
+        public Aquaponics.Market.BoxToRackMediator boxToRackMediator;
+        public Aquaponics.FarmStore.FarmStoreMediator farmStoreMediator;
     }
 
     public static partial class Scenes
@@ -218,6 +225,8 @@ namespace Host
             {
                 GameObject player = new GameObject("Player");
                 player.tag = "Player";
+                // Unity's "Ignore Raycast" layer, outside the aim cast's layers: the camera sits inside the body.
+                player.layer = 2;
                 player.AddComponent<NetworkIdentity>();
                 Add<BoxCollider>(player, ("m_Size", new Vector3(0.6f, 1.8f, 0.6f)), ("m_Center", new Vector3(0f, 0.9f, 0f)));
                 Transform head = Make("CameraPoint", player.transform).transform;
@@ -225,15 +234,31 @@ namespace Host
                 Add<ThirdPersonController>(player, ("firstPersonCameraTransform", head));
                 Add<OnlinePlayer>(player, ("rendererHides", new Renderer[0]));
                 Add<RespawnManager>(player);
-                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(-1)), ("raycastDistance", 3f));
+                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(~(1 << 2))), ("raycastDistance", 3f));
                 Add<SandboxItemInteraction>(player,
                     ("groundLayer", (LayerMask)(1 << GROUND_LAYER)),
                     ("itemLayer", (LayerMask)(1 << ITEM_LAYER)),
                     ("pickupRange", 3f),
                     ("raycastDropPositionInputAction", InputManager.Player.RaycastDropPosition));
                 GameObject body = Make("Character", player.transform);
+                // The hands that carried boxes and nutrients are attached to.
+                System.Type handPoint = typeof(CharacterObject).Assembly.GetType("Aquaponics.Character.CharacterPointEquipment");
+                foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
+                {
+                    GameObject point = Make(hand.ToString(), body.transform);
+                    point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.4f);
+                    Set(point.AddComponent(handPoint), "pointTarget", hand);
+                }
+                // The carry poses of the character's controller: leaving one ends the carry (AnimationCallback).
+                Animator animator = body.AddComponent<Animator>();
+                foreach (EAnimationParameter pose in new[] { EAnimationParameter.CarryTwoHand, EAnimationParameter.CarryLeftHand, EAnimationParameter.CarryRightHand, EAnimationParameter.ExtendRightHand, EAnimationParameter.CarryTwoHandBottom })
+                {
+                    AnimationCallback callback = ScriptableObject.CreateInstance<AnimationCallback>();
+                    Set(callback, "animationParameter", pose);
+                    animator.AddStateBehaviour(pose.ToString(), callback);
+                }
                 Add<CharacterObject>(body,
-                    ("animationControl", Add<CharacterAnimationControl>(body, ("animator", body.AddComponent<Animator>()))),
+                    ("animationControl", Add<CharacterAnimationControl>(body, ("animator", animator))),
                     ("equipmentControl", Add<CharacterEquipmentControl>(body)),
                     ("databaseEquipment", ScriptableObject.CreateInstance<DatabaseEquipment>()));
                 return player;

@@ -193,6 +193,7 @@ namespace Aquaponics.ConstructionSystem
         /// Removes only the first deployed copy matching the key, scanning backwards over the
         /// deploy point's children.
         /// </summary>
+        [ClientRpc]
         public void rpcDestroyDeployedPartToAttach(int   _partKey)
         {
             for (int _i = deployPoint.childCount - 1; _i >= 0; _i--)
@@ -304,7 +305,7 @@ namespace Aquaponics.ConstructionSystem
         {
             // The copied original may be inactive; it is activated only after its key is set.
             GameObject          _deployedOb     = Instantiate(_constructionPart.getGameObject(), deployPoint);
-            IConstructionPart   _deployedPart   = _deployedOb.GetComponentInChildren<IConstructionPart>();
+            IConstructionPart   _deployedPart   = _deployedOb.GetComponentInChildren<IConstructionPart>(true);
 
             _deployedOb.transform.localPosition = Vector3.zero;
             _deployedPart.setPartKey(_constructionPart.getPartKey());

@@ -67,6 +67,8 @@ namespace Aquaponics.FarmStore
         {
             base.onAwake();
             BoxManager.setMediator(this);
+            // Subscribed in Awake, as the other mediators do, so a player that starts before this
+            // object's Start (a host spawns its own at once) is not missed.
             Aquaponics.Player.OnlinePlayer.OnClientStarted += onPlayerStarted;
         }
 

@@ -16,6 +16,26 @@ namespace Aquaponics.Tests.Staff
             ClockManager.getInstance().setUpdateInterval(1f);
         }
 
+        /// <summary>
+        /// A new game with the store open, as its door leaves it (the door is the store area's): the
+        /// farm store keeps the clock paused at a day's start until the store is open.
+        /// </summary>
+        protected new void startNewGame()
+        {
+            boot();
+            run("click newGameButton");
+            // The frame the farm store pauses the new day's clock, the store is opened (as its door does).
+            for (int frame = 0; frame < 30; frame++)
+            {
+                if (ClockManager.getInstance().isPaused())
+                {
+                    Aquaponics.Player.HFSPlayerManagerExtensions.toHFS(Quantum.Seed.Facades.Seed.Player).setStoreOpen(true);
+                    ClockManager.getInstance().resume();
+                }
+                run("wait 0.03");
+            }
+        }
+
         protected OnlineEmployeeManager manager => Object.FindObjectOfType<OnlineEmployeeManager>();
 
         /// <summary>
