@@ -185,6 +185,7 @@ namespace Host
             {
                 point(store, "HarvestBoxPoint1", new Vector3(-3f, 0.3f, 0f)),
                 point(store, "HarvestBoxPoint2", new Vector3(-3f, 0.3f, -1f)),
+                point(store, "HarvestBoxPoint3", new Vector3(-3f, 0.3f, -2f)),
             }));
             Add<FarmStoreMediator>(networked("FarmStoreMediator"),
                 ("nutrientMediator", nutrientMediator), ("boxToRackMediator", boxToRack), ("playerGrowbedMediator", playerGrowbedMediator),
