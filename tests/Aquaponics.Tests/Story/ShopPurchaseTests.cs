@@ -1,0 +1,123 @@
+using System.Linq;
+using Aquaponics.Box.Data;
+using Aquaponics.ConstructionSystem;
+using Aquaponics.Player;
+using Aquaponics.Rack;
+using Aquaponics.Rack.Data;
+using Nutrient;
+using UnityEngine;
+using Xunit;
+using SeedFacade = Quantum.Seed.Facades.Seed;
+
+namespace Aquaponics.Tests.Story
+{
+    /// <summary>The tablet's shops buy when the money suffices: the price is taken and the goods are delivered.</summary>
+    public class ShopPurchaseTests : StoryFixture
+    {
+        private const int TILAPIA = 8;
+
+        private static int money => SeedFacade.Player.toHFS().getMoney();
+
+        /// <summary>Three boxes of romaine lettuce (5 a box): 15 taken, three more seed boxes of it at the delivery spot.</summary>
+        [Fact]
+        public void TheSeedShopDeliversSeedBoxesAndTakesTheirPrice()
+        {
+            startStory();
+            int before = money;
+            int boxes = seedBoxes(1);
+
+            run("action UI/ToggleTablet");
+            run("click buySeedButton/tab_btn");
+            run("type inputNumber_text 3");
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.Equal(before - 15, money);
+            Assert.Equal(boxes + 3, seedBoxes(1));
+        }
+
+        /// <summary>Two boxes of tilapia fry (10 a box) from the fry tab: 20 taken, two more fry boxes of it.</summary>
+        [Fact]
+        public void TheFryShopDeliversFryBoxesAndTakesTheirPrice()
+        {
+            startStory();
+            int before = money;
+            int boxes = seedBoxes(TILAPIA);
+
+            run("action UI/ToggleTablet");
+            run("click buyFishButton/tab_btn");
+            run("type inputNumber_text 2");
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.True(shownText("Buy Item Success"));
+            run("click yes_btn");
+            Assert.Equal(before - 20, money);
+            Assert.Equal(boxes + 2, seedBoxes(TILAPIA));
+        }
+
+        /// <summary>
+        /// A small growbed kit (100): taken, and a kit delivered to the loading dock. The new game's own kit is
+        /// set aside first, as the dock takes one unfinished kit at a time.
+        /// </summary>
+        [Fact]
+        public void TheGrowbedShopDeliversAKitToTheLoadingDockAndTakesItsPrice()
+        {
+            startStory();
+            Object.FindObjectOfType<ConstructionItem>().transform.position = new Vector3(20f, 0f, 20f);
+            int before = money;
+
+            run("action UI/ToggleTablet");
+            run("click buyGrowbedButton/tab_btn");
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.Equal(before - 100, money);
+            Assert.Contains(Object.FindObjectsOfType<ConstructionItem>(), kit => kit.transform.position == Host.Scenes.LOADING_DOCK);
+            Assert.Equal(2, ConstructionItemTransient.count());
+        }
+
+        /// <summary>A plant shelf (100): taken, and a shelf on the rack dock.</summary>
+        [Fact]
+        public void TheRackShopPutsAShelfOnTheRackDockAndTakesItsPrice()
+        {
+            startStory();
+            int before = money;
+            int racks = RackTransient.count();
+
+            run("action UI/ToggleTablet");
+            run("click buyRackButton/tab_btn");
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.Equal(before - 100, money);
+            Assert.Equal(racks + 1, RackTransient.count());
+            Assert.True(Object.FindObjectOfType<RackManager>().isRackDockHasRackObject());
+        }
+
+        /// <summary>Two basic nutrients (20 each): 40 taken, two more nutrients at their delivery spot.</summary>
+        [Fact]
+        public void TheNutrientShopDeliversNutrientsAndTakesTheirPrice()
+        {
+            startStory();
+            int before = money;
+            int nutrients = NutrientTransient.count();
+
+            run("action UI/ToggleTablet");
+            run("click buyNutrientButton/tab_btn");
+            run("type inputNumber_text 2");
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.Equal(before - 40, money);
+            Assert.Equal(nutrients + 2, NutrientTransient.count());
+        }
+
+        /// <summary>The seed boxes holding the commodity.</summary>
+        private static int seedBoxes(int _commodityId)
+        {
+            return BoxTransient.getInstances().Values.Cast<BoxTransient>()
+                .Count(b => b.getBoxType() == EBoxType.Seed && b.getCommodityId() == _commodityId);
+        }
+    }
+}
