@@ -1,13 +1,11 @@
 // The gameplay scene's story and tablet: the plot tree mediator with its databases, the objective HUD, the
 // tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's), the
 // plot tree tester (F9) and the unlock manager (networked: the host spawns it). The parts of other areas that
-// the mediator and the shops hand on to are found in the scene; an area whose builder is not in yet gets a
-// stand-in of the same type (never started, never spawned) so the story still starts.
+// the mediator and the shops hand on to (growing's and the store's, built before this) are found in the scene.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Aquaponics.AquaponicsGrowbed;
-using Aquaponics.Box.Data;
 using Aquaponics.Commodity;
 using Aquaponics.FarmStore;
 using Aquaponics.Market;
@@ -44,9 +42,9 @@ namespace Host
             Add<PlotTreeMediatorHFS>(Make("PlotTreeMediator", scene.world.transform),
                 ("plotTreeDatabase", plotTree),
                 ("objectiveView", objectives),
-                ("paymentToCashierMediator", tillMediator()),
+                ("paymentToCashierMediator", found<PaymentToCashierMediator>()),
                 ("marketMain", found<MarketMain>()),
-                ("farmStoreMediator", found<FarmStoreMediator>(("databaseBox", asset<DatabaseBox>()))),
+                ("farmStoreMediator", found<FarmStoreMediator>()),
                 ("playerGrowbedMediator", found<PlayerGrowbedMediator>()),
                 ("playerInteractableRackMediator", found<PlayerInteractableRackMediator>()),
                 ("databaseCommodity", asset<DatabaseCommodity>()),
@@ -158,8 +156,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The employee tab is the staff area's panel (its builder runs after this one and completes it: Add on
-        /// this object finds this component). Here it gets the panel with an empty database, so that the tablet
+        /// The employee tab is the staff area's panel; its builder (run after this one) does not complete it yet
+        /// (no row prefab, no catalogue), so here it gets the panel with an empty database, so that the tablet
         /// can switch its tabs.
         /// </summary>
         private static void employeePanel(GameObject _panel)
@@ -182,42 +180,10 @@ namespace Host
             Add<PlotTreeTester>(Make("PlotTreeTester", _ui), ("plotTreeDatabase", _plotTree));
         }
 
-        /// <summary>
-        /// The scene's object of that type (another area's), or an inactive stand-in with the given fields until
-        /// that area is built.
-        /// </summary>
-        private static T found<T>(params (string field, object value)[] _standInFields) where T : Component
+        /// <summary>The scene's object of that type (another area's, built before this one; networked ones are not active yet).</summary>
+        private static T found<T>() where T : Component
         {
-            T existing = Object.FindObjectOfType<T>(true);
-            if (existing != null)
-            {
-                return existing;
-            }
-            GameObject standIn = new GameObject(typeof(T).Name + " (stand-in)");
-            standIn.SetActive(false);
-            T part = standIn.AddComponent<T>();
-            foreach ((string field, object value) in _standInFields)
-            {
-                Set(part, field, value);
-            }
-            return part;
-        }
-
-        /// <summary>
-        /// The store's till mediator. The tablet asks it whether a sale is in progress before it opens, so until
-        /// the store is built its stand-in is found in the scene (a disabled part: it never starts), with the
-        /// till left to a hired cashier: no sale is in progress.
-        /// </summary>
-        private static PaymentToCashierMediator tillMediator()
-        {
-            PaymentToCashierMediator till = found<PaymentToCashierMediator>();
-            if (till.gameObject.name.EndsWith("(stand-in)"))
-            {
-                till.enabled = false;
-                Set(till, "haveCashier", true);
-                till.gameObject.SetActive(true);
-            }
-            return till;
+            return Object.FindObjectOfType<T>(true);
         }
 
         /// <summary>The data asset the scene's objects already hold (as a scene file shares one asset), else an empty one.</summary>

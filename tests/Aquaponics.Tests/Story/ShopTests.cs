@@ -15,7 +15,7 @@ namespace Aquaponics.Tests.Story
         /// <summary>
         /// The seed shop checks price x quantity against the balance and refuses without taking money. (A purchase
         /// that suffices goes on to the growing area's PlayerGrowbedMediator, which delivers the boxes and takes
-        /// the money; that part is not in this scene yet.)
+        /// the money: ShopPurchaseTests.)
         /// </summary>
         [Fact]
         public void TheSeedShopRefusesWhenPriceTimesQuantityExceedsTheBalance()
