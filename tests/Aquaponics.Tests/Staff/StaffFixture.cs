@@ -49,6 +49,16 @@ namespace Aquaponics.Tests.Staff
             return Object.FindObjectsOfType<OnlineEmployee>().Single(e => e.getData().getPersistentId() == _persistentId);
         }
 
+        /// <summary>Runs the game until the employee's current action is that one (at most that many seconds).</summary>
+        protected void waitFor(OnlineEmployee _employee, EEmployeeAction _action, float _seconds)
+        {
+            for (float t = 0f; t < _seconds && _employee.getData().getCurrentAction() != _action; t += 0.2f)
+            {
+                run("wait 0.2");
+            }
+            Xunit.Assert.Equal(_action, _employee.getData().getCurrentAction());
+        }
+
         protected static string text(string _name)
         {
             return GameObject.Find(_name).GetComponent<TMP_Text>().text;
