@@ -79,6 +79,7 @@ namespace Host
             BoxManager boxManager = Add<BoxManager>(boxManagerObject, ("databaseBox", boxes));
             scene.boxManager = boxManager;
             scene.databaseCommodity = commodities;
+            scene.databaseBox = boxes;
             DeployPoint seedBoxPoints = deployPoint(world, "SeedBoxDeployPoint", new Vector3(-4f, 0f, 2f), 4);
             DeployPoint fryBoxPoints = deployPoint(world, "FryBoxDeployPoint", new Vector3(-4f, 0f, 4f), 4);
             DeployPoint containerBoxPoint = deployPoint(world, "ContainerBoxDeployPoint", new Vector3(-4f, 0f, 6f), 2);

@@ -45,18 +45,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Commodity keys the store stocks (the plot tree's InitGame boxes use the same keys).</summary>
-        private static readonly (string key, string name, ECommodityType type, int low, int high)[] storeCommodities =
-        {
-            ("bok-choy", "Bok Choy", ECommodityType.Plant, 10, 20),
-            ("arugula", "Arugula", ECommodityType.Plant, 8, 16),
-            ("romaine-lettuce", "Romaine Lettuce", ECommodityType.Plant, 12, 24),
-            ("tilapia", "Tilapia", ECommodityType.Fish, 30, 60),
-        };
-
-        /// <summary>Unity's "Ignore Raycast" layer, where the player's own body goes.</summary>
-        public const int PLAYER_LAYER = 2;
-
         public const int PLANT_SHELF_ID = 1;
         public const int LARGE_PLANT_SHELF_ID = 2;
         public const int MONEY_EQUIPMENT_ID = 4;
@@ -72,36 +60,23 @@ namespace Host
                 }
             }
             Transform store = Make("Store", scene.world.transform).transform;
-            carryPoints(scene.playerPrefab);
-            // the camera sits inside the player's body: the aim-and-use cast must not stop there
-            scene.playerPrefab.layer = PLAYER_LAYER;
-            Set(scene.playerPrefab.GetComponent<InteractableSystemTrigger>(), "focusLayer", (LayerMask)~(1 << PLAYER_LAYER));
 
-            DatabaseCommodity commodities = shared<DatabaseCommodity>() ?? commodityDatabase();
-            DatabaseBox boxes = shared<DatabaseBox>() ?? boxDatabase(commodities);
-            if (existing<CommodityManager>() == null)
-            {
-                GameObject commodityManager = Make("CommodityManager");
-                Add<CommodityManager>(commodityManager, ("databaseCommodity", commodities));
-                Activate(commodityManager);
-            }
+            DatabaseCommodity commodities = scene.databaseCommodity;
             DatabaseRack racks = rackDatabase(commodities);
             DatabaseEquipment equipment = customerEquipment();
 
             // UI the store's views use
-            if (existing<GlobalLegendView>() == null)
-            {
-                Add<GlobalLegendView>(Make("GlobalLegend", scene.ui));
-            }
+            // a root: the legend keeps itself across scenes
+            Activate(Add<GlobalLegendView>(Make("GlobalLegend")).gameObject);
             ProgressViewWithText holdProgress = Add<ProgressViewWithText>(Make("StoreHoldProgress", scene.ui));
             holdProgress.gameObject.AddComponent<Canvas>();
             EditPriceTagView editPriceTagView = Add<EditPriceTagView>(Make("EditPriceTag", scene.ui));
             BoxInfoView boxInfoPrefab = boxInfoViewPrefab();
 
             // growing's objects the store leans on (boxes, growbed and nutrient mediators)
-            BoxManager boxManager = existing<BoxManager>() ?? Add<BoxManager>(networked("BoxManager"), ("databaseBox", boxes));
-            NutrientMediator nutrientMediator = existing<NutrientMediator>() ?? Add<NutrientMediator>(networked("NutrientMediator"));
-            PlayerGrowbedMediator playerGrowbedMediator = existing<PlayerGrowbedMediator>() ?? growbedMediator(commodities, nutrientMediator, holdProgress);
+            BoxManager boxManager = scene.boxManager;
+            NutrientMediator nutrientMediator = scene.nutrientMediator;
+            PlayerGrowbedMediator playerGrowbedMediator = scene.playerGrowbedMediator;
 
             // racks: the dock, two initial shelves, the bag rack customers take a bag from
             GameObject dockGo = networked("RackDock");
@@ -140,7 +115,7 @@ namespace Host
             // customers: spawner, manager, queue
             GameObject npcPrefab = customerPrefab(equipment);
             DatabaseNpc npcs = ScriptableObject.CreateInstance<DatabaseNpc>();
-            Set(npcs, "scriptableObjectData", new List<NpcPersistent> { persistent<NpcPersistent>(1, ("npcName", "Customer"), ("prefab", npcPrefab)) });
+            Set(npcs, "scriptableObjectData", new List<NpcPersistent> { entry<NpcPersistent>(1, ("npcName", "Customer"), ("prefab", npcPrefab)) });
             OnlineNpcManager npcManager = Add<OnlineNpcManager>(networked("OnlineNpcManager"), ("databaseNpc", npcs), ("maxNpc", 3));
             NpcSpawner spawner = Add<NpcSpawner>(Make("NpcSpawner", store), ("intervalDeployNpc", new Vector2(3f, 5f)),
                 ("npcDeployPoints", new List<Transform> { point(store, "NpcDeployPoint", new Vector3(0f, 0f, 13f)) }),
@@ -189,7 +164,7 @@ namespace Host
             }));
             Add<FarmStoreMediator>(networked("FarmStoreMediator"),
                 ("nutrientMediator", nutrientMediator), ("boxToRackMediator", boxToRack), ("playerGrowbedMediator", playerGrowbedMediator),
-                ("databaseBox", boxes), ("marketMain", marketMain), ("databaseCommodity", commodities),
+                ("databaseBox", scene.databaseBox), ("marketMain", marketMain), ("databaseCommodity", commodities),
                 ("storeDoorObject", storeDoor), ("storeSignObject", storeSign), ("greenhouseDoorObject", greenhouseDoor), ("greenhouseObject", greenhouse),
                 ("harvestBoxDeployPoint", harvestBoxPoints), ("deployBoxObject", newBoxInteractable),
                 ("initBoxPoints", new List<Transform> { point(store, "InitBoxPoint1", new Vector3(-10f, 0.3f, 0f)), point(store, "InitBoxPoint2", new Vector3(-10f, 0.3f, -4f)) }),
@@ -239,27 +214,6 @@ namespace Host
 
         // ---- shared objects ----
 
-        private static T existing<T>() where T : Component
-        {
-            return Object.FindObjectsOfType<T>(true).FirstOrDefault();
-        }
-
-        /// <summary>A data asset another area's scene object already holds, if any.</summary>
-        private static T shared<T>() where T : ScriptableObject
-        {
-            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>(true))
-            {
-                foreach (System.Reflection.FieldInfo field in behaviour.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-                {
-                    if (field.FieldType == typeof(T) && field.GetValue(behaviour) is T asset && asset != null)
-                    {
-                        return asset;
-                    }
-                }
-            }
-            return null;
-        }
-
         /// <summary>A networked scene root: StartHost activates and spawns it.</summary>
         private static GameObject networked(string _name)
         {
@@ -282,78 +236,7 @@ namespace Host
             return t;
         }
 
-        private static T persistent<T>(int _id, params (string field, object value)[] _fields) where T : ScriptableObject
-        {
-            T entry = ScriptableObject.CreateInstance<T>();
-            Set(entry, "id", _id);
-            foreach ((string field, object value) in _fields)
-            {
-                Set(entry, field, value);
-            }
-            return entry;
-        }
-
         // ---- data ----
-
-        private static DatabaseCommodity commodityDatabase()
-        {
-            DatabaseCommodity db = ScriptableObject.CreateInstance<DatabaseCommodity>();
-            List<CommodityPersistent> entries = new List<CommodityPersistent>();
-            for (int i = 0; i < storeCommodities.Length; i++)
-            {
-                var c = storeCommodities[i];
-                GameObject sellPrefab;
-                using (EngineLoop.PrefabScope())
-                {
-                    sellPrefab = new GameObject(c.name.Replace(" ", ""));
-                    new GameObject("Model").transform.SetParent(sellPrefab.transform, false);
-                }
-                entries.Add(persistent<CommodityPersistent>(i + 1, ("key", c.key), ("commodityName", c.name), ("basePrice", c.low),
-                    ("lowSellPrice", c.low), ("highSellPrice", c.high), ("commodityType", c.type), ("locked", false),
-                    ("prefab", sellPrefab), ("prefabSell", sellPrefab)));
-            }
-            Set(db, "scriptableObjectData", entries);
-            return db;
-        }
-
-        private static DatabaseBox boxDatabase(DatabaseCommodity _commodities)
-        {
-            GameObject prefab;
-            GameObject carryPoint;
-            using (EngineLoop.PrefabScope())
-            {
-                carryPoint = new GameObject("HarvestBoxCarryPoint");
-                prefab = new GameObject("HarvestBox");
-                prefab.layer = ITEM_LAYER;
-                prefab.AddComponent<NetworkIdentity>();
-                Add<BoxCollider>(prefab, ("m_Size", new Vector3(0.5f, 0.4f, 0.5f)));
-                Add<HoldInteractableObject>(prefab);
-                Add<BoxObject>(prefab);
-                Add<BoxCommoditySynchronizer>(prefab, ("databaseCommodity", _commodities));
-                GameObject plants = new GameObject("PlantStorage");
-                plants.transform.SetParent(prefab.transform, false);
-                List<Transform> slots = new List<Transform>();
-                for (int i = 0; i < 6; i++)
-                {
-                    GameObject slot = new GameObject("Slot" + i);
-                    slot.transform.SetParent(plants.transform, false);
-                    slot.transform.localPosition = new Vector3(-0.2f + 0.08f * i, 0.2f, 0f);
-                    slots.Add(slot.transform);
-                }
-                Add<PlantSellStorage>(plants, ("containers", slots));
-                // fish travel in flocks; this box has none, so a fish box holds nothing
-                GameObject fish = new GameObject("FishStorage");
-                fish.transform.SetParent(prefab.transform, false);
-                Add<FishSellStorage>(fish);
-            }
-            DatabaseBox db = ScriptableObject.CreateInstance<DatabaseBox>();
-            Set(db, "scriptableObjectData", new List<BoxPersistent>
-            {
-                persistent<BoxPersistent>(1, ("key", "harvest-box"), ("boxName", "Harvest Box"), ("prefab", prefab), ("boxType", EBoxType.Harvest),
-                    ("capacity", 6), ("prefabCarryPoint", carryPoint), ("carryAnimation", EAnimationParameter.CarryTwoHand), ("handCarryPoint", EEquipmentPoint.RightHand)),
-            });
-            return db;
-        }
 
         /// <summary>The shelves: their catalogue entries (names and prices come from DatabaseRack.tsv) and prefabs.</summary>
         private static DatabaseRack rackDatabase(DatabaseCommodity _commodities)
@@ -361,8 +244,8 @@ namespace Host
             DatabaseRack db = ScriptableObject.CreateInstance<DatabaseRack>();
             List<RackPersistent> entries = new List<RackPersistent>
             {
-                persistent<RackPersistent>(PLANT_SHELF_ID, ("key", "plant-shelf"), ("rackName", "Plant Shelf"), ("basePrice", 100), ("commodityType", ECommodityType.Plant), ("locked", false)),
-                persistent<RackPersistent>(LARGE_PLANT_SHELF_ID, ("key", "large-plant-shelf"), ("rackName", "Large Plant Shelf"), ("basePrice", 200), ("commodityType", ECommodityType.Plant), ("locked", false)),
+                entry<RackPersistent>(PLANT_SHELF_ID, ("key", "plant-shelf"), ("rackName", "Plant Shelf"), ("basePrice", 100), ("commodityType", ECommodityType.Plant), ("locked", false)),
+                entry<RackPersistent>(LARGE_PLANT_SHELF_ID, ("key", "large-plant-shelf"), ("rackName", "Large Plant Shelf"), ("basePrice", 200), ("commodityType", ECommodityType.Plant), ("locked", false)),
             };
             foreach (RackPersistent entry in entries)
             {
@@ -435,11 +318,11 @@ namespace Host
             {
                 entries = new List<EquipmentPersistent>
                 {
-                    persistent<EquipmentPersistent>(1, ("characterAnimation", EAnimationParameter.CarryLeftHand), ("equipmentPoint", EEquipmentPoint.LeftHand), ("prefabEquipment", Item("LeftBag", EPaymentType.None))),
-                    persistent<EquipmentPersistent>(2, ("characterAnimation", EAnimationParameter.CarryRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("RightBag", EPaymentType.None))),
-                    persistent<EquipmentPersistent>(3, ("characterAnimation", EAnimationParameter.CarryTwoHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("ShoppingBox", EPaymentType.None))),
-                    persistent<EquipmentPersistent>(MONEY_EQUIPMENT_ID, ("characterAnimation", EAnimationParameter.ExtendRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("Cash", EPaymentType.Money))),
-                    persistent<EquipmentPersistent>(CARD_EQUIPMENT_ID, ("characterAnimation", EAnimationParameter.ExtendRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("CreditCard", EPaymentType.CreditCard))),
+                    entry<EquipmentPersistent>(1, ("characterAnimation", EAnimationParameter.CarryLeftHand), ("equipmentPoint", EEquipmentPoint.LeftHand), ("prefabEquipment", Item("LeftBag", EPaymentType.None))),
+                    entry<EquipmentPersistent>(2, ("characterAnimation", EAnimationParameter.CarryRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("RightBag", EPaymentType.None))),
+                    entry<EquipmentPersistent>(3, ("characterAnimation", EAnimationParameter.CarryTwoHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("ShoppingBox", EPaymentType.None))),
+                    entry<EquipmentPersistent>(MONEY_EQUIPMENT_ID, ("characterAnimation", EAnimationParameter.ExtendRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("Cash", EPaymentType.Money))),
+                    entry<EquipmentPersistent>(CARD_EQUIPMENT_ID, ("characterAnimation", EAnimationParameter.ExtendRightHand), ("equipmentPoint", EEquipmentPoint.RightHand), ("prefabEquipment", Item("CreditCard", EPaymentType.CreditCard))),
                 };
             }
             DatabaseEquipment db = ScriptableObject.CreateInstance<DatabaseEquipment>();
@@ -452,37 +335,11 @@ namespace Host
         /// <summary>A body with the two hand points that carried things attach to.</summary>
         private static CharacterObject character(GameObject _body, DatabaseEquipment _equipment)
         {
-            foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
-            {
-                GameObject point = new GameObject(hand.ToString());
-                point.transform.SetParent(_body.transform, false);
-                point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.3f);
-                Add<CharacterPointEquipment>(point, ("pointTarget", hand));
-            }
+            handPoints(_body.transform, 0.3f);
             return Add<CharacterObject>(_body,
                 ("animationControl", Add<CharacterAnimationControl>(_body, ("animator", _body.AddComponent<Animator>()))),
                 ("equipmentControl", Add<CharacterEquipmentControl>(_body)),
                 ("databaseEquipment", _equipment));
-        }
-
-        /// <summary>The player carries boxes at a hand point; the player prefab gets them if it has none.</summary>
-        private static void carryPoints(GameObject _player)
-        {
-            Transform body = _player.transform.Find("Character");
-            if (body == null || body.GetComponentInChildren<CharacterPointEquipment>(true) != null)
-            {
-                return;
-            }
-            using (EngineLoop.PrefabScope())
-            {
-                foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
-                {
-                    GameObject point = new GameObject(hand.ToString());
-                    point.transform.SetParent(body, false);
-                    point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.4f);
-                    Add<CharacterPointEquipment>(point, ("pointTarget", hand));
-                }
-            }
         }
 
         private static GameObject customerPrefab(DatabaseEquipment _equipment)
@@ -571,24 +428,6 @@ namespace Host
             Add<BoxCollider>(opened, ("m_Size", new Vector3(1f, 2f, 0.1f)));
             opened.SetActive(false);
             return Add<DoorObject>(root, ("closedObjects", new List<GameObject> { closed }), ("openedObjects", new List<GameObject> { opened }));
-        }
-
-        /// <summary>The growbed mediator with an empty growbed manager, for when growing built none.</summary>
-        private static PlayerGrowbedMediator growbedMediator(DatabaseCommodity _commodities, NutrientMediator _nutrient, ProgressViewWithText _holdProgress)
-        {
-            GameObject go = networked("PlayerGrowbedMediator");
-            Add<InteractableGrowbedInventory>(go);
-            InteractableGrowbedManager manager = Add<InteractableGrowbedManager>(go,
-                ("databaseAquaponicsGrowbed", ScriptableObject.CreateInstance<Aquaponics.AquaponicsGrowbed.DatabaseAquaponicsGrowbed>()),
-                ("databaseCommodity", _commodities));
-            GameObject dock = Make("ConstructionLoadingDock", go.transform);
-            Add<BoxCollider>(dock);
-            Add<Aquaponics.ConstructionSystem.ConstructionSystemInventory>(go);
-            Aquaponics.ConstructionSystem.ConstructionSystemManager construction = Add<Aquaponics.ConstructionSystem.ConstructionSystemManager>(go,
-                ("databaseConstructionItem", ScriptableObject.CreateInstance<Aquaponics.ConstructionSystem.DatabaseConstructionItem>()),
-                ("loadingDockTransform", Add<Aquaponics.ConstructionSystem.ConstructionLoadingDock>(dock, ("boxCollider", dock.GetComponent<BoxCollider>()))));
-            return Add<PlayerGrowbedMediator>(go, ("nutrientMediator", _nutrient), ("growbedManager", manager), ("constructionSystem", construction),
-                ("databaseCommodity", _commodities), ("holdProgressView", _holdProgress));
         }
     }
 }

@@ -49,10 +49,9 @@ namespace Host
         // Growing's objects that the store's and the story's builders may wire to.
         public Aquaponics.Box.BoxManager boxManager;
         public Aquaponics.Commodity.DatabaseCommodity databaseCommodity;
+        public Aquaponics.Box.Data.DatabaseBox databaseBox;
         public Aquaponics.PlayerGrowbed.PlayerGrowbedMediator playerGrowbedMediator;
         public Nutrient.Mediator.NutrientMediator nutrientMediator;
-        public Aquaponics.Market.BoxToRackMediator boxToRackMediator;
-        public Aquaponics.FarmStore.FarmStoreMediator farmStoreMediator;
     }
 
     public static partial class Scenes
@@ -218,6 +217,9 @@ namespace Host
 
         public const int ITEM_LAYER = 7;
 
+        /// <summary>Unity's "Ignore Raycast" layer, where the player's own body goes.</summary>
+        public const int PLAYER_LAYER = 2;
+
         /// <summary>The local player: body, camera point, movement, aim-and-use, pick-up, character.</summary>
         private static GameObject playerPrefab()
         {
@@ -226,7 +228,7 @@ namespace Host
                 GameObject player = new GameObject("Player");
                 player.tag = "Player";
                 // Unity's "Ignore Raycast" layer, outside the aim cast's layers: the camera sits inside the body.
-                player.layer = 2;
+                player.layer = PLAYER_LAYER;
                 player.AddComponent<NetworkIdentity>();
                 Add<BoxCollider>(player, ("m_Size", new Vector3(0.6f, 1.8f, 0.6f)), ("m_Center", new Vector3(0f, 0.9f, 0f)));
                 Transform head = Make("CameraPoint", player.transform).transform;
@@ -234,21 +236,14 @@ namespace Host
                 Add<ThirdPersonController>(player, ("firstPersonCameraTransform", head));
                 Add<OnlinePlayer>(player, ("rendererHides", new Renderer[0]));
                 Add<RespawnManager>(player);
-                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(~(1 << 2))), ("raycastDistance", 3f));
+                Add<InteractableSystemTrigger>(player, ("focusLayer", (LayerMask)(~(1 << PLAYER_LAYER))), ("raycastDistance", 3f));
                 Add<SandboxItemInteraction>(player,
                     ("groundLayer", (LayerMask)(1 << GROUND_LAYER)),
                     ("itemLayer", (LayerMask)(1 << ITEM_LAYER)),
                     ("pickupRange", 3f),
                     ("raycastDropPositionInputAction", InputManager.Player.RaycastDropPosition));
                 GameObject body = Make("Character", player.transform);
-                // The hands that carried boxes and nutrients are attached to.
-                System.Type handPoint = typeof(CharacterObject).Assembly.GetType("Aquaponics.Character.CharacterPointEquipment");
-                foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
-                {
-                    GameObject point = Make(hand.ToString(), body.transform);
-                    point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, 0.4f);
-                    Set(point.AddComponent(handPoint), "pointTarget", hand);
-                }
+                handPoints(body.transform, 0.4f);
                 // The carry poses of the character's controller: leaving one ends the carry (AnimationCallback).
                 Animator animator = body.AddComponent<Animator>();
                 foreach (EAnimationParameter pose in new[] { EAnimationParameter.CarryTwoHand, EAnimationParameter.CarryLeftHand, EAnimationParameter.CarryRightHand, EAnimationParameter.ExtendRightHand, EAnimationParameter.CarryTwoHandBottom })
@@ -262,6 +257,17 @@ namespace Host
                     ("equipmentControl", Add<CharacterEquipmentControl>(body)),
                     ("databaseEquipment", ScriptableObject.CreateInstance<DatabaseEquipment>()));
                 return player;
+            }
+        }
+
+        /// <summary>The hands that carried boxes, nutrients and bags are attached to, on a character's body.</summary>
+        private static void handPoints(Transform body, float forward)
+        {
+            foreach (EEquipmentPoint hand in new[] { EEquipmentPoint.LeftHand, EEquipmentPoint.RightHand })
+            {
+                GameObject point = Make(hand.ToString(), body);
+                point.transform.localPosition = new Vector3(hand == EEquipmentPoint.LeftHand ? -0.3f : 0.3f, 1f, forward);
+                Add<CharacterPointEquipment>(point, ("pointTarget", hand));
             }
         }
 
