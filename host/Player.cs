@@ -127,9 +127,17 @@ namespace Host
             return t.parent == null ? t.name : path(t.parent) + "/" + t.name;
         }
 
-        /// <summary>Live objects whose path ends with the name ("Button" or "Menu/Button"), shown ones first.</summary>
+        /// <summary>
+        /// Live objects whose path ends with the name ("Button" or "Menu/Button"), shown ones first;
+        /// "NAME#N" is the Nth active shown one of them (rows of a list share their names).
+        /// </summary>
         private static List<GameObject> find(string name)
         {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth))
+            {
+                return find(name.Substring(0, hash)).Where(g => g.activeInHierarchy && isShown(g)).Skip(nth - 1).Take(1).ToList();
+            }
             return UnityEngine.Object.FindObjectsOfType<Transform>()
                 .Where(t => path(t) == name || path(t).EndsWith("/" + name))
                 .Select(t => t.gameObject)

@@ -47,6 +47,7 @@ namespace Host
     {
         public const int PLANT_SHELF_ID = 1;
         public const int LARGE_PLANT_SHELF_ID = 2;
+        public const int CONTAINER_BOX_RACK_ID = 3;
         public const int MONEY_EQUIPMENT_ID = 4;
         public const int CARD_EQUIPMENT_ID = 5;
 
@@ -251,6 +252,8 @@ namespace Host
             {
                 Set(entry, "prefab", shelfPrefab(entry, _commodities, entry.getId() == PLANT_SHELF_ID ? 4 : 6));
             }
+            // The container box: sold in the rack shop under its box's key (the shop buys it as that box).
+            entries.Add(entry<RackPersistent>(CONTAINER_BOX_RACK_ID, ("key", "box-container"), ("rackName", "Container Box"), ("basePrice", 50), ("commodityType", ECommodityType.None), ("locked", false)));
             Set(db, "scriptableObjectData", entries);
             return db;
         }

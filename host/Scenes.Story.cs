@@ -2,6 +2,7 @@
 // tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's), the
 // plot tree tester (F9) and the unlock manager (networked: the host spawns it). The parts of other areas that
 // the mediator and the shops hand on to (growing's and the store's, built before this) are found in the scene.
+// Also the tablet's test scene (TestTablet).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -52,7 +53,18 @@ namespace Host
                 ("rackDatabase", asset<DatabaseRack>()));
 
             // The tablet's panel slots (empty objects the base scene wired) become its panels.
-            TabletView tablet = scene.ui.Find("Tablet").GetComponent<TabletView>();
+            tabletPanels(scene.ui.Find("Tablet").GetComponent<TabletView>());
+
+            plotTreeTester(scene.ui, plotTree);
+
+            GameObject unlocks = Make("UnlockManager");
+            unlocks.AddComponent<Mirror.NetworkIdentity>();
+            Add<UnlockManager>(unlocks);
+        }
+
+        /// <summary>The tablet's panels: My Story, the shops (with the scene's databases), cashflow, feedback, employees.</summary>
+        private static void tabletPanels(TabletView tablet)
+        {
             myStoryPanel(slot(tablet, "myStoryPanel"));
             seedPanel(slot(tablet, "buySeedPanel"), ECommodityType.Plant);
             seedPanel(slot(tablet, "buyFishPanel"), ECommodityType.Fish);
@@ -66,12 +78,30 @@ namespace Host
             Add<CashflowPanel>(cashflow, ("chartGraph", Make("chartGraph", cashflow.transform).AddComponent<WindowGraph>()));
             Add<FeedbackPanel>(slot(tablet, "feedbackFormPanel"));
             employeePanel(slot(tablet, "employeePanel"));
+        }
 
-            plotTreeTester(scene.ui, plotTree);
-
-            GameObject unlocks = Make("UnlockManager");
-            unlocks.AddComponent<Mirror.NetworkIdentity>();
-            Add<UnlockManager>(unlocks);
+        /// <summary>
+        /// The tablet's test scene (--scene TestTablet): the tablet and the daily report, opened by the view that
+        /// tests them from the keys, and the plot tree its proxy starts. A scene opened on its own in the editor:
+        /// the menu's Seed load comes first.
+        /// </summary>
+        private static void testTablet()
+        {
+            Quantum.Core.Common.DDOLSingleton<Quantum.Seed.Facades.Seed>.getInstance().load();
+            GameObject root = Make("TestTablet");
+            Add<UnityEngine.EventSystems.EventSystem>(root);
+            Transform ui = Make("UI", root.transform).transform;
+            dialogs(ui);
+            TabletView tablet = Add<TabletView>(Make("Tablet", ui));
+            tabletPanels(tablet);
+            if (!Parts.Contains(typeof(Hydroponic.DailyReport.SingleContentReport)))
+            {
+                Parts.Add(typeof(Hydroponic.DailyReport.SingleContentReport));
+            }
+            Hydroponic.DailyReport.DailyReportView report = Add<Hydroponic.DailyReport.DailyReportView>(Make("DailyReport", ui));
+            Add<ProxySceneTestTablet>(root, ("plotTreeDatabase", ScriptableObject.CreateInstance<PlotTreeDatabase>()));
+            Add<TestTabletView>(Make("TestTabletView", root.transform), ("tabletView", tablet), ("dailyReportView", report));
+            Activate(root);
         }
 
         /// <summary>The objective HUD: a header and one item (title, progress) per active or completed key.</summary>

@@ -67,6 +67,7 @@ namespace Host
             SceneManager.RegisterScene("GameplayScene", gameplay);
             SceneManager.RegisterScene(SANDBOX, sandbox);
             SceneManager.RegisterScene(SANDBOX_OLD, sandboxOld);
+            SceneManager.RegisterScene("TestTablet", testTablet);
         }
 
         private static void initLoading()

@@ -95,6 +95,25 @@ namespace Aquaponics.Tests.Story
             Assert.True(Object.FindObjectOfType<RackManager>().isRackDockHasRackObject());
         }
 
+        /// <summary>The rack shop's third row, the container box (50): bought as that box, at the container box spot.</summary>
+        [Fact]
+        public void TheRackShopSellsTheContainerBoxAsABox()
+        {
+            startStory();
+            int before = money;
+            int racks = RackTransient.count();
+
+            run("action UI/ToggleTablet");
+            run("click buyRackButton/tab_btn");
+            run("click buyButton#3");
+            run("wait 0.5");
+
+            Assert.Equal(before - 50, money);
+            Assert.Equal(racks, RackTransient.count());
+            BoxTransient container = BoxTransient.getInstances().Values.Cast<BoxTransient>().Single(b => b.getBoxType() == EBoxType.Container);
+            Assert.Equal(GameObject.Find("ContainerBoxDeployPoint_1").transform.position, container.getPosition());
+        }
+
         /// <summary>Two basic nutrients (20 each): 40 taken, two more nutrients at their delivery spot.</summary>
         [Fact]
         public void TheNutrientShopDeliversNutrientsAndTakesTheirPrice()

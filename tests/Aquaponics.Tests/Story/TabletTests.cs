@@ -1,6 +1,7 @@
 using System.Linq;
 using Aquaponics.Tablet;
 using ChartGraph;
+using Quantum.Seed.Modules.PlotTree;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,33 @@ namespace Aquaponics.Tests.Story
 
             run("action UI/ToggleTablet");
             Assert.False(tablet.isShown());
+        }
+
+        /// <summary>
+        /// The test scene: its proxy starts the demo tree; the debug keys open the tablet and the daily report,
+        /// and complete the first active key (Check Your Balance), which then shows its CLAIM.
+        /// </summary>
+        [Fact]
+        public void TheTestTabletSceneOpensTheTabletAndReportAndCompletesTheFirstKey()
+        {
+            player = new Host.Player();
+            player.start("TestTablet");
+            run("wait 1");
+            run("action UI/ToggleTablet");
+            Assert.True(Object.FindObjectOfType<TabletView>().isShown());
+            Assert.Contains("CHECK YOUR BALANCE", texts("PlotDiagram"));
+            Assert.Equal(EPlotStatus.Active, tree.getStatus("check-balance"));
+
+            run("action DebugMode/CompleteObjective");
+            run("wait 0.5");
+            Assert.Equal(EPlotStatus.Completed, tree.getStatus("check-balance"));
+            run("click claim_btn");
+            Assert.Equal(EPlotStatus.Claimed, tree.getStatus("check-balance"));
+
+            run("action UI/ToggleTablet");
+            run("action DebugMode/ShowDailyReport");
+            Assert.False(Object.FindObjectOfType<TabletView>().isShown());
+            Assert.True(Object.FindObjectOfType<Hydroponic.DailyReport.DailyReportView>().isShown());
         }
     }
 }
