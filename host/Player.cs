@@ -75,8 +75,6 @@ namespace Host
                 case "console":
                     QuantumConsole console = UnityEngine.Object.FindObjectOfType<QuantumConsole>();
                     return report(console != null && console.InvokeCommand(rest) != null || console != null, "no console in the scene");
-                case "plot":
-                    return report(Scenes.plot(rest), "no store step " + rest);
                 case "screen":
                     printScreen();
                     return true;

@@ -23,7 +23,6 @@ using Aquaponics.Market.CommoditySynchronizer;
 using Aquaponics.Npc;
 using Aquaponics.Payment;
 using Aquaponics.PlayerGrowbed;
-using Aquaponics.PlotTreeMediator;
 using Aquaponics.PriceTag;
 using Aquaponics.Queue;
 using Aquaponics.Rack;
@@ -175,42 +174,6 @@ namespace Host
 
             Set(scene.playerDataMediator, "cashierObject", cashierObject);
             Set(playerGrowbedMediator, "boxToRackMediator", boxToRack);
-        }
-
-        /// <summary>
-        /// The story's store steps, until the plot tree joins the scene: a system action of the
-        /// farm store's action implementer (StartTutorial, BuyerStartComing, InitGame,
-        /// EnableGreenhouseDoor), or what activating OpenStore and claiming HireCashier do.
-        /// </summary>
-        public static bool plot(string _name)
-        {
-            MarketMain marketMain = Object.FindObjectOfType<MarketMain>();
-            FarmStoreMediator farmStore = Object.FindObjectOfType<FarmStoreMediator>();
-            PaymentToCashierMediator payment = Object.FindObjectOfType<PaymentToCashierMediator>();
-            if (marketMain == null || farmStore == null)
-            {
-                return false;
-            }
-            switch (_name)
-            {
-                case "OpenStore":
-                    farmStore.closeStoreDoor();
-                    farmStore.triggerCanOpenMarket();
-                    return true;
-                case "HireCashier":
-                    payment.hireCashier();
-                    payment.movePlayerBehindCashier();
-                    return true;
-                default:
-                    if (!System.Enum.TryParse(_name, out EPlotSystemAction _action) || _action == EPlotSystemAction.None)
-                    {
-                        return false;
-                    }
-                    DatabaseCommodity commodities = (DatabaseCommodity)typeof(FarmStoreMediator)
-                        .GetField("databaseCommodity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(farmStore);
-                    new FarmStorePlotActionImplementer(marketMain, farmStore, commodities).runAction(_name, new List<string>());
-                    return true;
-            }
         }
 
         // ---- shared objects ----

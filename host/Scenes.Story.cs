@@ -204,10 +204,14 @@ namespace Host
             return (GameObject)typeof(TabletView).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_tablet);
         }
 
-        /// <summary>The plot tree tester: hidden until F9; fields to set variables, trigger actions, claim keys.</summary>
+        /// <summary>
+        /// The plot tree tester: hidden until F9; fields to set variables, trigger actions, claim keys. Its close
+        /// button hides it (a persistent listener in Unity), which gives the player back the game's input.
+        /// </summary>
         private static void plotTreeTester(Transform _ui, PlotTreeDatabase _plotTree)
         {
-            Add<PlotTreeTester>(Make("PlotTreeTester", _ui), ("plotTreeDatabase", _plotTree));
+            PlotTreeTester tester = Add<PlotTreeTester>(Make("PlotTreeTester", _ui), ("plotTreeDatabase", _plotTree));
+            Button(tester.transform, "closeBtn", "Close").onClick.AddListener(tester.hide);
         }
 
         /// <summary>The scene's object of that type (another area's, built before this one; networked ones are not active yet).</summary>

@@ -27,15 +27,27 @@ namespace Aquaponics.Tests.Game
             run("wait 1");
         }
 
-        /// <summary>Opens the store at its door: the day's clock runs from then on.</summary>
+        /// <summary>
+        /// Opens the store as the story has it: claim the first objective (open-store opens), click the store
+        /// door, confirm, claim open-store (buyers start coming). The day's clock runs from then on.
+        /// </summary>
         protected void openStore()
         {
-            run("plot OpenStore");
-            run("plot BuyerStartComing");
+            run("action UI/ToggleTablet");
+            run("click claim_btn");
+            run("wait 1");
+            run("click yes_btn");
+            run("action UI/ToggleTablet");
             run("goto StoreDoorClosed");
             run("action Player/Interact");
             run("wait 0.3");
             run("click yes_btn");
+            run("wait 0.3");
+            run("action UI/ToggleTablet");
+            run("click claim_btn");
+            run("wait 0.3");
+            run("click yes_btn");
+            run("action UI/ToggleTablet");
             run("wait 0.3");
         }
 

@@ -28,11 +28,9 @@ namespace Aquaponics.Tests.Store
             UnityEngine.Random.InitState(1);
         }
 
-        /// <summary>The story lays out the harvest boxes; the player fills the first shelf from the first (bok choy).</summary>
+        /// <summary>The story (InitGame) has laid out the harvest boxes; the player fills the first shelf from the first (bok choy).</summary>
         protected void stockFirstShelf()
         {
-            run("plot InitGame");
-            run("wait 1");
             run("goto InitBoxPoint1");
             run("action Player/Interact");
             run("wait 1");

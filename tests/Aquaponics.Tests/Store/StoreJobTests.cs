@@ -136,7 +136,11 @@ namespace Aquaponics.Tests.Store
             startStoreDay();
             stockFirstShelf();
             openStore();
-            run("plot HireCashier");
+            // The hire popup's OK (in openStore) completed hire-cashier; its claim hires the cashier.
+            run("action UI/ToggleTablet");
+            run("click claim_btn");
+            run("wait 0.3");
+            run("action UI/ToggleTablet");
             Assert.True(GameObject.Find("HiredCashier").activeSelf);
 
             waitUntil(() => money > 500, 60f, "a customer paid the hired cashier");

@@ -137,7 +137,13 @@ namespace Aquaponics.Tests.Store
             GameObject carried = Mirror.NetworkClient.localPlayer.GetComponent<OnlinePlayer>().getCharacter().getCarryingEquipment();
             Assert.Equal(Aquaponics.Box.Data.EBoxType.Harvest, carried.GetComponent<Aquaponics.Box.BoxObject>().getBoxType());
 
-            run("plot EnableGreenhouseDoor");
+            // The plot tree tester (F9) plays chapter 1 to the greenhouse key; its claim runs EnableGreenhouseDoor.
+            run("key F9");
+            foreach (string step in new[] { "autoClaimBtn", "yes_btn", "autoCompleteBtn", "autoClaimBtn", "yes_btn", "autoClaimBtn", "autoCompleteBtn", "autoClaimBtn", "yes_btn", "autoClaimBtn", "yes_btn", "closeBtn" })
+            {
+                run("click " + step);
+                run("wait 0.3");
+            }
             run("goto GreenhouseDoorClosed");
             run("action Player/Interact");
             run("click yes_btn");
