@@ -25,7 +25,8 @@ namespace Host
         public static readonly List<Type> Parts = new List<Type>
         {
             typeof(Aquaponics.Cashier.CashierMachine.StoreLevel), typeof(Aquaponics.Cashier.CashierMachine.StoreBalance),
-            typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView)
+            typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView),
+            typeof(Aquaponics.Tablet.SingleEmployeeStatsBar), typeof(Aquaponics.Tablet.SingleEmployeeRoleDropdown)
         };
 
         /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>

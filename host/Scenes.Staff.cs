@@ -1,6 +1,6 @@
 // The gameplay scene's staff and days: the employee manager and inventory (employee prefab, database,
-// deploy point), the employee mediator, the daily report, day and night, the debug keys and the
-// management machine.
+// deploy point), the tablet's employee panel (its rows hire, fire and prioritize), the employee mediator,
+// the daily report, day and night, the debug keys and the management machine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +11,7 @@ using Aquaponics.EmployeeMediator;
 using Aquaponics.InteractableSystem;
 using Aquaponics.Npc;
 using Aquaponics.ObjectMachine.ManagementMachine.Scripts;
+using Aquaponics.Tablet;
 using Cinemachine;
 using EditPrioritize;
 using Hydroponic.DailyReport;
@@ -50,6 +51,27 @@ namespace Host
                 ("npcDebugPrefab", debugLabel<NPCDebugUI>("NPCDebugUI")));
             managementMachine(scene.world.transform);
             prioritizeRows(scene.ui);
+            employeePanel(slot(scene.ui.Find("Tablet").GetComponent<TabletView>(), "employeePanel"), database);
+        }
+
+        /// <summary>The tablet's employee tab: the catalogue and its row (hire, fire, prioritize buttons, stats, role).</summary>
+        private static void employeePanel(GameObject _panel, EmployeeDatabase _database)
+        {
+            GameObject row;
+            using (EngineLoop.PrefabScope())
+            {
+                row = new GameObject(nameof(SingleEmployeeItem));
+                Button hire = Button(row.transform, "hireButton");
+                Add<SingleEmployeeItem>(row, ("hireButton", hire), ("hireButton_txt", hire.GetComponentInChildren<TMP_Text>(true)));
+                // Each banner's text shows with its banner.
+                foreach ((string text, string banner) in new[] { ("lockedInfo_txt", "lockedInfo"), ("hired_txt", "hiredBanner"), ("contractInfo_txt", "contractBanner") })
+                {
+                    row.transform.Find(text).SetParent(row.transform.Find(banner), false);
+                }
+                // Written in the prefab: the row translates it while the status is hidden, which finds no text.
+                Make("Label", row.transform.Find("firedStatus")).AddComponent<TextMeshProUGUI>().text = "Firing in progress...";
+            }
+            Add<EmployeeManagePanel>(_panel, ("databaseEmployee", _database), ("prefabEmployeeSingleItem", row));
         }
 
         /// <summary>The tablet's prioritize popup: one row (task dropdown, active toggle) per priority.</summary>
@@ -117,7 +139,7 @@ namespace Host
 
         /// <summary>
         /// The employee catalogue, one asset for the whole run as in the game's project (the
-        /// tablet's employee panel takes the same one): one entry per row of DatabaseEmployee.tsv,
+        /// manager and the tablet's employee panel take it): one entry per row of DatabaseEmployee.tsv,
         /// which overrides the entries by key once the database is loaded.
         /// </summary>
         public static EmployeeDatabase employeeDatabase()

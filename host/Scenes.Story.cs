@@ -16,7 +16,6 @@ using Aquaponics.Rack.Data;
 using Aquaponics.Tablet;
 using Aquaponics.UnlockSystem;
 using ChartGraph;
-using Hydroponic.EmployeeSystem;
 using Nutrient;
 using Quantum.Seed.Modules.PlotTree;
 using UnityEngine;
@@ -65,7 +64,6 @@ namespace Host
             GameObject cashflow = slot(tablet, "cashflowPanel");
             Add<CashflowPanel>(cashflow, ("chartGraph", Make("chartGraph", cashflow.transform).AddComponent<WindowGraph>()));
             Add<FeedbackPanel>(slot(tablet, "feedbackFormPanel"));
-            employeePanel(slot(tablet, "employeePanel"));
 
             plotTreeTester(scene.ui, plotTree);
 
@@ -153,19 +151,6 @@ namespace Host
                 Add<TItem>(item);
             }
             Add<TPanel>(_panel, _database, (_itemField, item));
-        }
-
-        /// <summary>
-        /// The employee tab is the staff area's panel; its builder (run after this one) does not complete it yet
-        /// (no row prefab, no catalogue), so here it gets the panel with an empty database, so that the tablet
-        /// can switch its tabs.
-        /// </summary>
-        private static void employeePanel(GameObject _panel)
-        {
-            if (_panel.GetComponent<ITabletPanelView>() == null)
-            {
-                Add<EmployeeManagePanel>(_panel, ("databaseEmployee", asset<EmployeeDatabase>()));
-            }
         }
 
         /// <summary>The object in one of the tablet's panel fields.</summary>

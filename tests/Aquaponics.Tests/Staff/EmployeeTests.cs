@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Aquaponics.Player;
-using EditPrioritize;
+using Hydroponic.DailyReport;
 using Hydroponic.EmployeeSystem;
 using Quantum.Seed.Facades;
+using Quantum.Seed.Modules.PlotTree;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -13,50 +14,83 @@ namespace Aquaponics.Tests.Staff
     public class EmployeeTests : StaffFixture
     {
         [Fact]
-        public void HiredEmployeeSpawnsAtTheDeployPointWithItsNameTagAndStrolls()
+        public void HiredFromTheTabletForItsCostSpawnsAtTheDeployPointWithItsNameTagAndStrolls()
         {
             startNewGame();
-            OnlineEmployee sari = hire(2, EEmployeeWorkType.Builder);
+            openEmployeeTab();
+            Assert.Contains("Budi | Rookie", screenText());
+            Assert.Contains("Hire For $300 / 7 Day(s)", screenText());
 
-            Assert.True(manager.isEmployeeHired(2));
+            run("click hireButton");
+            run("wait 0.1");
+            Assert.Equal(200, Seed.Player.toHFS().getMoney());
+            Assert.Equal(300, DailyReportManager.getInstance().getHireEmployeeToday());
+            Assert.Equal(1, PlotTreeSystem.getInstance().getVariable("employee-owned"));
             Assert.Equal(1, manager.getCountEmployee());
-            Assert.Equal(7, manager.getRemainingContract(2));
-            Assert.StartsWith("SARI", sari.GetComponentInChildren<TextMeshPro>().text);
-            // No kit to build: the builder strolls within 3 m of the deploy point, then idles.
-            Assert.Equal(EEmployeeAction.Move, sari.getData().getCurrentAction());
-            Assert.Equal(EEmployeeAction.Idle, sari.getData().peekNextAction().getAction());
+            Assert.Equal(7, manager.getRemainingContract(1));
+            Assert.Contains("Hired", screenText());
+            Assert.Contains("Contract Ends in\n7 Day(s)", screenText());
+            Assert.Contains("Fire Employee", screenText());
+            OnlineEmployee budi = Object.FindObjectOfType<OnlineEmployee>();
+            Assert.StartsWith("BUDI", budi.GetComponentInChildren<TextMeshPro>().text);
+            // Nothing to farm yet: the farmer strolls within 3 m of the deploy point, then idles.
+            Assert.Equal(EEmployeeAction.Move, budi.getData().getCurrentAction());
+            Assert.Equal(EEmployeeAction.Idle, budi.getData().peekNextAction().getAction());
             run("wait 1.5");
-            Assert.Equal(EEmployeeAction.Idle, sari.getData().getCurrentAction());
-            Assert.InRange(Vector3.Distance(new Vector3(4f, 0f, -3f), sari.transform.position), 0.5f, 3.5f);
+            Assert.Equal(EEmployeeAction.Idle, budi.getData().getCurrentAction());
+            Assert.InRange(Vector3.Distance(new Vector3(4f, 0f, -3f), budi.transform.position), 0.5f, 3.5f);
+        }
+
+        [Fact]
+        public void AfterTheFarmerTheBalanceIsShortOfTheBuildersCostAndHerHireButtonTakesNoClick()
+        {
+            startNewGame();
+            openEmployeeTab();
+            run("click hireButton");
+            run("wait 0.1");
+
+            // The first shown hire button is now Sari's: $400 of the $200 left.
+            UnityEngine.UI.Button sari = Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == "hireButton" && b.gameObject.activeInHierarchy);
+            Assert.False(sari.interactable);
+            run("click hireButton");
+            run("wait 0.1");
+            Assert.False(manager.isEmployeeHired(2));
+            Assert.Equal(200, Seed.Player.toHFS().getMoney());
         }
 
         [Fact]
         public void RoleAndPrioritiesFromThePopupThenFiredEmployeeLeavesAfterTheTask()
         {
             startNewGame();
-            OnlineEmployee sari = hire(2, EEmployeeWorkType.Builder);
+            openEmployeeTab();
+            run("click hireButton");
+            run("wait 0.1");
+            OnlineEmployee budi = Object.FindObjectOfType<OnlineEmployee>();
 
-            manager.changeActiveRole(2, EEmployeeWorkType.Cashier);
-            Assert.Equal(EEmployeeWorkType.Cashier, sari.getActiveRole());
+            manager.changeActiveRole(1, EEmployeeWorkType.Cashier);
+            Assert.Equal(EEmployeeWorkType.Cashier, budi.getActiveRole());
 
-            // The employee panel's prioritize button opens the popup; Harvest first, Planting off.
-            EditPrioritizeView popup = Object.FindObjectOfType<EditPrioritizeView>(true);
-            popup.showPopup(2, "Sari", null, null);
+            // The row's prioritize button opens the popup; Harvest first, Planting off.
+            run("click prioritize_btn");
             run("select priority1/dropdown 2");
             run("wait 0.1");
-            popup.transform.Find("priority2/activeToggle").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
-            popup.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "ok_btn").onClick.Invoke();
-            Assert.Equal(EEmployeeFarmerStats.Harvest, sari.getPrioritizeTask()[0]);
-            Assert.Equal(EEmployeeFarmerStats.Maintenance, sari.getPrioritizeTask()[2]);
-            Assert.Equal(new List<bool> { true, false, true }, sari.getActivePriorities());
-            Assert.Equal(sari.getPrioritizeTask(), Seed.Player.toHFS().getEmployeePrioritizeStats(2));
+            run("click priority2/activeToggle");
+            run("click ok_btn");
+            Assert.Equal(EEmployeeFarmerStats.Harvest, budi.getPrioritizeTask()[0]);
+            Assert.Equal(EEmployeeFarmerStats.Maintenance, budi.getPrioritizeTask()[2]);
+            Assert.Equal(new List<bool> { true, false, true }, budi.getActivePriorities());
+            Assert.Equal(budi.getPrioritizeTask(), Seed.Player.toHFS().getEmployeePrioritizeStats(1));
+            Assert.Contains("Budi | Rookie | Harvest", screenText());
 
-            manager.fireEmployee(2, true);
-            Assert.True(manager.isEmployeeHired(2));
+            run("click fireButton");
+            run("click yes_btn");
+            Assert.Contains("Firing in progress...", screenText());
+            Assert.True(manager.isEmployeeHired(1));
             run("wait 6");
-            Assert.False(manager.isEmployeeHired(2));
-            Assert.True(sari == null);
-            Assert.Contains("Sari left the job.", screenText());
+            Assert.False(manager.isEmployeeHired(1));
+            Assert.True(budi == null);
+            Assert.Contains("Budi left the job.", screenText());
+            Assert.DoesNotContain("Fire Employee", screenText());
         }
 
         [Fact]

@@ -49,6 +49,15 @@ namespace Aquaponics.Tests.Staff
             return Object.FindObjectsOfType<OnlineEmployee>().Single(e => e.getData().getPersistentId() == _persistentId);
         }
 
+        /// <summary>The tablet opened on its Employee tab: a row per employee of the catalogue.</summary>
+        protected void openEmployeeTab()
+        {
+            run("action UI/ToggleTablet");
+            run("wait 0.1");
+            run("click employeeButton/tab_btn");
+            run("wait 0.1");
+        }
+
         /// <summary>Runs the game until the employee's current action is that one (at most that many seconds).</summary>
         protected void waitFor(OnlineEmployee _employee, EEmployeeAction _action, float _seconds)
         {
