@@ -17,7 +17,6 @@ using Aquaponics.Rack.Data;
 using Aquaponics.Tablet;
 using Aquaponics.UnlockSystem;
 using ChartGraph;
-using Hydroponic.EmployeeSystem;
 using Nutrient;
 using Quantum.Seed.Modules.PlotTree;
 using UnityEngine;
@@ -62,7 +61,7 @@ namespace Host
             Add<UnlockManager>(unlocks);
         }
 
-        /// <summary>The tablet's panels: My Story, the shops (with the scene's databases), cashflow, feedback, employees.</summary>
+        /// <summary>The tablet's panels: My Story, the shops (with the scene's databases), cashflow, feedback (employees: the staff area's).</summary>
         private static void tabletPanels(TabletView tablet)
         {
             myStoryPanel(slot(tablet, "myStoryPanel"));
@@ -77,7 +76,6 @@ namespace Host
             GameObject cashflow = slot(tablet, "cashflowPanel");
             Add<CashflowPanel>(cashflow, ("chartGraph", Make("chartGraph", cashflow.transform).AddComponent<WindowGraph>()));
             Add<FeedbackPanel>(slot(tablet, "feedbackFormPanel"));
-            employeePanel(slot(tablet, "employeePanel"));
         }
 
         /// <summary>
@@ -94,6 +92,7 @@ namespace Host
             dialogs(ui);
             TabletView tablet = Add<TabletView>(Make("Tablet", ui));
             tabletPanels(tablet);
+            employeePanel(slot(tablet, "employeePanel"), employeeDatabase());
             if (!Parts.Contains(typeof(Hydroponic.DailyReport.SingleContentReport)))
             {
                 Parts.Add(typeof(Hydroponic.DailyReport.SingleContentReport));
@@ -183,19 +182,6 @@ namespace Host
                 Add<TItem>(item);
             }
             Add<TPanel>(_panel, _database, (_itemField, item));
-        }
-
-        /// <summary>
-        /// The employee tab is the staff area's panel; its builder (run after this one) does not complete it yet
-        /// (no row prefab, no catalogue), so here it gets the panel with an empty database, so that the tablet
-        /// can switch its tabs.
-        /// </summary>
-        private static void employeePanel(GameObject _panel)
-        {
-            if (_panel.GetComponent<ITabletPanelView>() == null)
-            {
-                Add<EmployeeManagePanel>(_panel, ("databaseEmployee", asset<EmployeeDatabase>()));
-            }
         }
 
         /// <summary>The object in one of the tablet's panel fields.</summary>
