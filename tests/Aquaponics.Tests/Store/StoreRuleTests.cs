@@ -151,5 +151,36 @@ namespace Aquaponics.Tests.Store
             Assert.Contains("Your balance is not enough.", GameObject.Find("GlobalConfirmation").GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text));
             Assert.Equal(500, money);
         }
+
+        /// <summary>
+        /// A container box from the tablet's rack shop, carried: holding Interact on a harvest box collects its
+        /// goods (bok choy, one commodity), until the container's 8 are full ("Your container box is full.").
+        /// </summary>
+        [Fact]
+        public void AContainerBoxCollectsHarvestBoxesUntilItIsFull()
+        {
+            startNewGame();
+            run("action UI/ToggleTablet");
+            run("click buyRackButton/tab_btn");
+            run("click buyButton#3");
+            run("wait 0.5");
+            run("action UI/ToggleTablet");
+            run("wait 0.3");
+            run("goto ContainerBox(Clone)");
+            run("aim ContainerBox(Clone)/Interactable");
+            run("action Player/Interact");
+            run("wait 1.5");
+            Aquaponics.Box.BoxObject container = Object.FindObjectsOfType<Aquaponics.Box.BoxObject>().Single(b => b.getBoxType() == Aquaponics.Box.Data.EBoxType.Container);
+
+            run("goto InitBoxPoint1");
+            run("action Player/Interact 2");
+            run("wait 3");
+            Assert.Equal(8, container.getCommodityCount());
+            run("goto InitBoxPoint2");
+            run("action Player/Interact 2");
+            run("wait 1");
+            Assert.Equal(8, container.getCommodityCount());
+            Assert.Contains("Your container box is full.", texts("Notifications"));
+        }
     }
 }
