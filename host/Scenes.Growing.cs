@@ -1,4 +1,4 @@
-// The gameplay scene's growing area: the construction system with its loading dock and a growbed kit,
+// The gameplay scene's growing area: the construction system with its loading dock and its kit catalogue,
 // the growbed manager and the player's growbed mediator, the commodity, growbed, box and nutrient
 // databases with their entries, the box and nutrient managers, the analytics views, and the prefabs
 // they instantiate (growbed, commodity, kit, clone part, boxes, nutrient, fish). Art is blank: a model
@@ -118,9 +118,6 @@ namespace Host
 
             // A free spot in the greenhouse to move a growbed to.
             Make("GrowbedSpot", world).transform.position = new Vector3(3f, 0f, 3f);
-            Add<GrowingDelivery>(Make("GrowingDelivery", world),
-                ("constructionSystem", constructionSystem), ("nutrientManager", nutrientManager), ("nutrientPoints", nutrientPoints),
-                ("seedBoxPoints", seedBoxPoints), ("fryBoxPoints", fryBoxPoints));
         }
 
         /// <summary>Where the story's first game lays out the store's filled harvest boxes.</summary>
@@ -475,37 +472,6 @@ namespace Host
                 points.Add(point.transform);
             }
             return Add<DeployPoint>(go, ("deployPoints", points));
-        }
-    }
-
-    /// <summary>
-    /// The growing area's start stock on a new game, delivered through the calls the tablet's shops end
-    /// in (without their price): once the host runs, one growbed kit to the loading dock, one nutrient,
-    /// one seed box and one fry box to their delivery spots. A loaded game, which has its own, gets nothing.
-    /// </summary>
-    public class GrowingDelivery : MonoBehaviour
-    {
-        [SerializeField] private ConstructionSystemManager constructionSystem;
-        [SerializeField] private NutrientManager nutrientManager;
-        [SerializeField] private DeployPoint nutrientPoints;
-        [SerializeField] private DeployPoint seedBoxPoints;
-        [SerializeField] private DeployPoint fryBoxPoints;
-
-        private System.Collections.IEnumerator Start()
-        {
-            yield return new WaitUntil(() => NetworkServer.active);
-            yield return new WaitForSeconds(0.5f);
-            if (Quantum.Core.Data.Transient.Transient<ConstructionItemTransient>.isNotEmpty()
-                || Quantum.Core.Data.Transient.Transient<AquaponicsGrowbedTransient>.isNotEmpty())
-            {
-                yield break;
-            }
-            constructionSystem.deployItemOnLoadingDock(1);
-            nutrientManager.cmd_deployNutrient(1, nutrientPoints.getRoundRobinDeployPoint().position);
-            // A seed box of romaine lettuce and a fry box of tilapia, as the seed shop delivers them.
-            Aquaponics.Market.BoxToRackMediator boxToRack = FindObjectOfType<Aquaponics.Market.BoxToRackMediator>();
-            boxToRack.deployBoxSeed(seedBoxPoints.getRoundRobinDeployPoint().position, 1, 1);
-            boxToRack.deployBoxSeed(fryBoxPoints.getRoundRobinDeployPoint().position, 2, 8);
         }
     }
 }

@@ -39,6 +39,39 @@ namespace Aquaponics.Tests.Game
             run("wait 0.3");
         }
 
+        /// <summary>
+        /// Buys from the tablet's shops as the player does: a small growbed kit (100, to the loading dock),
+        /// romaine seed boxes (5 a box), tilapia fry boxes (10 a box) and basic nutrients (20 each), to
+        /// their delivery spots. A new game has none of them.
+        /// </summary>
+        protected void buy(bool _kit = false, int _seedBoxes = 0, int _fryBoxes = 0, int _nutrients = 0)
+        {
+            run("action UI/ToggleTablet");
+            if (_kit)
+            {
+                run("click buyGrowbedButton/tab_btn");
+                clickBuy();
+            }
+            foreach ((string shop, int amount) in new[] { ("buySeedButton", _seedBoxes), ("buyFishButton", _fryBoxes), ("buyNutrientButton", _nutrients) })
+            {
+                if (amount > 0)
+                {
+                    run("click " + shop + "/tab_btn");
+                    run("type inputNumber_text " + amount);
+                    clickBuy();
+                }
+            }
+            run("action UI/ToggleTablet");
+        }
+
+        /// <summary>Buys in the open shop tab and closes its "Buy Item Success".</summary>
+        private void clickBuy()
+        {
+            run("click buyButton");
+            run("wait 0.5");
+            run("click yes_btn");
+        }
+
         /// <summary>Runs a typed command; it must be understood and done.</summary>
         protected void run(string _line)
         {

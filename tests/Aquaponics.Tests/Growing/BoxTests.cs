@@ -10,11 +10,12 @@ namespace Aquaponics.Tests.Growing
 {
     public class BoxTests : GrowingFixture
     {
-        /// <summary>Job 27: a delivered seed box taken into the hands with its info view, then put down where aimed.</summary>
+        /// <summary>Job 27: a bought seed box taken into the hands with its info view, then put down where aimed.</summary>
         [Fact]
         public void ABoxIsTakenWithItsInfoAndPutDown()
         {
             startNewGame();
+            buy(_seedBoxes: 1);
             BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.name == "SeedBox(Clone)");
             Assert.Equal(8, box.getCommodityCount());
             take("SeedBox(Clone)");
@@ -33,6 +34,7 @@ namespace Aquaponics.Tests.Growing
         public void SavedBoxesAreLoadedBack()
         {
             startNewGame();
+            buy(_seedBoxes: 1, _fryBoxes: 1);
             take("SeedBox(Clone)");
             putDownAt("GrowbedSpot");
             run("action UI/TogglePauseMenu");

@@ -8,11 +8,12 @@ namespace Aquaponics.Tests.Growing
 {
     public class ConstructionTests : GameFixture
     {
-        /// <summary>Job 20: the kit on the loading dock, each part carried to its silhouette, then the growbed.</summary>
+        /// <summary>Job 20: the bought kit on the loading dock, each part carried to its silhouette, then the growbed.</summary>
         [Fact]
-        public void TheDeliveredKitIsBuiltPartByPartIntoAGrowbed()
+        public void TheBoughtKitIsBuiltPartByPartIntoAGrowbed()
         {
             startNewGame();
+            buy(_kit: true);
             ConstructionItem kit = Object.FindObjectOfType<ConstructionItem>();
             Assert.NotNull(kit);
             string[] parts = { "Frame", "Bed", "Tank" };

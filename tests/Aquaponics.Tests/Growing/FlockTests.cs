@@ -13,6 +13,7 @@ namespace Aquaponics.Tests.Growing
         public void StockedFrySwimInsideTheTank()
         {
             startWithGrowbed();
+            buy(_fryBoxes: 1);
             take("FryBox(Clone)");
             clickAt("FishTank");
             FlockManager flock = growbed.GetComponentInChildren<FlockManager>();

@@ -41,6 +41,7 @@ namespace Aquaponics.Tests.Growing
         public void AGrowbedWithCommoditiesIsNotSold()
         {
             startWithGrowbed();
+            buy(_fryBoxes: 1);
             take("FryBox(Clone)");
             clickAt("FishTank");
             putDownAt("FryBoxDeployPoint_2");

@@ -9,13 +9,14 @@ namespace Aquaponics.Tests.Growing
 {
     /// <summary>
     /// A new game with the growing area's objects; a built growbed comes from the growbed manager's
-    /// own deploy command (what a completed kit calls), the rest from typed commands.
+    /// own deploy command (what a completed kit calls), the rest from typed commands (boxes and
+    /// nutrients bought from the tablet).
     /// </summary>
     public abstract class GrowingFixture : GameFixture
     {
         protected InteractableGrowbedItem growbed;
 
-        /// <summary>New game, then a small growbed placed as a completed kit places it (away from the delivered kit).</summary>
+        /// <summary>New game, then a small growbed placed as a completed kit places it (away from the loading dock).</summary>
         protected void startWithGrowbed()
         {
             // Seeded as the host's --seed does, so each run repeats (health at planting, sickness, special rolls).
@@ -51,9 +52,10 @@ namespace Aquaponics.Tests.Growing
             run("wait " + _seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        /// <summary>Plants the seed box's seedlings in the growbed's plant spots.</summary>
+        /// <summary>Buys a seed box and plants its seedlings in the growbed's plant spots.</summary>
         protected void plantSeeds()
         {
+            buy(_seedBoxes: 1);
             take("SeedBox(Clone)");
             clickAt("PlantSlot1");
             putDownAt("SeedBoxDeployPoint_2");

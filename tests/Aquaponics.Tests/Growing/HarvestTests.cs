@@ -22,7 +22,8 @@ namespace Aquaponics.Tests.Growing
             startWithGrowbed();
             plantSeeds();
             run("wait 17");
-            int ready = commodities(ECommodityType.Plant).Count(p => p.isReadyToHarvest());
+            // A box holds one quality: the regular grown ones (a plant may have turned special).
+            int ready = commodities(ECommodityType.Plant).Count(p => p.isReadyToHarvest() && !p.getTransient().isSpecial());
             Assert.True(ready > 0);
 
             run("goto NewHarvestBox");
@@ -32,7 +33,7 @@ namespace Aquaponics.Tests.Growing
             BoxObject box = Object.FindObjectsOfType<BoxObject>().Single(b => b.getBoxType() == EBoxType.Harvest && b.getOwner() != null);
             Assert.Contains("Empty box", text("BoxInfo(Clone)"));
 
-            InteractableCommodity first = commodities(ECommodityType.Plant).First(p => p.isReadyToHarvest());
+            InteractableCommodity first = commodities(ECommodityType.Plant).First(p => p.isReadyToHarvest() && !p.getTransient().isSpecial());
             clickAt("PlantSlot" + first.getTransient().getSlotId());
             Assert.Equal(ready, box.getCommodityCount());
             Assert.Equal(1, box.getTransient().getCommodityId());

@@ -11,6 +11,7 @@ namespace Aquaponics.Tests.Growing
         public void TheHeldNutrientIsPouredIntoTheTankAndItsEffectsApplied()
         {
             startWithGrowbed();
+            buy(_nutrients: 1);
             NutrientObject nutrient = Object.FindObjectOfType<NutrientObject>();
             Assert.Equal(4, nutrient.getTransient().getNutrientCount());
             run("goto Nutrient(Clone)");
@@ -34,6 +35,7 @@ namespace Aquaponics.Tests.Growing
         public void NutrientIsNotPutOnAPlantSpot()
         {
             startWithGrowbed();
+            buy(_nutrients: 1);
             run("goto Nutrient(Clone)");
             run("aim Nutrient(Clone)");
             run("action Player/Interact");

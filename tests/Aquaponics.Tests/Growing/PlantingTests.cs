@@ -10,6 +10,7 @@ namespace Aquaponics.Tests.Growing
         public void SeedlingsAndFryArePlantedFromTheHeldBoxes()
         {
             startWithGrowbed();
+            buy(_seedBoxes: 1, _fryBoxes: 1);
             take("SeedBox(Clone)");
             clickAt("PlantSlot1");
             Assert.Equal(4, commodities(ECommodityType.Plant).Length);
@@ -28,6 +29,7 @@ namespace Aquaponics.Tests.Growing
         public void SeedlingsAreNotPutInTheFishTank()
         {
             startWithGrowbed();
+            buy(_seedBoxes: 1);
             take("SeedBox(Clone)");
             clickAt("FishTank");
             Assert.Empty(growbedData.getCommodities());

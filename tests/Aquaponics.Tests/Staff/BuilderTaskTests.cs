@@ -1,8 +1,6 @@
-using Aquaponics.Clock;
 using Aquaponics.ConstructionSystem;
 using Aquaponics.InteractableGrowbed;
 using Hydroponic.EmployeeSystem;
-using Mirror;
 using UnityEngine;
 using Xunit;
 
@@ -11,30 +9,17 @@ namespace Aquaponics.Tests.Staff
     public class BuilderTaskTests : StaffFixture
     {
         /// <summary>
-        /// Job 37: a builder hired before the new game's kit arrives on the loading dock (half a
-        /// second after the host starts) is handed the kit as it spawns and builds it part by part.
+        /// Job 37: a hired builder is handed the kit the player then buys from the tablet as it arrives on
+        /// the loading dock, and builds it part by part.
         /// </summary>
         [Fact]
-        public void HiredBuilderBuildsTheDeliveredKit()
+        public void HiredBuilderBuildsTheBoughtKit()
         {
             // Seeded as the host's --seed does: the stroll the builder starts with is random.
             Random.InitState(1);
-            boot();
-            run("click newGameButton");
-            OnlineEmployee sari = null;
-            for (int frame = 0; frame < 30 && Object.FindObjectOfType<ConstructionItem>() == null; frame++)
-            {
-                if (ClockManager.getInstance().isPaused())
-                {
-                    Aquaponics.Player.HFSPlayerManagerExtensions.toHFS(Quantum.Seed.Facades.Seed.Player).setStoreOpen(true);
-                    ClockManager.getInstance().resume();
-                }
-                if (sari == null && NetworkServer.active && manager != null)
-                {
-                    sari = hire(2, EEmployeeWorkType.Builder);
-                }
-                run("wait 0.03");
-            }
+            startNewGame();
+            OnlineEmployee sari = hire(2, EEmployeeWorkType.Builder);
+            buy(_kit: true);
             ConstructionItem kit = Object.FindObjectOfType<ConstructionItem>();
             Assert.NotNull(kit);
             // The builder walks to the dock and attaches a part a second until the growbed stands.

@@ -14,13 +14,14 @@ namespace Aquaponics.Tests.Staff
     public class FarmerTaskTests : StaffFixture
     {
         /// <summary>
-        /// A new game with a growbed placed as a completed kit places it (away from the delivered kit),
-        /// then moved by the player to a free spot: farmers are offered only growbeds moved once.
+        /// A new game with a seed box and a fry box bought from the tablet and a growbed placed as a completed
+        /// kit places it, then moved by the player to a free spot: farmers are offered only growbeds moved once.
         /// </summary>
         private InteractableGrowbedItem startWithGrowbed()
         {
             Random.InitState(1);
             startNewGame();
+            buy(_seedBoxes: 1, _fryBoxes: 1);
             Object.FindObjectOfType<InteractableGrowbedManager>().cmdDeployItem(1, new Vector3(2f, 0f, 6f), Quaternion.identity);
             run("wait 0.1");
             run("goto Growbed(Clone)");
@@ -33,7 +34,7 @@ namespace Aquaponics.Tests.Staff
             return Object.FindObjectOfType<InteractableGrowbedItem>();
         }
 
-        /// <summary>Job 37: a hired farmer takes the delivered seed box and plants its seedlings in the empty growbed.</summary>
+        /// <summary>Job 37: a hired farmer takes the bought seed box and plants its seedlings in the empty growbed.</summary>
         [Fact]
         public void HiredFarmerPlantsFromTheSeedBoxIntoTheEmptyGrowbed()
         {
@@ -52,9 +53,9 @@ namespace Aquaponics.Tests.Staff
         }
     
         /// <summary>
-        /// The task choice by priority: with an infected seedling and empty plant spots beside the
-        /// seed box, the farmer's first priority decides (as the prioritize popup sets it before the
-        /// hire): Maintenance first (the default) removes the infected plant, Planting first plants.
+        /// The task choice by priority: with an infected seedling and the fish tank empty beside the
+        /// fry box, the farmer's first priority decides (as the prioritize popup sets it before the
+        /// hire): Maintenance first (the default) removes the infected plant, Planting first stocks fry.
         /// </summary>
         [Theory]
         [InlineData(0, EEmployeeAction.RemoveInfectedCommodity)]

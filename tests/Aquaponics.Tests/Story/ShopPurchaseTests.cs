@@ -56,15 +56,11 @@ namespace Aquaponics.Tests.Story
             Assert.Equal(boxes + 2, seedBoxes(TILAPIA));
         }
 
-        /// <summary>
-        /// A small growbed kit (100): taken, and a kit delivered to the loading dock. The new game's own kit is
-        /// set aside first, as the dock takes one unfinished kit at a time.
-        /// </summary>
+        /// <summary>A small growbed kit (100): taken, and a kit delivered to the loading dock.</summary>
         [Fact]
         public void TheGrowbedShopDeliversAKitToTheLoadingDockAndTakesItsPrice()
         {
             startStory();
-            Object.FindObjectOfType<ConstructionItem>().transform.position = new Vector3(20f, 0f, 20f);
             int before = money;
 
             run("action UI/ToggleTablet");
@@ -73,8 +69,8 @@ namespace Aquaponics.Tests.Story
             run("wait 0.5");
 
             Assert.Equal(before - 100, money);
-            Assert.Contains(Object.FindObjectsOfType<ConstructionItem>(), kit => kit.transform.position == Host.Scenes.LOADING_DOCK);
-            Assert.Equal(2, ConstructionItemTransient.count());
+            Assert.Equal(Host.Scenes.LOADING_DOCK, Object.FindObjectOfType<ConstructionItem>().transform.position);
+            Assert.Equal(1, ConstructionItemTransient.count());
         }
 
         /// <summary>A plant shelf (100): taken, and a shelf on the rack dock.</summary>
