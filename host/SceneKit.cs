@@ -26,7 +26,8 @@ namespace Host
         {
             typeof(Aquaponics.Cashier.CashierMachine.StoreLevel), typeof(Aquaponics.Cashier.CashierMachine.StoreBalance),
             typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView),
-            typeof(Aquaponics.Tablet.SingleEmployeeStatsBar), typeof(Aquaponics.Tablet.SingleEmployeeRoleDropdown)
+            typeof(Aquaponics.Tablet.SingleEmployeeStatsBar), typeof(Aquaponics.Tablet.SingleEmployeeRoleDropdown),
+            typeof(Hydroponic.DailyReport.SingleContentReport)
         };
 
         /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>

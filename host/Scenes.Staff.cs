@@ -125,10 +125,6 @@ namespace Host
         {
             if (dailyReport.scene != scene || dailyReport.mediator == null)
             {
-                if (!Parts.Contains(typeof(SingleContentReport)))
-                {
-                    Parts.Add(typeof(SingleContentReport));
-                }
                 DailyReportView view = Add<DailyReportView>(Make("DailyReport", scene.ui));
                 dailyReport = (scene, Add<DailyReportToFarmStoreMediator>(Make("DailyReportMediator", scene.world.transform), ("dailyReportView", view)));
             }

@@ -52,7 +52,7 @@ namespace Host
 
         static partial void buildStore(Gameplay scene)
         {
-            foreach (System.Type part in new[] { typeof(CashierPriceItem), typeof(TitleCashierSlotItem), typeof(SingleStepperNumberWithInput), typeof(SingleContentReport) })
+            foreach (System.Type part in new[] { typeof(CashierPriceItem), typeof(TitleCashierSlotItem), typeof(SingleStepperNumberWithInput) })
             {
                 if (!Parts.Contains(part))
                 {

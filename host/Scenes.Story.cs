@@ -93,10 +93,6 @@ namespace Host
             TabletView tablet = Add<TabletView>(Make("Tablet", ui));
             tabletPanels(tablet);
             employeePanel(slot(tablet, "employeePanel"), employeeDatabase());
-            if (!Parts.Contains(typeof(Hydroponic.DailyReport.SingleContentReport)))
-            {
-                Parts.Add(typeof(Hydroponic.DailyReport.SingleContentReport));
-            }
             Hydroponic.DailyReport.DailyReportView report = Add<Hydroponic.DailyReport.DailyReportView>(Make("DailyReport", ui));
             Add<ProxySceneTestTablet>(root, ("plotTreeDatabase", ScriptableObject.CreateInstance<PlotTreeDatabase>()));
             Add<TestTabletView>(Make("TestTabletView", root.transform), ("tabletView", tablet), ("dailyReportView", report));
