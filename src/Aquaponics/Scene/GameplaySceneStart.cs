@@ -29,20 +29,23 @@ namespace Aquaponics.Scene
         protected override void onStart()
         {
             base.onStart();
+            StartCoroutine(startGame());
+        }
+
+        /// <summary>
+        /// The host starts once every object of the scene has started (the doors make their
+        /// interactables at their start, which the farm store locks when it starts on the server).
+        /// The clock one frame later, so every view of the scene has subscribed when it first
+        /// publishes (the objective view too, which hides itself at its start).
+        /// </summary>
+        private IEnumerator startGame()
+        {
+            yield return null;
             Seed.Session.start();
             Seed.Player.load();
             Seed.NetworkManager.load();
             Seed.NetworkManager.startHost();
             DDOLSingleton<PlayerStateManager>.getInstance().initState();
-            StartCoroutine(startClock());
-        }
-
-        /// <summary>
-        /// One frame later, so every view of the scene has subscribed when the clock first
-        /// publishes (the objective view too, which hides itself at its start).
-        /// </summary>
-        private IEnumerator startClock()
-        {
             yield return null;
             PlotTreeMediatorHFS.getInstance().activatePlotTree();
             ClockManager.getInstance().activate();

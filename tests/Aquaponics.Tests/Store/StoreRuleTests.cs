@@ -152,6 +152,23 @@ namespace Aquaponics.Tests.Store
             Assert.Equal(500, money);
         }
 
+        /// <summary>At a new game's 07:00 the doors ask nothing before the story's claim; then the store door opens the store.</summary>
+        [Fact]
+        public void TheDoorsWaitForTheStory()
+        {
+            startNewGame();
+            run("goto StoreDoorClosed");
+            run("action Player/Interact");
+            run("wait 0.3");
+            run("goto GreenhouseDoorClosed");
+            run("action Player/Interact");
+            run("wait 0.3");
+            Assert.DoesNotContain("Open", texts("GlobalConfirmation"));
+
+            openStore();
+            Assert.True(Seed.Player.toHFS().isStoreOpen());
+        }
+
         /// <summary>
         /// A container box from the tablet's rack shop, carried: holding Interact on a harvest box collects its
         /// goods (bok choy, one commodity), until the container's 8 are full ("Your container box is full.").
