@@ -357,6 +357,9 @@ namespace Host
             {
                 GameObject go = new GameObject(name);
                 go.AddComponent<NetworkIdentity>();
+                // The kit's space, found by the loading dock's overlap check ("Ignore Raycast": the aim casts pass through).
+                go.layer = 2;
+                Add<BoxCollider>(go, ("m_Size", new Vector3(2f, 1.2f, 1f)), ("m_Center", new Vector3(0f, 0.6f, 0f)));
                 GameObject deploy = new GameObject("PartDeployPoint");
                 deploy.transform.SetParent(go.transform, false);
                 deploy.transform.localPosition = new Vector3(0f, 0f, -2.5f);

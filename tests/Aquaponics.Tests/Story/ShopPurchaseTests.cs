@@ -73,6 +73,26 @@ namespace Aquaponics.Tests.Story
             Assert.Equal(1, ConstructionItemTransient.count());
         }
 
+        /// <summary>A second small kit while the first stands unbuilt on the loading dock: refused, nothing taken or delivered.</summary>
+        [Fact]
+        public void ASecondKitIsRefusedWhileTheFirstIsUnbuilt()
+        {
+            startStory();
+            run("action UI/ToggleTablet");
+            run("click buyGrowbedButton/tab_btn");
+            run("click buyButton");
+            run("wait 0.5");
+            run("click yes_btn");
+            int before = money;
+
+            run("click buyButton");
+            run("wait 0.5");
+
+            Assert.True(shownText("Please complete your unfinished growbed first"));
+            Assert.Equal(before, money);
+            Assert.Single(Object.FindObjectsOfType<ConstructionItem>());
+        }
+
         /// <summary>A plant shelf (100): taken, and a shelf on the rack dock.</summary>
         [Fact]
         public void TheRackShopPutsAShelfOnTheRackDockAndTakesItsPrice()
