@@ -430,8 +430,8 @@ namespace Host
                 else
                 {
                     Add<BoxObject>(go);
-                    Add<Aquaponics.Market.CommoditySynchronizer.BoxCommoditySynchronizer>(go, ("databaseCommodity", commodities));
                 }
+                Add<Aquaponics.Market.CommoditySynchronizer.BoxCommoditySynchronizer>(go, ("databaseCommodity", commodities));
                 return go;
             }
         }

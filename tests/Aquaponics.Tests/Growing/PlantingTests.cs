@@ -1,4 +1,6 @@
 using Aquaponics.Commodity;
+using Aquaponics.InteractableGrowbed;
+using UnityEngine;
 using Xunit;
 
 namespace Aquaponics.Tests.Growing
@@ -22,6 +24,27 @@ namespace Aquaponics.Tests.Growing
             Assert.Equal(6, commodities(ECommodityType.Fish).Length);
             Assert.Equal(10, growbedData.getCommodities().Count);
             Assert.Contains("Tilapia (2/8)", text("BoxInfo(Clone)"));
+        }
+
+        /// <summary>A fry box left at 2/8 stocks its two fry into a second growbed, and no more.</summary>
+        [Fact]
+        public void APartUsedFryBoxStocksOnlyTheFryLeftInIt()
+        {
+            startWithGrowbed();
+            buy(_fryBoxes: 1);
+            take("FryBox(Clone)");
+            clickAt("FishTank");
+            Assert.Contains("Tilapia (2/8)", text("BoxInfo(Clone)"));
+            putDownAt("FryBoxDeployPoint_2");
+
+            Object.FindObjectOfType<InteractableGrowbedManager>().cmdDeployItem(1, Host.Scenes.LOADING_DOCK, Quaternion.identity);
+            run("wait 0.1");
+            take("FryBox(Clone)");
+            run("goto FishTank#2");
+            run("action Player/Interact");
+            run("wait 2");
+            Assert.Equal(8, Object.FindObjectsOfType<InteractableCommodity>().Length);
+            Assert.Contains("Empty box (0/8)", text("BoxInfo(Clone)"));
         }
 
         /// <summary>Seedlings go only into plant spots.</summary>
