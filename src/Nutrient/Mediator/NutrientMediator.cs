@@ -248,7 +248,7 @@ namespace Nutrient.Mediator
         {
             var nutrientTransform = _nutrientObject.getTransform();
             player.getCharacter().carryingObject(_nutrientObject.getGameObject(), EEquipmentPoint.RightHand,
-                EAnimationParameter.CarryTwoHand);
+                EAnimationParameter.CarryTwoHand, false);
 
             var takePoint = player.getCharacter().getCharacterPointTransform(EEquipmentPoint.RightHand);
 

@@ -30,6 +30,26 @@ namespace Aquaponics.Tests.Growing
             Assert.False(nutrient);
         }
 
+        /// <summary>Job 23: a nutrient with its uses left, put down, lands where the camera aims and keeps its count.</summary>
+        [Fact]
+        public void ANutrientWithUsesLeftPutDownStaysWithItsCount()
+        {
+            startNewGame();
+            buy(_nutrients: 1);
+            NutrientObject nutrient = Object.FindObjectOfType<NutrientObject>();
+            run("goto Nutrient(Clone)");
+            run("aim Nutrient(Clone)");
+            run("action Player/Interact");
+            run("wait 1");
+            run("goto NutrientDeployPoint_3");
+            run("aim NutrientDeployPoint_3");
+            run("action Player/ReleaseCarryingObject");
+            run("wait 1.5");
+            Assert.True(nutrient);
+            Assert.Null(nutrient.transform.parent);
+            Assert.Equal(4, nutrient.getTransient().getNutrientCount());
+        }
+
         /// <summary>Nutrients go only into the water.</summary>
         [Fact]
         public void NutrientIsNotPutOnAPlantSpot()
