@@ -10,10 +10,6 @@ namespace Aquaponics.Tests.PlayerModule
 {
     public class PlayerDataNetworkCodeTests : PlayerHostFixture
     {
-        /// <summary>
-        /// src/Mirror/GeneratedNetworkCode.cs stays out of the build while Aquaponics.Box.BoxObject
-        /// does not compile; until then no writer or reader is registered.
-        /// </summary>
         [Fact]
         public void OnlinePlayerDataTravelsThroughTheGeneratedWritersAndReaders()
         {
