@@ -27,7 +27,9 @@ namespace Host
             typeof(Aquaponics.Cashier.CashierMachine.StoreLevel), typeof(Aquaponics.Cashier.CashierMachine.StoreBalance),
             typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView),
             typeof(Aquaponics.Tablet.SingleEmployeeStatsBar), typeof(Aquaponics.Tablet.SingleEmployeeRoleDropdown),
-            typeof(Hydroponic.DailyReport.SingleContentReport)
+            typeof(Hydroponic.DailyReport.SingleContentReport), typeof(Aquaponics.GrowbedAnalytics.GrowbedAnalyticsUIItem),
+            typeof(Aquaponics.Tablet.SingleStepperNumberWithInput), typeof(Aquaponics.Tablet.InfoFullVersionPlot),
+            typeof(Aquaponics.Cashier.CashierMachine.CashierPriceItem), typeof(Aquaponics.Cashier.CashierMachine.TitleCashierSlotItem)
         };
 
         /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>

@@ -35,7 +35,6 @@ namespace Host
 
         static partial void buildGrowing(Gameplay scene)
         {
-            SceneKit.Parts.Add(typeof(GrowbedAnalyticsUIItem));
             Transform world = scene.world.transform;
 
             DatabaseCommodity commodities = databaseCommodity();

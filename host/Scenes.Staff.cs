@@ -135,8 +135,8 @@ namespace Host
 
         /// <summary>
         /// The employee catalogue, one asset for the whole run as in the game's project (the
-        /// manager and the tablet's employee panel take it): one entry per row of DatabaseEmployee.tsv,
-        /// which overrides the entries by key once the database is loaded.
+        /// manager and the tablet's employee panel take it): an entry (id, key, prefab) per row of
+        /// DatabaseEmployee.tsv, which holds the rest.
         /// </summary>
         public static EmployeeDatabase employeeDatabase()
         {
@@ -147,28 +147,11 @@ namespace Host
             GameObject prefab = employeePrefab();
             staffDatabase = ScriptableObject.CreateInstance<EmployeeDatabase>();
             var entries = new List<EmployeePersistent>();
-            (int id, string key, string name, EEmployeeWorkType role, int hireCost, int chapter, int[] stats)[] staff =
-            {
-                // stats: farming, stocking, cashier, builder, hard work, planting, maintenance, harvest
-                (1, "employee_farmer", "Budi", EEmployeeWorkType.Farmer, 300, 1, new[] { 70, 30, 20, 20, 60, 70, 60, 80 }),
-                (2, "employee_builder", "Sari", EEmployeeWorkType.Builder, 400, 1, new[] { 30, 20, 20, 80, 70, 30, 30, 30 }),
-                (3, "employee_cashier", "Tono", EEmployeeWorkType.Cashier, 350, 2, new[] { 20, 40, 80, 20, 50, 20, 20, 20 }),
-            };
-            string[] statFields = { "statFarming", "statStocking", "statCashier", "statBuilder", "statHardWork", "statPlanting", "statMaintenance", "statHarvest" };
-            foreach (var (id, key, name, role, hireCost, chapter, stats) in staff)
+            foreach (string key in new[] { "employee_farmer", "employee_builder", "employee_cashier" })
             {
                 EmployeePersistent entry = ScriptableObject.CreateInstance<EmployeePersistent>();
-                Set(entry, "id", id);
+                Set(entry, "id", entries.Count + 1);
                 Set(entry, "key", key);
-                Set(entry, "employeeName", name);
-                Set(entry, "defaultActiveRole", role);
-                Set(entry, "hireCost", hireCost);
-                Set(entry, "contractDays", 7);
-                Set(entry, "requiredChapterToUnlock", chapter);
-                for (int i = 0; i < statFields.Length; i++)
-                {
-                    Set(entry, statFields[i], stats[i]);
-                }
                 Set(entry, "prefab", prefab);
                 entries.Add(entry);
             }

@@ -1,8 +1,8 @@
 // The store's part of the gameplay scene: the market, racks and their dock, the price tag editor,
 // customers (spawner, manager, prefab), the queue, the till (cash side and card side), the hired
-// cashier, the farm store's doors and sign, their databases and views. Objects another area also
-// needs (box manager, commodity database, growbed and nutrient mediators, day-night, daily report)
-// are taken from the scene when that area built them first, else made here with what the store uses.
+// cashier, the farm store's doors and sign, their databases and views. Growing's objects it also
+// needs (box manager, commodity database, growbed and nutrient mediators) are taken from the scene,
+// the daily report from the staff's dailyReportMediator.
 using System.Collections.Generic;
 using System.Linq;
 using Aquaponics.Box;
@@ -13,7 +13,6 @@ using Aquaponics.Cashier.CashierMachine;
 using Aquaponics.Cashier.CreditCardMachine;
 using Aquaponics.Character;
 using Aquaponics.Commodity;
-using Aquaponics.DayNight;
 using Aquaponics.FarmStore;
 using Aquaponics.FirstPersonSandbox;
 using Aquaponics.InteractableGrowbed;
@@ -52,13 +51,6 @@ namespace Host
 
         static partial void buildStore(Gameplay scene)
         {
-            foreach (System.Type part in new[] { typeof(CashierPriceItem), typeof(TitleCashierSlotItem), typeof(SingleStepperNumberWithInput) })
-            {
-                if (!Parts.Contains(part))
-                {
-                    Parts.Add(part);
-                }
-            }
             Transform store = Make("Store", scene.world.transform).transform;
 
             DatabaseCommodity commodities = scene.databaseCommodity;
@@ -94,7 +86,6 @@ namespace Host
             point(store, "HarvestBoxSpot2", new Vector3(-10f, 0.3f, -0.5f));
             point(store, "ShelfMoveSpot", new Vector3(-3f, 0f, 4.5f));
             point(store, "PriceTagSpot1", new Vector3(1f, 1.4f, 7.6f));
-            point(store, "PriceTagSpot2", new Vector3(3f, 1.4f, 7.6f));
             foreach (GameObject template in templates)
             {
                 Add<RackPersistentReference>(template, ("persistent", racks.getSerializableObjectPersistents().First(r => r.getId() == PLANT_SHELF_ID)));

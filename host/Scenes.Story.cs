@@ -34,9 +34,6 @@ namespace Host
 
         static partial void buildStory(Gameplay scene)
         {
-            Parts.Add(typeof(SingleStepperNumberWithInput));
-            Parts.Add(typeof(InfoFullVersionPlot));
-
             PlotTreeDatabase plotTree = ScriptableObject.CreateInstance<PlotTreeDatabase>();
             ObjectiveView objectives = objectiveView(scene.ui);
             Add<PlotTreeMediatorHFS>(Make("PlotTreeMediator", scene.world.transform),
