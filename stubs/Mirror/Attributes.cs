@@ -28,7 +28,6 @@ namespace Mirror
     public sealed class ClientRpcAttribute : Attribute
     {
         public int channel = 0;
-        public bool includeOwner = true;
     }
 
     [AttributeUsage(AttributeTargets.Method)]

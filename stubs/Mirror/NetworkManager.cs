@@ -49,11 +49,6 @@ namespace Mirror
 
         public NetworkManagerMode mode { get; private set; }
 
-        /// <summary>True if the server runs or the client is connected or connecting.</summary>
-        public bool isNetworkActive => NetworkServer.active || NetworkClient.active;
-
-        public int numPlayers => NetworkServer.connections.Count(kv => kv.Value.identity != null);
-
         public virtual void Awake()
         {
             initializeSingleton();
@@ -175,21 +170,6 @@ namespace Mirror
             }
             NetworkClient.Disconnect();
             onClientDisconnectInternal();
-        }
-
-        /// <summary>Stops the host if one runs and clears the statics (Mirror's reset between play sessions).</summary>
-        public static void ResetStatics()
-        {
-            if (singleton != null)
-            {
-                singleton.StopHost();
-            }
-            NetworkClient.Shutdown();
-            NetworkServer.Shutdown();
-            startPositions.Clear();
-            startPositionIndex = 0;
-            Transport.active = null;
-            singleton = null;
         }
 
         private void setupServer()

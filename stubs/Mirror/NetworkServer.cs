@@ -16,9 +16,6 @@ namespace Mirror
 
         public static bool active { get; private set; }
 
-        /// <summary>True while the host's own client is connected.</summary>
-        public static bool activeHost => localConnection != null;
-
         /// <summary>The server's side of the host's own client.</summary>
         public static NetworkConnectionToClient localConnection { get; private set; }
 
@@ -102,22 +99,6 @@ namespace Mirror
                 return;
             }
             ((Action<NetworkConnectionToClient, T>)handler)(conn, message);
-        }
-
-        public static void SendToAll<T>(T message, int channelId = 0, bool sendToReadyOnly = false) where T : struct, NetworkMessage
-        {
-            if (!active)
-            {
-                Debug.LogWarning("Can not send using NetworkServer.SendToAll<T>(T msg) because NetworkServer is not active");
-                return;
-            }
-            foreach (NetworkConnectionToClient conn in connections.Values.ToList())
-            {
-                if (!sendToReadyOnly || conn.isReady)
-                {
-                    conn.Send(message, channelId);
-                }
-            }
         }
 
         // ---- the host's own client ----

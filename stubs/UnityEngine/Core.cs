@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
 
-        public static float unscaledDeltaTime => deltaTime;
-
-        public static float realtimeSinceStartup => time;
-
         public static int frameCount { get; private set; }
 
         internal static void advance(float step)
@@ -156,17 +152,6 @@ namespace UnityEngine
             File.WriteAllLines(filePath, store().Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
         }
 
-        public static bool HasKey(string key)
-        {
-            return store().ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            store().Remove(key);
-            Save();
-        }
-
         public static void SetInt(string key, int value)
         {
             set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -233,12 +218,6 @@ namespace UnityEngine
             loaded[(path, type)] = asset;
             return asset;
         }
-
-        /// <summary>Registers the asset that Load gives for a path (the host's data assets).</summary>
-        public static void Register(string path, Object asset)
-        {
-            loaded[(path, asset.GetType())] = asset;
-        }
     }
 
     public enum KeyCode
@@ -266,11 +245,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             return up.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key);
         }
 
         /// <summary>The host presses a key (down this frame, held until Release).</summary>

@@ -29,11 +29,6 @@ namespace UnityEngine
             EngineLoop.stopCoroutine(routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            EngineLoop.stopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             EngineLoop.invokeLater(this, methodName, time);

@@ -119,17 +119,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-                parentTransform.children.Add(this);
-            }
-        }
-
-
-
 
         public Transform Find(string path)
         {

@@ -33,27 +33,15 @@ namespace UnityEngine
             set => m_Extents = value * 0.5f;
         }
 
-        public Vector3 min
-        {
-            get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
-        }
+        public Vector3 min => m_Center - m_Extents;
 
-        public Vector3 max
-        {
-            get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
-        }
+        public Vector3 max => m_Center + m_Extents;
 
         public void Encapsulate(Vector3 point)
         {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+            Vector3 low = Vector3.Min(min, point);
+            m_Extents = (Vector3.Max(max, point) - low) * 0.5f;
+            m_Center = low + m_Extents;
         }
 
         public void Encapsulate(Bounds bounds)

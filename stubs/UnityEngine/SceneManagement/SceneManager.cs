@@ -13,11 +13,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-
-        public bool IsValid()
-        {
-            return name != null;
-        }
     }
 
     public enum LoadSceneMode

@@ -37,11 +37,6 @@ namespace Quantum.Seed.Modules.Player
             return playerFactory;
         }
 
-        public PlayerRegistryLogic getPlayerRegistry()
-        {
-            return playerRegistry;
-        }
-
         /// <summary>
         /// Takes the saved offline record, or makes a new one, and follows the local player from
         /// its start (or at once if it has started already). Loading twice does nothing.
@@ -73,11 +68,6 @@ namespace Quantum.Seed.Modules.Player
             }
             localPlayer = null;
             loaded = false;
-        }
-
-        public bool isLoaded()
-        {
-            return loaded;
         }
 
         public string getPlayerName()
