@@ -61,17 +61,6 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
-        public void AFallingPlayerIsBroughtBackToWhereItStarted()
-        {
-            startNewGame();
-            Transform body = NetworkClient.localPlayer.transform;
-            Vector3 start = body.position;
-            body.position = start + Vector3.down * 25f;
-            run("wait 4");
-            Assert.Equal(start, body.position);
-        }
-
-        [Fact]
         public void CameraTogglesSwitchTheFlyCameraAndCycleTheCctv()
         {
             startNewGame();

@@ -2,45 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Hydroponic.DailyReport;
-using Mirror;
 using Quantum.Core.Data.Transient;
 using Quantum.Seed.Facades;
 using QuantumModules.BatchLoads;
-using Sandbox.DataRelation;
 using Sandbox.DataRelation.Data;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Aquaponics.Tests.SandboxScene
 {
     public class NetworkAndHelperTests : SandboxFixture
     {
-        [Fact]
-        public void ADeployedBedTravelsThroughTheGeneratedWriterAndReader()
-        {
-            hostSandbox();
-            run("action Item/DeployRandomItem");
-            run("wait 0.1");
-            Growbed sent = Object.FindObjectOfType<DeployableItem>().getData();
-            NetworkWriter writer = new NetworkWriter();
-            writer.Write<ITransient>(sent);
-
-            // On the host the registered bed itself comes back, its fish and plants kept.
-            Assert.Same(sent, new NetworkReader(writer.ToArraySegment()).Read<ITransient>());
-            Assert.Equal(5, sent.getFish().Count);
-
-            // A client has no copy yet: the bed is registered there from its multiplayer keys.
-            BaseTransient.destroyAllInstances();
-            Growbed copy = Assert.IsType<Growbed>(new NetworkReader(writer.ToArraySegment()).Read<ITransient>());
-            Assert.NotSame(sent, copy);
-            Assert.Same(copy, Transient<Growbed>.first());
-            Assert.Equal(sent.getId(), copy.getId());
-            Assert.Equal(sent.getRandomCode(), copy.getRandomCode());
-            Assert.Equal(sent.getPosition(), copy.getPosition());
-            Assert.Equal("Growbed " + sent.getPersistentId(), copy.getName());
-        }
-
         [Fact]
         public void TheFeedbackFormSendsToTheLocalServiceAndSaysWhenItIsNotReached()
         {

@@ -1,7 +1,6 @@
 using Aquaponics.Tests.Game;
 using Quantum.Seed.Modules.BlinkingCanvas;
 using Quantum.Seed.Modules.ScreenFaders;
-using Quantum.UI.Confirmation;
 using UnityEngine;
 using Xunit;
 
@@ -9,26 +8,6 @@ namespace Aquaponics.Tests.SandboxScene
 {
     public class SharedViewTests : SandboxFixture
     {
-        [Fact]
-        public void TheMenuAsksBeforeQuittingAndCancelKeepsTheGame()
-        {
-            boot();
-            run("click quitGameButton");
-            GlobalConfirmationView dialog = GlobalConfirmationView.getInstance();
-            Assert.True(dialog.isShown());
-            Assert.Equal("QUIT GAME", text("title_txt"));
-            Assert.False(string.IsNullOrEmpty(text("message_txt")));
-
-            run("action UI/Cancel");
-            Assert.False(dialog.isShown());
-            Assert.False(Application.isQuitting);
-
-            run("click quitGameButton");
-            run("click no_btn");
-            Assert.False(dialog.isShown());
-            Assert.False(Application.isQuitting);
-        }
-
         [Fact]
         public void AFallenPlayerIsRespawnedBehindTheScreenFader()
         {

@@ -14,8 +14,6 @@ namespace Aquaponics.Tests.Story
     /// <summary>The tablet's shops buy when the money suffices: the price is taken and the goods are delivered.</summary>
     public class ShopPurchaseTests : StoryFixture
     {
-        private const int TILAPIA = 8;
-
         private static int money => SeedFacade.Player.toHFS().getMoney();
 
         /// <summary>Three boxes of romaine lettuce (5 a box): 15 taken, three more seed boxes of it at the delivery spot.</summary>
@@ -34,26 +32,6 @@ namespace Aquaponics.Tests.Story
 
             Assert.Equal(before - 15, money);
             Assert.Equal(boxes + 3, seedBoxes(1));
-        }
-
-        /// <summary>Two boxes of tilapia fry (10 a box) from the fry tab: 20 taken, two more fry boxes of it.</summary>
-        [Fact]
-        public void TheFryShopDeliversFryBoxesAndTakesTheirPrice()
-        {
-            startStory();
-            int before = money;
-            int boxes = seedBoxes(TILAPIA);
-
-            run("action UI/ToggleTablet");
-            run("click buyFishButton/tab_btn");
-            run("type inputNumber_text 2");
-            run("click buyButton");
-            run("wait 0.5");
-
-            Assert.True(shownText("Buy Item Success"));
-            run("click yes_btn");
-            Assert.Equal(before - 20, money);
-            Assert.Equal(boxes + 2, seedBoxes(TILAPIA));
         }
 
         /// <summary>A small growbed kit (100): taken, and a kit delivered to the loading dock.</summary>

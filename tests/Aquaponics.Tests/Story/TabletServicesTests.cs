@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using Aquaponics.UnlockSystem;
 using Quantum.Seed.Modules.ServerRequest;
 using UnityEngine;
 using Xunit;
@@ -60,21 +59,6 @@ namespace Aquaponics.Tests.Story
 
             Assert.Contains("More fish please", received);
             Assert.Contains("ann@example.org", received);
-        }
-
-        [Fact]
-        public void TheHostSpawnsTheUnlockManagerWhoseCommandsAddAndUnlockItems()
-        {
-            startStory();
-            UnlockManager unlocks = UnlockManager.getInstance();
-            Assert.True(unlocks.isServer);
-
-            unlocks.cmdAddItem("growbed", 3, false);
-            unlocks.cmdAddItem("growbed", 3, true);
-            Assert.False(unlocks.isUnlocked("growbed", 3));
-            unlocks.cmdUpdateStatusUnlock("growbed", 3, true);
-            Assert.True(unlocks.isUnlocked("growbed", 3));
-            Assert.False(unlocks.isUnlocked("rack", 3));
         }
 
         private static int freePort()

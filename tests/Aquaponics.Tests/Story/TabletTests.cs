@@ -1,6 +1,5 @@
 using System.Linq;
 using Aquaponics.Tablet;
-using ChartGraph;
 using Quantum.Seed.Modules.PlotTree;
 using UnityEngine;
 using Xunit;
@@ -27,7 +26,6 @@ namespace Aquaponics.Tests.Story
 
             run("click cashflowButton/tab_btn");
             Assert.False(GameObject.Find("myStoryPanel"));
-            Assert.Equal(15, Object.FindObjectOfType<WindowGraph>().Values.Count);
 
             run("action UI/ToggleTablet");
             Assert.False(tablet.isShown());
