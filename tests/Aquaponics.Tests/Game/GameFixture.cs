@@ -76,6 +76,31 @@ namespace Aquaponics.Tests.Game
             run("action UI/ToggleTablet");
         }
 
+        /// <summary>Builds the bought kit on the loading dock: each part carried to its silhouette.</summary>
+        protected void buildKit()
+        {
+            foreach (string part in new[] { "Frame", "Bed", "Tank" })
+            {
+                run("goto ClonePart(Clone)");
+                run("aim ClonePart(Clone)");
+                run("action Item/PickupItem");
+                run("aim GrowbedKit1(Clone)/Part" + part + "(Clone)");
+                run("action Item/PickupItem");
+            }
+        }
+
+        /// <summary>Holds the growbed to pick it up, drops it at the free spot (3, 0, 3).</summary>
+        protected void moveGrowbed()
+        {
+            run("goto Growbed(Clone)");
+            run("aim Growbed(Clone)/GrowbedModel(Clone)");
+            run("action Player/Interact 2.2");
+            run("goto GrowbedSpot");
+            run("aim GrowbedSpot");
+            run("action Item/PickupItem");
+            run("wait 0.5");
+        }
+
         /// <summary>Buys in the open shop tab and closes its "Buy Item Success".</summary>
         private void clickBuy()
         {

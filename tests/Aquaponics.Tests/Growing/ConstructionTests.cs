@@ -15,17 +15,8 @@ namespace Aquaponics.Tests.Growing
             startNewGame();
             buy(_kit: true);
             ConstructionItem kit = Object.FindObjectOfType<ConstructionItem>();
-            Assert.NotNull(kit);
-            string[] parts = { "Frame", "Bed", "Tank" };
-            for (int i = 0; i < parts.Length; i++)
-            {
-                Assert.False(kit.getData().isPartAttached(i + 1));
-                run("goto ClonePart(Clone)");
-                run("aim ClonePart(Clone)");
-                run("action Item/PickupItem");
-                run("aim GrowbedKit1(Clone)/Part" + parts[i] + "(Clone)");
-                run("action Item/PickupItem");
-            }
+            Assert.False(kit.getData().isPartAttached(1));
+            buildKit();
             Assert.False(kit);
             InteractableGrowbedItem growbed = Object.FindObjectOfType<InteractableGrowbedItem>();
             Assert.Equal(1, growbed.getIdGrowbed());

@@ -7,21 +7,13 @@ namespace Aquaponics.Tests.Growing
 {
     public class GrowbedTests : GrowingFixture
     {
-        /// <summary>Job 21: a storage per slot, then held and dropped at a free spot, then sold empty.</summary>
+        /// <summary>Job 21: a storage per slot, held and dropped at a free spot (the fixture's move), then sold empty.</summary>
         [Fact]
         public void TheGrowbedShowsItsSlotsMovesAndIsSoldWhenEmpty()
         {
             startWithGrowbed();
             Assert.Equal(4, growbed.GetComponentsInChildren<AquaponicsPlantStorage>()[0].getCountContainer());
             Assert.Equal(5, growbed.GetComponentsInChildren<InteractableGrowbedStorageObject>().Length);
-
-            run("goto Growbed(Clone)");
-            run("aim Growbed(Clone)/GrowbedModel(Clone)");
-            run("action Player/Interact 2.2");
-            run("goto GrowbedSpot");
-            run("aim GrowbedSpot");
-            run("action Item/PickupItem");
-            run("wait 0.5");
             Assert.True(Vector3.Distance(new Vector3(3f, 0f, 3f), growbedData.getPosition()) < 0.01f);
             Assert.True(growbedData.isMovedOnce());
 
@@ -33,7 +25,7 @@ namespace Aquaponics.Tests.Growing
             run("click yes_btn");
             run("wait 0.2");
             Assert.False(growbed);
-            Assert.Equal("$600", text("HUDMoney/money_txt"));
+            Assert.Equal("$500", text("HUDMoney/money_txt"));
         }
 
         /// <summary>A growbed with commodities is not sold.</summary>

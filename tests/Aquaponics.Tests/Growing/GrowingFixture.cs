@@ -7,23 +7,20 @@ using UnityEngine;
 
 namespace Aquaponics.Tests.Growing
 {
-    /// <summary>
-    /// A new game with the growing area's objects; a built growbed comes from the growbed manager's
-    /// own deploy command (what a completed kit calls), the rest from typed commands (boxes and
-    /// nutrients bought from the tablet).
-    /// </summary>
+    /// <summary>A new game with the growing area's objects, driven by typed commands (kit, boxes and nutrients bought from the tablet).</summary>
     public abstract class GrowingFixture : GameFixture
     {
         protected InteractableGrowbedItem growbed;
 
-        /// <summary>New game, then a small growbed placed as a completed kit places it (away from the loading dock).</summary>
+        /// <summary>New game, then a small growbed kit bought, built on the loading dock and the growbed moved to a free spot.</summary>
         protected void startWithGrowbed()
         {
             // Seeded as the host's --seed does, so each run repeats (health at planting, sickness, special rolls).
             Random.InitState(1);
             startNewGame();
-            Object.FindObjectOfType<InteractableGrowbedManager>().cmdDeployItem(1, new Vector3(2f, 0f, 6f), Quaternion.identity);
-            run("wait 0.1");
+            buy(_kit: true);
+            buildKit();
+            moveGrowbed();
             growbed = Object.FindObjectOfType<InteractableGrowbedItem>();
         }
 

@@ -6,6 +6,16 @@ namespace Aquaponics.Tests.Growing
 {
     public class NutrientTests : GrowingFixture
     {
+        /// <summary>Takes the bought nutrient and walks round the store sign, which stands between it and the growbed.</summary>
+        private void takeNutrient()
+        {
+            run("goto Nutrient(Clone)");
+            run("aim Nutrient(Clone)");
+            run("action Player/Interact");
+            run("wait 1");
+            run("goto FryBoxDeployPoint_1");
+        }
+
         /// <summary>Job 23: the nutrient picked up, poured into the tank unit by unit, its effects applied, then put down and gone.</summary>
         [Fact]
         public void TheHeldNutrientIsPouredIntoTheTankAndItsEffectsApplied()
@@ -14,10 +24,7 @@ namespace Aquaponics.Tests.Growing
             buy(_nutrients: 1);
             NutrientObject nutrient = Object.FindObjectOfType<NutrientObject>();
             Assert.Equal(4, nutrient.getTransient().getNutrientCount());
-            run("goto Nutrient(Clone)");
-            run("aim Nutrient(Clone)");
-            run("action Player/Interact");
-            run("wait 1");
+            takeNutrient();
             Assert.Contains("Basic Nutrient (x4)", text("BoxInfo(Clone)"));
 
             clickAt("FishTank", 3f);
@@ -36,10 +43,7 @@ namespace Aquaponics.Tests.Growing
         {
             startWithGrowbed();
             buy(_nutrients: 1);
-            run("goto Nutrient(Clone)");
-            run("aim Nutrient(Clone)");
-            run("action Player/Interact");
-            run("wait 1");
+            takeNutrient();
             clickAt("PlantSlot1");
             Assert.Contains("The nutrients can only be placed in water.", text("Notifications"));
             Assert.Equal(0f, growbed.getNutrientPercentageEffect());

@@ -18,7 +18,7 @@ namespace Aquaponics.Tests.Staff
             // Seeded as the host's --seed does: the stroll the builder starts with is random.
             Random.InitState(1);
             startNewGame();
-            OnlineEmployee sari = hire(2, EEmployeeWorkType.Builder);
+            OnlineEmployee sari = hire(2);
             buy(_kit: true);
             ConstructionItem kit = Object.FindObjectOfType<ConstructionItem>();
             Assert.NotNull(kit);

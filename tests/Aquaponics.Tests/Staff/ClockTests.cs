@@ -23,7 +23,6 @@ namespace Aquaponics.Tests.Staff
         public void MinutesCarryIntoHoursAndTheDayEndsAtSevenPmWithTheNightVisuals()
         {
             startNewGame();
-            openStore();
             int ticks = 0;
             DDOLSingleton<GameTickManager>.getInstance().OnTickUpdate += () => ticks++;
             string opened = text("clock_txt");
@@ -49,7 +48,6 @@ namespace Aquaponics.Tests.Staff
         public void SkipNextDayResetsTheHoursToSevenAndResumesTheClock()
         {
             startNewGame();
-            openStore();
             fastClock();
             run("wait 25");
             Assert.True(ClockManager.getInstance().isPaused());

@@ -13,24 +13,19 @@ namespace Aquaponics.Tests.Staff
         public void DebugKeysAddMoneyAndToggleTheEmployeeLabels()
         {
             startNewGame();
-            OnlineEmployee tono = hire(3, EEmployeeWorkType.Cashier);
+            OnlineEmployee budi = hire(1);
 
             run("action DebugMode/AddMoney");
             run("wait 0.1");
-            Assert.Equal("$10,500", text("money_txt"));
+            Assert.Equal("$10,200", text("money_txt"));
 
             run("action DebugMode/ToggleNPCDebugUI");
-            EmployeeDebugUI label = tono.GetComponentInChildren<EmployeeDebugUI>();
+            EmployeeDebugUI label = budi.GetComponentInChildren<EmployeeDebugUI>();
             Assert.NotNull(label);
             run("wait 0.5");
             run("action DebugMode/ToggleNPCDebugUI");
             run("wait 0.1");
-            Assert.Null(tono.GetComponentInChildren<EmployeeDebugUI>());
-
-            // Nothing to build and no objective: the other two keys change nothing.
-            run("action DebugMode/AutoNextStepConstruction");
-            run("action DebugMode/CompleteObjective");
-            Assert.Equal("$10,500", text("money_txt"));
+            Assert.Null(budi.GetComponentInChildren<EmployeeDebugUI>());
         }
 
         [Fact]

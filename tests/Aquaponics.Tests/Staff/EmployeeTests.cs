@@ -67,7 +67,7 @@ namespace Aquaponics.Tests.Staff
             run("wait 0.1");
             OnlineEmployee budi = Object.FindObjectOfType<OnlineEmployee>();
 
-            manager.changeActiveRole(1, EEmployeeWorkType.Cashier);
+            run("select dropDownActiveRole 3");
             Assert.Equal(EEmployeeWorkType.Cashier, budi.getActiveRole());
 
             // The row's prioritize button opens the popup; Harvest first, Planting off.
@@ -97,19 +97,19 @@ namespace Aquaponics.Tests.Staff
         public void ContractBelowZeroDaysEndsTheJobWhenTheTaskIsDone()
         {
             startNewGame();
-            hire(3, EEmployeeWorkType.Cashier);
+            hire(1);
             for (int day = 0; day < 7; day++)
             {
                 manager.server_decreaseContractDays();
             }
             Assert.False(manager.isAnyContractEnded());
             run("wait 6");
-            Assert.True(manager.isEmployeeHired(3));
+            Assert.True(manager.isEmployeeHired(1));
 
             manager.server_decreaseContractDays();
             Assert.True(manager.isAnyContractEnded());
             run("wait 6");
-            Assert.False(manager.isEmployeeHired(3));
+            Assert.False(manager.isEmployeeHired(1));
         }
     }
 }

@@ -14,23 +14,16 @@ namespace Aquaponics.Tests.Staff
     public class FarmerTaskTests : StaffFixture
     {
         /// <summary>
-        /// A new game with a seed box and a fry box bought from the tablet and a growbed placed as a completed
-        /// kit places it, then moved by the player to a free spot: farmers are offered only growbeds moved once.
+        /// A new game with a seed box, a fry box and a growbed kit bought from the tablet, the kit built and the
+        /// growbed moved by the player to a free spot: farmers are offered only growbeds moved once.
         /// </summary>
         private InteractableGrowbedItem startWithGrowbed()
         {
             Random.InitState(1);
             startNewGame();
-            buy(_seedBoxes: 1, _fryBoxes: 1);
-            Object.FindObjectOfType<InteractableGrowbedManager>().cmdDeployItem(1, new Vector3(2f, 0f, 6f), Quaternion.identity);
-            run("wait 0.1");
-            run("goto Growbed(Clone)");
-            run("aim Growbed(Clone)/GrowbedModel(Clone)");
-            run("action Player/Interact 2.2");
-            run("goto GrowbedSpot");
-            run("aim GrowbedSpot");
-            run("action Item/PickupItem");
-            run("wait 0.5");
+            buy(_kit: true, _seedBoxes: 1, _fryBoxes: 1);
+            buildKit();
+            moveGrowbed();
             return Object.FindObjectOfType<InteractableGrowbedItem>();
         }
 
@@ -39,7 +32,7 @@ namespace Aquaponics.Tests.Staff
         public void HiredFarmerPlantsFromTheSeedBoxIntoTheEmptyGrowbed()
         {
             InteractableGrowbedItem growbed = startWithGrowbed();
-            OnlineEmployee budi = hire(1, EEmployeeWorkType.Farmer);
+            OnlineEmployee budi = hire(1);
             Assert.Equal(EEmployeeAction.Move, budi.getData().getCurrentAction());
 
             // Walk to the box, take it, walk to the bed, plant a seedling per 1.6 s (planting 70), put the rest back.
@@ -87,7 +80,7 @@ namespace Aquaponics.Tests.Staff
             run("select priority1/dropdown " + _firstPriority);
             run("wait 0.1");
             popup.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "ok_btn").onClick.Invoke();
-            OnlineEmployee budi = hire(1, EEmployeeWorkType.Farmer);
+            OnlineEmployee budi = hire(1);
 
             Assert.Equal(EEmployeeAction.Move, budi.getData().getCurrentAction());
             Assert.Equal(_firstAction, budi.getData().peekNextAction().getAction());

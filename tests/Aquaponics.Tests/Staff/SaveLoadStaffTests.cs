@@ -12,8 +12,10 @@ namespace Aquaponics.Tests.Staff
         public void SavedEmployeesAndTheClockComeBackOnLoad()
         {
             startNewGame();
-            hire(2, EEmployeeWorkType.Builder);
-            manager.changeActiveRole(2, EEmployeeWorkType.Cashier);
+            hire(2);
+            openEmployeeTab();
+            run("select dropDownActiveRole#2 3");
+            run("action UI/ToggleTablet");
             manager.server_decreaseContractDays();
             ClockManager.getInstance().skipNextUnit(EClockUnitType.Hour);
             run("wait 0.1");

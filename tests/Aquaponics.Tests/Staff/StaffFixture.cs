@@ -17,35 +17,24 @@ namespace Aquaponics.Tests.Staff
         }
 
         /// <summary>
-        /// A new game with the store open, as its door leaves it (the door is the store area's): the
-        /// farm store keeps the clock paused at a day's start until the store is open.
+        /// A new game with the store opened as the story has it: the farm store keeps the clock paused
+        /// at a day's start until the store is open.
         /// </summary>
         protected new void startNewGame()
         {
-            boot();
-            run("click newGameButton");
-            // The frame the farm store pauses the new day's clock, the store is opened (as its door does).
-            for (int frame = 0; frame < 30; frame++)
-            {
-                if (ClockManager.getInstance().isPaused())
-                {
-                    Aquaponics.Player.HFSPlayerManagerExtensions.toHFS(Quantum.Seed.Facades.Seed.Player).setStoreOpen(true);
-                    ClockManager.getInstance().resume();
-                }
-                run("wait 0.03");
-            }
+            base.startNewGame();
+            openStore();
         }
 
         protected OnlineEmployeeManager manager => Object.FindObjectOfType<OnlineEmployeeManager>();
 
-        /// <summary>
-        /// The hire as the tablet's employee panel makes it (the panel also takes the money and
-        /// adds the daily metric).
-        /// </summary>
-        protected OnlineEmployee hire(int _persistentId, EEmployeeWorkType _role)
+        /// <summary>Hires from the tablet's Employee tab, paying the row's cost: 1 Budi (farmer), 2 Sari (builder).</summary>
+        protected OnlineEmployee hire(int _persistentId)
         {
-            manager.hireEmployee(_persistentId, _role);
-            run("wait 0.1");
+            openEmployeeTab();
+            run("click hireButton#" + _persistentId);
+            run("action UI/ToggleTablet");
+            run("wait 0.3");
             return Object.FindObjectsOfType<OnlineEmployee>().Single(e => e.getData().getPersistentId() == _persistentId);
         }
 

@@ -74,60 +74,69 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job32_TheTillRefusesAWrongAmountThenTakesThePayment()
+        public void Job32_TheTillRefusesAWrongAmountThenTakesCashAndCard()
         {
             startStoreDay();
             stockFirstShelf();
+            // the rest of the box on the second shelf: the shelves last both customers
+            run("goto ShelfSpot2");
+            run("action Player/Interact");
+            run("wait 1.5");
             openStore();
             run("goto Cashier");
             run("action Player/Interact");
-            waitUntil(() => customers().Any(c => c.getCurrentCarryingEquipment() != null && c.getCurrentCarryingEquipment().GetComponent<PaymentInstrument>() != null), 40f, "a customer holds out a payment");
             CashierObject till = UnityEngine.Object.FindObjectOfType<CashierObject>();
-            PaymentInstrument instrument = customers().Select(c => c.getCurrentCarryingEquipment()).First(e => e != null && e.GetComponent<PaymentInstrument>() != null).GetComponent<PaymentInstrument>();
-            run("aim " + instrument.name);
-            run("action Player/Interact");
-            run("wait 1");
-            SalesTransient sale = till.getTransient();
-            int total = sale.getTotalPrices();
-            int before = money;
-
-            if (instrument.getPaymentType() == EPaymentType.Money)
+            var paid = new System.Collections.Generic.HashSet<EPaymentType>();
+            for (int served = 0; paid.Count < 2; served++)
             {
-                Assert.Equal(50, sale.getTotalPayment());
-                run("aim Dollar50");
+                Assert.True(served < 4, "both a cash and a card payment among the first customers");
+                waitUntil(() => customers().Any(c => c.getCurrentCarryingEquipment() != null && c.getCurrentCarryingEquipment().GetComponent<PaymentInstrument>() != null), 40f, "a customer holds out a payment");
+                PaymentInstrument instrument = customers().Select(c => c.getCurrentCarryingEquipment()).First(e => e != null && e.GetComponent<PaymentInstrument>() != null).GetComponent<PaymentInstrument>();
+                run("aim " + instrument.name);
                 run("action Player/Interact");
-                run("action Cashier/SubmitChangeMoney");
-                Assert.Equal("Wrong Amount", GameObject.Find("GlobalConfirmation").transform.Find("title_txt").GetComponent<TMP_Text>().text);
-                run("click yes_btn");
-                int change = sale.getTotalPayment() - total;
-                foreach (int bill in new[] { 50, 20, 10, 5, 1 })
+                run("wait 1");
+                SalesTransient sale = till.getTransient();
+                int total = sale.getTotalPrices();
+                int before = money;
+                if (instrument.getPaymentType() == EPaymentType.Money)
                 {
-                    for (; change >= bill; change -= bill)
+                    Assert.Equal(50, sale.getTotalPayment());
+                    run("aim Dollar50");
+                    run("action Player/Interact");
+                    run("action Cashier/SubmitChangeMoney");
+                    Assert.Equal("Wrong Amount", GameObject.Find("GlobalConfirmation").transform.Find("title_txt").GetComponent<TMP_Text>().text);
+                    run("click yes_btn");
+                    int change = sale.getTotalPayment() - total;
+                    foreach (int bill in new[] { 50, 20, 10, 5, 1 })
                     {
-                        run("aim Dollar" + bill);
-                        run("action Player/Interact");
+                        for (; change >= bill; change -= bill)
+                        {
+                            run("aim Dollar" + bill);
+                            run("action Player/Interact");
+                        }
                     }
+                    run("action Cashier/SubmitChangeMoney");
                 }
-                run("action Cashier/SubmitChangeMoney");
-            }
-            else
-            {
-                run("aim CreditCardMachine");
-                run("action Player/Interact");
-                run("click Num1/numpad_btn");
-                run("click CreditCardPanel/submit_btn");
-                Assert.Equal(before, money);
-                run("click NumC/numpad_btn");
-                foreach (char digit in total.ToString())
+                else
                 {
-                    run("click Num" + digit + "/numpad_btn");
+                    run("aim CreditCardMachine");
+                    run("action Player/Interact");
+                    run("click Num1/numpad_btn");
+                    run("click CreditCardPanel/submit_btn");
+                    Assert.Equal(before, money);
+                    run("click NumC/numpad_btn");
+                    foreach (char digit in total.ToString())
+                    {
+                        run("click Num" + digit + "/numpad_btn");
+                    }
+                    run("click CreditCardPanel/submit_btn");
                 }
-                run("click CreditCardPanel/submit_btn");
+                run("wait 1");
+                Assert.Equal(before + total, money);
+                Assert.True(sale.isCompleted());
+                Assert.Null(till.getTransient());
+                paid.Add(instrument.getPaymentType());
             }
-            run("wait 0.5");
-            Assert.Equal(before + total, money);
-            Assert.True(sale.isCompleted());
-            Assert.Null(till.getTransient());
         }
 
         [Fact]
