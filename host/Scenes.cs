@@ -138,6 +138,9 @@ namespace Host
                 ("quality_sc", go.transform.Find("quality_sc").GetComponent<SettingsChoiceContainer>()),
                 ("fog_sc", go.transform.Find("fog_sc").GetComponent<SettingsChoiceContainer>()),
                 ("walkingEffect_sc", go.transform.Find("walkingEffect_sc").GetComponent<SettingsChoiceContainer>()));
+            Slider sensitivity = go.transform.Find("cameraSensitivity_slider").GetComponent<Slider>();
+            sensitivity.minValue = 0.1f;
+            sensitivity.maxValue = 2f;
             return view;
         }
 

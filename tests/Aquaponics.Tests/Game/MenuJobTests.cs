@@ -89,5 +89,19 @@ namespace Aquaponics.Tests.Game
             run("click settingsButton");
             Assert.NotEqual(0.1f, GameObject.Find("bgmVolume_slider").GetComponent<UnityEngine.UI.Slider>().value);
         }
+
+        [Fact]
+        public void AppliedSensitivityComesBackOnTheNextStart()
+        {
+            boot();
+            run("click settingsButton");
+            run("slide cameraSensitivity_slider 1.7");
+            run("click applySetting_btn");
+            EngineLoop.Reset();
+            boot();
+            run("click settingsButton");
+            Assert.Equal("Camera Sensitivity (1.7)", text("cameraSensitivity_txt"));
+            Assert.False(GameObject.Find("applySetting_btn").GetComponent<UnityEngine.UI.Button>().interactable);
+        }
     }
 }
