@@ -162,7 +162,9 @@ namespace Host
             dialogs(ui.transform);
             SettingView settings = settingView(ui.transform);
             Add<PauseMenuView>(Make("PauseMenu", ui.transform), ("settingView", settings));
-            FocusItemInteractionView focus = Add<FocusItemInteractionView>(Make("FocusItemInteraction", ui.transform));
+            GameObject focusObject = Make("FocusItemInteraction", ui.transform);
+            Transform prompt = Make("interaction", focusObject.transform).transform;
+            FocusItemInteractionView focus = Add<FocusItemInteractionView>(focusObject, ("interaction", prompt), ("interaction_txt", Child(prompt, "interaction_txt", typeof(TMPro.TMP_Text))));
             TabletView tablet = Add<TabletView>(Make("Tablet", ui.transform));
             scene.uiManager = Add<UIManager>(Make("UIManager", ui.transform), ("focusItemInteractionView", focus), ("tabletView", tablet));
             HUDMoneyView money = Add<HUDMoneyView>(Make("HUDMoney", ui.transform));

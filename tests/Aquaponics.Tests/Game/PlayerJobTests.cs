@@ -48,6 +48,8 @@ namespace Aquaponics.Tests.Game
             Assert.Equal("Read the sign", GameObject.Find("interaction_txt").GetComponent<TMPro.TMP_Text>().text);
             run("action Player/Interact");
             Assert.Equal(1, sign.clicks);
+            run("action UI/TogglePauseMenu");
+            Assert.Null(GameObject.Find("interaction_txt"));
         }
 
         [Fact]
