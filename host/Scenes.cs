@@ -286,7 +286,7 @@ namespace Host
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<NetworkIdentity>();
             Add<CloneObjectStrategy>(crate, ("groundLayer", (LayerMask)(1 << GROUND_LAYER)));
-            Add<SandboxItem>(crate);
+            Add<SandboxItem>(crate, ("itemCloneContainer", crate));
         }
     }
 }

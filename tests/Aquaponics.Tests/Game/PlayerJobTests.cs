@@ -97,6 +97,7 @@ namespace Aquaponics.Tests.Game
             ISandboxItem crate = GameObject.Find("Crate").GetComponent<ISandboxItem>();
             Assert.Same(crate, hands().getHeldItem());
             Assert.True(crate.isPickedUp());
+            Assert.NotNull(GameObject.Find("Crate(Clone)"));
 
             run("aim StartPosition");
             run("action Item/PickupItem");
