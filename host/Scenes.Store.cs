@@ -67,7 +67,7 @@ namespace Host
 
             // UI the store's views use
             // a root: the legend keeps itself across scenes
-            Activate(Add<GlobalLegendView>(Make("GlobalLegend")).gameObject);
+            Activate(Add<GlobalLegendView>(Make("GlobalLegend")).gameObject).AddComponent<Canvas>();
             ProgressViewWithText holdProgress = Add<ProgressViewWithText>(Make("StoreHoldProgress", scene.ui));
             holdProgress.gameObject.AddComponent<Canvas>();
             EditPriceTagView editPriceTagView = Add<EditPriceTagView>(Make("EditPriceTag", scene.ui));

@@ -30,6 +30,17 @@ namespace Aquaponics.Tests.SandboxScene
         }
 
         [Fact]
+        public void ACarriedBoxShowsItsLegend()
+        {
+            startNewGame();
+            run("goto InitBoxPoint1");
+            run("action Player/Interact");
+            run("wait 1");
+            Assert.True(GameObject.Find("GlobalLegend").GetComponent<Canvas>()?.enabled);
+            Assert.Contains("Drop the Box", text("legend_txt"));
+        }
+
+        [Fact]
         public void AFallenPlayerIsRespawnedBehindTheScreenFader()
         {
             startNewGame();
