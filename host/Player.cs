@@ -202,7 +202,8 @@ namespace Host
         {
             foreach (GameObject go in find(name))
             {
-                if (!go.activeInHierarchy || !isShown(go))
+                GraphicRaycaster raycaster = go.GetComponentInParent<GraphicRaycaster>();
+                if (!go.activeInHierarchy || !isShown(go) || raycaster != null && !raycaster.enabled)
                 {
                     continue;
                 }
@@ -223,6 +224,10 @@ namespace Host
             if (target == null)
             {
                 return report(false, "no " + typeof(T).Name + " named " + parts[0]);
+            }
+            if (target is TMP_Dropdown dropdown && !dropdown.interactable)
+            {
+                return report(false, "no interactable dropdown " + parts[0]);
             }
             apply(target, parts.Length > 1 ? parts[1] : "");
             return true;

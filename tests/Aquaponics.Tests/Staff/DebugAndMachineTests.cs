@@ -40,6 +40,7 @@ namespace Aquaponics.Tests.Staff
             CinemachineVirtualCamera camera = GameObject.Find("MachineCamera").GetComponent<CinemachineVirtualCamera>();
             GraphicRaycaster raycaster = GameObject.Find("ManagementPanel").GetComponent<GraphicRaycaster>();
             Assert.False(raycaster.enabled);
+            Assert.False(player.execute("click stockTab"));
 
             run("goto ManagementMachine/Screen");
             run("wait 0.1");

@@ -69,6 +69,7 @@ namespace Aquaponics.Tests.Staff
 
             manager.changeActiveRole(1, EEmployeeWorkType.Cashier);
             Assert.Equal(EEmployeeWorkType.Cashier, budi.getActiveRole());
+            Assert.False(player.execute("select dropDownActiveRole 0"));
 
             // The row's prioritize button opens the popup; Harvest first, Planting off.
             run("click prioritize_btn");
