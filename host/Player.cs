@@ -109,8 +109,11 @@ namespace Host
         {
             string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             string[] names = parts[0].Split('/');
-            float held = parts.Length > 1 ? number(parts[1]) : 0f;
-            int reached = InputSystemFeed.pressAction(names[0], names[1], held);
+            // MAP/ACTION [SECONDS], or MAP/ACTION VALUE SECONDS for a value action ("0,1" a direction, "-1" a number)
+            float[] value = parts.Length > 2 ? parts[1].Split(',').Select(number).ToArray() : null;
+            float held = parts.Length > 1 ? number(parts[parts.Length - 1]) : 0f;
+            object pressed = value == null ? null : value.Length == 2 ? new Vector2(value[0], value[1]) : value[0];
+            int reached = InputSystemFeed.pressAction(names[0], names[1], held, pressed);
             if (held > 0f)
             {
                 EngineLoop.Run(held);

@@ -63,6 +63,17 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
+        public void MoveWalksThePlayerAndLookTurnsIt()
+        {
+            startNewGame();
+            Transform body = NetworkClient.localPlayer.transform;
+            run("action Player/Move 0,1 1");
+            Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -1f), body.position), 0f, 0.1f);
+            run("action Player/Look 3,0 1");
+            Assert.InRange(body.eulerAngles.y, 85f, 95f);
+        }
+
+        [Fact]
         public void AFallingPlayerIsBroughtBackToWhereItStarted()
         {
             startNewGame();
