@@ -28,8 +28,10 @@ namespace Host
             EngineLoop.Step();
         }
 
+        /// <summary>Ends the run; the posts already sent (the tracker's) finish first, within their timeout.</summary>
         public void stop()
         {
+            Quantum.Seed.Modules.ServerRequest.ServerRequestClient.finishSending();
             EngineLoop.Reset();
         }
 

@@ -1,8 +1,12 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Aquaponics.Player;
 using Aquaponics.UI.MainMenu;
 using Mirror;
 using Quantum.Seed.Facades;
+using Quantum.Seed.Modules.ServerRequest;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -73,6 +77,42 @@ namespace Aquaponics.Tests.Game
             Assert.False(Application.isQuitting);
             run("click yes_btn");
             Assert.True(player.hasQuit);
+        }
+
+        [Fact]
+        public void TheQuitEventIsSentBeforeTheProgramEnds()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            using HttpListener service = new HttpListener();
+            service.Prefixes.Add(address);
+            service.Start();
+            string received = "";
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context = service.GetContext();
+                    received += new StreamReader(context.Request.InputStream).ReadToEnd();
+                    context.Response.Close();
+                }
+            });
+            string previous = System.Environment.GetEnvironmentVariable(ServerRequestClient.ADDRESS_SETTING);
+            System.Environment.SetEnvironmentVariable(ServerRequestClient.ADDRESS_SETTING, address);
+            try
+            {
+                boot();
+                run("click quitGameButton");
+                run("click yes_btn");
+                player.stop();
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable(ServerRequestClient.ADDRESS_SETTING, previous);
+            }
+            Assert.Contains("QUIT_GAME", received);
         }
 
         [Fact]

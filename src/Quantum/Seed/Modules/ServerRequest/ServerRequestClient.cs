@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
 namespace Quantum.Seed.Modules.ServerRequest
@@ -19,6 +21,8 @@ namespace Quantum.Seed.Modules.ServerRequest
         {
             Timeout = TimeSpan.FromSeconds(5)
         };
+
+        private static readonly List<Task> sending = new List<Task>();
 
         public static string getAddress()
         {
@@ -43,7 +47,7 @@ namespace Quantum.Seed.Modules.ServerRequest
             try
             {
                 using (StringContent content = new StringContent(_body.ToString(), Encoding.UTF8, "application/json"))
-                using (HttpResponseMessage response = await client.PostAsync(uri, content))
+                using (HttpResponseMessage response = await keepSending(client.PostAsync(uri, content)))
                 {
                     if (response.IsSuccessStatusCode)
                     {
@@ -58,6 +62,23 @@ namespace Quantum.Seed.Modules.ServerRequest
                 reason = uri + " not reached: " + exception.Message;
             }
             _onFail?.Invoke(reason);
+        }
+
+        private static Task<HttpResponseMessage> keepSending(Task<HttpResponseMessage> _request)
+        {
+            sending.RemoveAll(t => t.IsCompleted);
+            sending.Add(_request);
+            return _request;
+        }
+
+        /// <summary>
+        /// Waits until the posts already sent have finished, each within the timeout: the program
+        /// is ending, and they would be dropped with it.
+        /// </summary>
+        public static void finishSending()
+        {
+            // Ended either way: a post that failed is no error here.
+            Task.WhenAll(sending).ContinueWith(_ => { }).Wait();
         }
     }
 }
