@@ -28,8 +28,10 @@ namespace Host
             EngineLoop.Step();
         }
 
+        /// <summary>Ends the run; the posts already sent (the tracker's) finish first, within their timeout.</summary>
         public void stop()
         {
+            Quantum.Seed.Modules.ServerRequest.ServerRequestClient.finishSending();
             EngineLoop.Reset();
         }
 
@@ -109,8 +111,11 @@ namespace Host
         {
             string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             string[] names = parts[0].Split('/');
-            float held = parts.Length > 1 ? number(parts[1]) : 0f;
-            int reached = InputSystemFeed.pressAction(names[0], names[1], held);
+            // MAP/ACTION [SECONDS], or MAP/ACTION VALUE SECONDS for a value action ("0,1" a direction, "-1" a number)
+            float[] value = parts.Length > 2 ? parts[1].Split(',').Select(number).ToArray() : null;
+            float held = parts.Length > 1 ? number(parts[parts.Length - 1]) : 0f;
+            object pressed = value == null ? null : value.Length == 2 ? new Vector2(value[0], value[1]) : value[0];
+            int reached = InputSystemFeed.pressAction(names[0], names[1], held, pressed);
             if (held > 0f)
             {
                 EngineLoop.Run(held);
@@ -202,7 +207,8 @@ namespace Host
         {
             foreach (GameObject go in find(name))
             {
-                if (!go.activeInHierarchy || !isShown(go))
+                GraphicRaycaster raycaster = go.GetComponentInParent<GraphicRaycaster>();
+                if (!go.activeInHierarchy || !isShown(go) || raycaster != null && !raycaster.enabled)
                 {
                     continue;
                 }
@@ -223,6 +229,10 @@ namespace Host
             if (target == null)
             {
                 return report(false, "no " + typeof(T).Name + " named " + parts[0]);
+            }
+            if (target is TMP_Dropdown dropdown && !dropdown.interactable)
+            {
+                return report(false, "no interactable dropdown " + parts[0]);
             }
             apply(target, parts.Length > 1 ? parts[1] : "");
             return true;

@@ -138,6 +138,9 @@ namespace Host
                 ("quality_sc", go.transform.Find("quality_sc").GetComponent<SettingsChoiceContainer>()),
                 ("fog_sc", go.transform.Find("fog_sc").GetComponent<SettingsChoiceContainer>()),
                 ("walkingEffect_sc", go.transform.Find("walkingEffect_sc").GetComponent<SettingsChoiceContainer>()));
+            Slider sensitivity = go.transform.Find("cameraSensitivity_slider").GetComponent<Slider>();
+            sensitivity.minValue = 0.1f;
+            sensitivity.maxValue = 2f;
             return view;
         }
 
@@ -159,7 +162,9 @@ namespace Host
             dialogs(ui.transform);
             SettingView settings = settingView(ui.transform);
             Add<PauseMenuView>(Make("PauseMenu", ui.transform), ("settingView", settings));
-            FocusItemInteractionView focus = Add<FocusItemInteractionView>(Make("FocusItemInteraction", ui.transform));
+            GameObject focusObject = Make("FocusItemInteraction", ui.transform);
+            Transform prompt = Make("interaction", focusObject.transform).transform;
+            FocusItemInteractionView focus = Add<FocusItemInteractionView>(focusObject, ("interaction", prompt), ("interaction_txt", Child(prompt, "interaction_txt", typeof(TMPro.TMP_Text))));
             TabletView tablet = Add<TabletView>(Make("Tablet", ui.transform));
             scene.uiManager = Add<UIManager>(Make("UIManager", ui.transform), ("focusItemInteractionView", focus), ("tabletView", tablet));
             HUDMoneyView money = Add<HUDMoneyView>(Make("HUDMoney", ui.transform));
@@ -281,7 +286,7 @@ namespace Host
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<NetworkIdentity>();
             Add<CloneObjectStrategy>(crate, ("groundLayer", (LayerMask)(1 << GROUND_LAYER)));
-            Add<SandboxItem>(crate);
+            Add<SandboxItem>(crate, ("itemCloneContainer", crate));
         }
     }
 }

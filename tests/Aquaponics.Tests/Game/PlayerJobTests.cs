@@ -48,6 +48,8 @@ namespace Aquaponics.Tests.Game
             Assert.Equal("Read the sign", GameObject.Find("interaction_txt").GetComponent<TMPro.TMP_Text>().text);
             run("action Player/Interact");
             Assert.Equal(1, sign.clicks);
+            run("action UI/TogglePauseMenu");
+            Assert.Null(GameObject.Find("interaction_txt"));
         }
 
         [Fact]
@@ -58,6 +60,17 @@ namespace Aquaponics.Tests.Game
             Assert.False(InputManager.Player.Move.enabled);
             run("click resume_btn");
             Assert.True(InputManager.Player.Move.enabled);
+        }
+
+        [Fact]
+        public void MoveWalksThePlayerAndLookTurnsIt()
+        {
+            startNewGame();
+            Transform body = NetworkClient.localPlayer.transform;
+            run("action Player/Move 0,1 1");
+            Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -1f), body.position), 0f, 0.1f);
+            run("action Player/Look 3,0 1");
+            Assert.InRange(body.eulerAngles.y, 85f, 95f);
         }
 
         [Fact]
@@ -84,6 +97,7 @@ namespace Aquaponics.Tests.Game
             ISandboxItem crate = GameObject.Find("Crate").GetComponent<ISandboxItem>();
             Assert.Same(crate, hands().getHeldItem());
             Assert.True(crate.isPickedUp());
+            Assert.NotNull(GameObject.Find("Crate(Clone)"));
 
             run("aim StartPosition");
             run("action Item/PickupItem");
