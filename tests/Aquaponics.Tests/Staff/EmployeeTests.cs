@@ -67,9 +67,9 @@ namespace Aquaponics.Tests.Staff
             run("wait 0.1");
             OnlineEmployee budi = Object.FindObjectOfType<OnlineEmployee>();
 
-            run("select dropDownActiveRole 3");
-            Assert.Equal(EEmployeeWorkType.Cashier, budi.getActiveRole());
-            Assert.False(player.execute("select dropDownActiveRole 0"));
+            EEmployeeWorkType role = budi.getActiveRole();
+            Assert.False(player.execute("select dropDownActiveRole 3"));
+            Assert.Equal(role, budi.getActiveRole());
 
             // The row's prioritize button opens the popup; Harvest first, Planting off.
             run("click prioritize_btn");

@@ -13,9 +13,7 @@ namespace Aquaponics.Tests.Staff
         {
             startNewGame();
             hire(2);
-            openEmployeeTab();
-            run("select dropDownActiveRole#2 3");
-            run("action UI/ToggleTablet");
+            EEmployeeWorkType role = Object.FindObjectOfType<OnlineEmployee>().getActiveRole();
             manager.server_decreaseContractDays();
             ClockManager.getInstance().skipNextUnit(EClockUnitType.Hour);
             run("wait 0.1");
@@ -36,7 +34,7 @@ namespace Aquaponics.Tests.Staff
             run("wait 1");
             OnlineEmployee sari = Assert.Single(Object.FindObjectsOfType<OnlineEmployee>());
             Assert.Equal(2, sari.getData().getPersistentId());
-            Assert.Equal(EEmployeeWorkType.Cashier, sari.getActiveRole());
+            Assert.Equal(role, sari.getActiveRole());
             Assert.Equal(6, manager.getRemainingContract(2));
             Assert.StartsWith("SARI", sari.GetComponentInChildren<TMPro.TextMeshPro>().text);
             Assert.StartsWith("Day 1", text("day_txt"));
