@@ -27,7 +27,7 @@ namespace Host
             typeof(Aquaponics.Cashier.CashierMachine.StoreLevel), typeof(Aquaponics.Cashier.CashierMachine.StoreBalance),
             typeof(Aquaponics.Tablet.TabButton), typeof(EditPrioritize.EditPrioritizeView),
             typeof(Aquaponics.Tablet.SingleEmployeeStatsBar), typeof(Aquaponics.Tablet.SingleEmployeeRoleDropdown),
-            typeof(Hydroponic.DailyReport.SingleContentReport)
+            typeof(Hydroponic.DailyReport.SingleContentReport), typeof(Aquaponics.Tablet.SingleStepperNumberWithInput)
         };
 
         /// <summary>A new object, inactive until Activate, under the parent if one is given.</summary>

@@ -34,7 +34,6 @@ namespace Host
 
         static partial void buildStory(Gameplay scene)
         {
-            Parts.Add(typeof(SingleStepperNumberWithInput));
             Parts.Add(typeof(InfoFullVersionPlot));
 
             PlotTreeDatabase plotTree = ScriptableObject.CreateInstance<PlotTreeDatabase>();
@@ -92,6 +91,12 @@ namespace Host
             dialogs(ui);
             TabletView tablet = Add<TabletView>(Make("Tablet", ui));
             tabletPanels(tablet);
+            // The seed and fish shops list the game's commodities (in the gameplay scene, the growing area's database).
+            DatabaseCommodity commodities = databaseCommodity();
+            foreach (BuySeedPanel shop in tablet.GetComponentsInChildren<BuySeedPanel>(true))
+            {
+                Set(shop, "databaseCommodity", commodities);
+            }
             employeePanel(slot(tablet, "employeePanel"), employeeDatabase());
             Hydroponic.DailyReport.DailyReportView report = Add<Hydroponic.DailyReport.DailyReportView>(Make("DailyReport", ui));
             Add<ProxySceneTestTablet>(root, ("plotTreeDatabase", ScriptableObject.CreateInstance<PlotTreeDatabase>()));

@@ -53,6 +53,9 @@ namespace Aquaponics.Tests.Story
             Assert.Equal(EPlotStatus.Completed, tree.getStatus("check-balance"));
             run("click claim_btn");
             Assert.Equal(EPlotStatus.Claimed, tree.getStatus("check-balance"));
+            // The seed shop lists the game's commodities.
+            run("click buySeedButton/tab_btn");
+            Assert.Contains("Romaine Lettuce", texts("buySeedPanel"));
 
             run("action UI/ToggleTablet");
             run("action DebugMode/ShowDailyReport");
