@@ -47,6 +47,7 @@ namespace Host
             dayNight(scene.world.transform);
             Add<DebugModeHandler>(Make("DebugMode", scene.world.transform),
                 ("activeOnStart", true),
+                ("plotTreeTesterPrefab", plotTreeTester(asset<Quantum.Seed.Modules.PlotTree.PlotTreeDatabase>())),
                 ("employeeDebugPrefab", debugLabel<EmployeeDebugUI>("EmployeeDebugUI")),
                 ("npcDebugPrefab", debugLabel<NPCDebugUI>("NPCDebugUI")));
             managementMachine(scene.world.transform);

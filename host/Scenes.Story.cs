@@ -1,7 +1,8 @@
 // The gameplay scene's story and tablet: the plot tree mediator with its databases, the objective HUD, the
 // tablet's panels (My Story, the four shops, cashflow, feedback; the employee panel is the staff area's), the
-// plot tree tester (F9) and the unlock manager (networked: the host spawns it). The parts of other areas that
-// the mediator and the shops hand on to (growing's and the store's, built before this) are found in the scene.
+// plot tree tester (the debug mode's prefab) and the unlock manager (networked: the host spawns it). The parts
+// of other areas that the mediator and the shops hand on to (growing's and the store's, built before this) are
+// found in the scene.
 // Also the tablet's test scene (TestTablet).
 using System.Collections.Generic;
 using System.Linq;
@@ -52,8 +53,6 @@ namespace Host
 
             // The tablet's panel slots (empty objects the base scene wired) become its panels.
             tabletPanels(scene.ui.Find("Tablet").GetComponent<TabletView>());
-
-            plotTreeTester(scene.ui, plotTree);
 
             GameObject unlocks = Make("UnlockManager");
             unlocks.AddComponent<Mirror.NetworkIdentity>();
@@ -192,13 +191,18 @@ namespace Host
         }
 
         /// <summary>
-        /// The plot tree tester: hidden until F9; fields to set variables, trigger actions, claim keys. Its close
-        /// button hides it (a persistent listener in Unity), which gives the player back the game's input.
+        /// The plot tree tester, the debug mode's prefab (made at the first ShowPlotTreeTester, shown by the next or
+        /// F9): fields to set variables, trigger actions, claim keys. Its close button hides it (a persistent
+        /// listener), which gives the player back the game's input.
         /// </summary>
-        private static void plotTreeTester(Transform _ui, PlotTreeDatabase _plotTree)
+        private static PlotTreeTester plotTreeTester(PlotTreeDatabase _plotTree)
         {
-            PlotTreeTester tester = Add<PlotTreeTester>(Make("PlotTreeTester", _ui), ("plotTreeDatabase", _plotTree));
-            Button(tester.transform, "closeBtn", "Close").onClick.AddListener(tester.hide);
+            using (EngineLoop.PrefabScope())
+            {
+                PlotTreeTester tester = Add<PlotTreeTester>(new GameObject("PlotTreeTester"), ("plotTreeDatabase", _plotTree));
+                Button(tester.transform, "closeBtn", "Close").onClick.AddPersistentListener(tester.hide);
+                return tester;
+            }
         }
 
         /// <summary>The scene's object of that type (another area's, built before this one; networked ones are not active yet).</summary>

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Events (the Unity engine is not available here): UnityEvent keeps its runtime
-// listeners and calls them in order on Invoke, skipping those whose target is a destroyed Object, as Unity does.
+// Stand-in for UnityEngine.Events (the Unity engine is not available here): UnityEvent keeps its persistent and
+// runtime listeners and calls them in order on Invoke, skipping those whose target is a destroyed Object, as Unity does.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,24 @@ namespace UnityEngine.Events
         // Runtime listeners are not serialized: a copy made by Instantiate starts without them.
         [NonSerialized]
         private readonly List<Delegate> listeners = new List<Delegate>();
+
+        // Persistent listeners (set in a scene or prefab file): a target and its method's name, serialized, so a
+        // copy made by Instantiate calls the copy of its target.
+        [SerializeField]
+        private List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+        [Serializable]
+        private class PersistentCall
+        {
+            public Object target;
+
+            public string methodName;
+        }
+
+        private protected void addPersistentCall(Delegate call)
+        {
+            persistentCalls.Add(new PersistentCall { target = (Object)call.Target, methodName = call.Method.Name });
+        }
 
         private protected void addCall(Delegate call)
         {
@@ -37,6 +55,13 @@ namespace UnityEngine.Events
         // The listeners to call now: added or removed ones during the call take effect on the next Invoke.
         private protected IEnumerable<T> callsToInvoke<T>() where T : Delegate
         {
+            foreach (PersistentCall call in persistentCalls.ToArray())
+            {
+                if (call.target != null)
+                {
+                    yield return (T)Delegate.CreateDelegate(typeof(T), call.target, call.methodName);
+                }
+            }
             foreach (Delegate call in listeners.ToArray())
             {
                 if (!(call.Target is Object target) || target != null)
@@ -58,6 +83,12 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call)
         {
             removeCall(call);
+        }
+
+        /// <summary>As the editor's UnityEventTools.AddPersistentListener: a listener the scene or prefab file holds.</summary>
+        public void AddPersistentListener(UnityAction call)
+        {
+            addPersistentCall(call);
         }
 
         public void Invoke()

@@ -61,6 +61,14 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
+        public void ANewGameStartsWithTheCursorLockedAndTheReticleShown()
+        {
+            startNewGame();
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+            Assert.True(Object.FindObjectOfType<Aquaponics.Reticle.ReticleView>().isShown());
+        }
+
+        [Fact]
         public void AFallingPlayerIsBroughtBackToWhereItStarted()
         {
             startNewGame();

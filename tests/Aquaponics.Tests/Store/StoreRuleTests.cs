@@ -137,8 +137,11 @@ namespace Aquaponics.Tests.Store
             GameObject carried = Mirror.NetworkClient.localPlayer.GetComponent<OnlinePlayer>().getCharacter().getCarryingEquipment();
             Assert.Equal(Aquaponics.Box.Data.EBoxType.Harvest, carried.GetComponent<Aquaponics.Box.BoxObject>().getBoxType());
 
-            // The plot tree tester (F9) plays chapter 1 to the greenhouse key; its claim runs EnableGreenhouseDoor.
-            run("key F9");
+            // The plot tree tester (the debug action's first press makes it, the second shows it) plays chapter 1
+            // to the greenhouse key; its claim runs EnableGreenhouseDoor.
+            run("action DebugMode/ShowPlotTreeTester");
+            run("wait 0.1");
+            run("action DebugMode/ShowPlotTreeTester");
             foreach (string step in new[] { "autoClaimBtn", "yes_btn", "autoCompleteBtn", "autoClaimBtn", "yes_btn", "autoClaimBtn", "autoCompleteBtn", "autoClaimBtn", "yes_btn", "autoClaimBtn", "yes_btn", "closeBtn" })
             {
                 run("click " + step);

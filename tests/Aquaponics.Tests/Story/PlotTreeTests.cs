@@ -56,7 +56,9 @@ namespace Aquaponics.Tests.Story
             claimFromTablet();
             run("click yes_btn");
             // The door's click (the store's part) sets the variable and triggers the action, as the tester does.
-            run("key F9");
+            run("action DebugMode/ShowPlotTreeTester");
+            run("wait 0.1");
+            run("action DebugMode/ShowPlotTreeTester");
             run("type variableNameTxt store-door-clicked");
             run("type variableValueTxt 1");
             run("click updateVariableBtn");
