@@ -69,8 +69,9 @@ namespace Host
                 {
                     row.transform.Find(text).SetParent(row.transform.Find(banner), false);
                 }
-                // Written in the prefab: the row translates it while the status is hidden, which finds no text.
+                // Hidden in the prefab, its text written there: the row translates it while hidden, which finds no text.
                 Make("Label", row.transform.Find("firedStatus")).AddComponent<TextMeshProUGUI>().text = "Firing in progress...";
+                row.transform.Find("firedStatus").gameObject.SetActive(false);
             }
             Add<EmployeeManagePanel>(_panel, ("databaseEmployee", _database), ("prefabEmployeeSingleItem", row));
         }

@@ -39,6 +39,10 @@ namespace Aquaponics.Tests.Staff
             Assert.StartsWith("SARI", sari.GetComponentInChildren<TMPro.TextMeshPro>().text);
             Assert.StartsWith("Day 1", text("day_txt"));
             Assert.StartsWith("08:0", text("clock_txt"));
+            // Her row shows her hired, not being fired.
+            openEmployeeTab();
+            Assert.Contains("Hired | Contract Ends in\n6 Day(s)", screenText());
+            Assert.DoesNotContain("Firing in progress...", screenText());
         }
     }
 }
