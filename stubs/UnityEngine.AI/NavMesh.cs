@@ -132,13 +132,14 @@ namespace UnityEngine.AI
             }
             Vector3 toGo = flat(destination - transform.position);
             float distance = toGo.magnitude;
-            if (distance <= m_StoppingDistance || distance < 1e-4f)
+            if (distance <= m_StoppingDistance)
             {
                 return;
             }
             float step = Mathf.Min(m_Speed * Time.deltaTime, distance);
             Vector3 direction = toGo / distance;
-            transform.position += direction * step;
+            // The last step lands on the destination itself, as Unity's agent ends its path (remainingDistance 0).
+            transform.position = step < distance ? transform.position + direction * step : new Vector3(destination.x, transform.position.y, destination.z);
             if (Time.deltaTime > 0f)
             {
                 currentVelocity = direction * (step / Time.deltaTime);

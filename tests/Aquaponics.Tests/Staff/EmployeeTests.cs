@@ -111,5 +111,24 @@ namespace Aquaponics.Tests.Staff
             run("wait 6");
             Assert.False(manager.isEmployeeHired(3));
         }
+
+        /// <summary>
+        /// A contract that runs out after a long stroll (on seed 1, a walk about 90 s in ends a hair short of its
+        /// point): each walk still arrives, so the job ends when the task is done.
+        /// </summary>
+        [Fact]
+        public void AContractRunningOutAfterALongStrollEndsTheJob()
+        {
+            Random.InitState(1);
+            startNewGame();
+            hire(1, EEmployeeWorkType.Farmer);
+            run("wait 100");
+            for (int day = 0; day < 8; day++)
+            {
+                manager.server_decreaseContractDays();
+            }
+            run("wait 6");
+            Assert.False(manager.isEmployeeHired(1));
+        }
     }
 }
