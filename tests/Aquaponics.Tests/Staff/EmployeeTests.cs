@@ -97,6 +97,7 @@ namespace Aquaponics.Tests.Staff
         [Fact]
         public void ContractBelowZeroDaysEndsTheJobWhenTheTaskIsDone()
         {
+            Random.InitState(3);
             startNewGame();
             hire(1);
             for (int day = 0; day < 7; day++)
@@ -104,30 +105,12 @@ namespace Aquaponics.Tests.Staff
                 manager.server_decreaseContractDays();
             }
             Assert.False(manager.isAnyContractEnded());
-            run("wait 6");
+            // On seed 3 a stroll of these 100 s ends right at its point: that walk too must end for the job to end.
+            run("wait 100");
             Assert.True(manager.isEmployeeHired(1));
 
             manager.server_decreaseContractDays();
             Assert.True(manager.isAnyContractEnded());
-            run("wait 6");
-            Assert.False(manager.isEmployeeHired(1));
-        }
-
-        /// <summary>
-        /// A contract that runs out after a long stroll (on seed 1, a walk about 90 s in ends a hair short of its
-        /// point): each walk still arrives, so the job ends when the task is done.
-        /// </summary>
-        [Fact]
-        public void AContractRunningOutAfterALongStrollEndsTheJob()
-        {
-            Random.InitState(1);
-            startNewGame();
-            hire(1, EEmployeeWorkType.Farmer);
-            run("wait 100");
-            for (int day = 0; day < 8; day++)
-            {
-                manager.server_decreaseContractDays();
-            }
             run("wait 6");
             Assert.False(manager.isEmployeeHired(1));
         }
