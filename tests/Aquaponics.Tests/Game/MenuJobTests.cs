@@ -70,17 +70,7 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
-        public void QuitAsksThenEndsTheProgram()
-        {
-            boot();
-            run("click quitGameButton");
-            Assert.False(Application.isQuitting);
-            run("click yes_btn");
-            Assert.True(player.hasQuit);
-        }
-
-        [Fact]
-        public void TheQuitEventIsSentBeforeTheProgramEnds()
+        public void QuitAsksThenSendsItsEventBeforeTheProgramEnds()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -105,7 +95,9 @@ namespace Aquaponics.Tests.Game
             {
                 boot();
                 run("click quitGameButton");
+                Assert.False(Application.isQuitting);
                 run("click yes_btn");
+                Assert.True(player.hasQuit);
                 player.stop();
             }
             finally
@@ -116,11 +108,12 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
-        public void SettingsApplyKeepsAndBackRollsBack()
+        public void SettingsApplyKeepsBackRollsBackAndTheNextStartShowsWhatWasApplied()
         {
             boot();
             run("click settingsButton");
             run("slide masterVolume_slider 0.5");
+            run("slide cameraSensitivity_slider 1.7");
             run("click applySetting_btn");
             run("slide bgmVolume_slider 0.1");
             run("click closeSetting_btn");
@@ -128,15 +121,8 @@ namespace Aquaponics.Tests.Game
             Assert.NotEqual(0.1f, PlayerPrefs.GetFloat("BGMVolume", 0.25f));
             run("click settingsButton");
             Assert.NotEqual(0.1f, GameObject.Find("bgmVolume_slider").GetComponent<UnityEngine.UI.Slider>().value);
-        }
 
-        [Fact]
-        public void AppliedSensitivityComesBackOnTheNextStart()
-        {
-            boot();
-            run("click settingsButton");
-            run("slide cameraSensitivity_slider 1.7");
-            run("click applySetting_btn");
+            // the next start shows the applied values, with nothing left to apply
             EngineLoop.Reset();
             boot();
             run("click settingsButton");

@@ -53,21 +53,15 @@ namespace Aquaponics.Tests.Game
         }
 
         [Fact]
-        public void PauseStopsThePlayerAndResumeGivesItBack()
-        {
-            startNewGame();
-            run("action UI/TogglePauseMenu");
-            Assert.False(InputManager.Player.Move.enabled);
-            run("click resume_btn");
-            Assert.True(InputManager.Player.Move.enabled);
-        }
-
-        [Fact]
-        public void ANewGameStartsWithTheCursorLockedAndTheReticleShown()
+        public void ANewGameLocksTheCursorPauseStopsThePlayerAndResumeGivesItBack()
         {
             startNewGame();
             Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
             Assert.True(Object.FindObjectOfType<Aquaponics.Reticle.ReticleView>().isShown());
+            run("action UI/TogglePauseMenu");
+            Assert.False(InputManager.Player.Move.enabled);
+            run("click resume_btn");
+            Assert.True(InputManager.Player.Move.enabled);
         }
 
         [Fact]

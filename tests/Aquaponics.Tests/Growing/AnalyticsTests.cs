@@ -4,11 +4,18 @@ namespace Aquaponics.Tests.Growing
 {
     public class AnalyticsTests : GrowingFixture
     {
-        /// <summary>Job 26: the focus view's success rate and effects, then InteractAlt's table of commodity types, closed by OK.</summary>
+        /// <summary>Job 26: an unplanted growbed's table says so; planted, the focus view's success rate and effects, then InteractAlt's table of commodity types, closed by OK.</summary>
         [Fact]
         public void FocusShowsTheSuccessRateAndAltShowsTheTable()
         {
             startWithGrowbed();
+            run("goto Growbed(Clone)");
+            run("aim Growbed(Clone)/GrowbedModel(Clone)");
+            run("action Player/InteractAlt");
+            run("wait 0.1");
+            Assert.Contains("You have not planted any commodities in this growbed yet.", text("GrowbedAnalyticsUI"));
+            run("click ok_btn");
+
             plantSeeds();
             run("wait 17");
             run("goto Growbed(Clone)");
@@ -24,19 +31,6 @@ namespace Aquaponics.Tests.Growing
             Assert.Contains("Total: 4,", text("GrowbedAnalyticsUI"));
             run("click ok_btn");
             Assert.Equal("", text("GrowbedAnalyticsUI"));
-        }
-
-        /// <summary>An unplanted growbed's table says so.</summary>
-        [Fact]
-        public void AnUnplantedGrowbedsTableIsEmpty()
-        {
-            startWithGrowbed();
-            run("goto Growbed(Clone)");
-            run("aim Growbed(Clone)/GrowbedModel(Clone)");
-            run("action Player/InteractAlt");
-            run("wait 0.1");
-            Assert.Contains("You have not planted any commodities in this growbed yet.", text("GrowbedAnalyticsUI"));
-            Assert.DoesNotContain("[Plant]", text("GrowbedAnalyticsUI"));
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Aquaponics.Tests.Growing
             Assert.Contains("Romaine Lettuce (" + ready + "/8)", text("BoxInfo(Clone)"));
         }
 
-        /// <summary>Job 25: a seedling whose health fails falls sick; holding Interact on it removes it.</summary>
+        /// <summary>Job 25: a seedling whose health fails falls sick: not harvested, and holding Interact on it removes it.</summary>
         [Fact]
         public void AnInfectedPlantIsRemovedByHolding()
         {
@@ -52,30 +52,21 @@ namespace Aquaponics.Tests.Growing
             run("wait 1.5");
             Assert.True(plantIn(2).isSick());
 
+            // clicked with a harvest box, it is not harvested
+            run("goto NewHarvestBox");
+            run("aim NewHarvestBox");
+            run("action Player/Interact");
+            run("wait 1.5");
+            clickAt("PlantSlot2");
+            Assert.Contains("This commodity is infected and will die. Hold to remove it.", text("Notifications"));
+            Assert.Equal(4, commodities(ECommodityType.Plant).Length);
+
             run("goto Growbed(Clone)");
             run("aim PlantSlot2");
             run("action Player/Interact 2.2");
             run("wait 0.2");
             Assert.DoesNotContain(commodities(ECommodityType.Plant), p => p.getTransient().getSlotId() == 2);
             Assert.Equal(3, growbedData.getCommodities().Count);
-        }
-
-        /// <summary>A sick plant clicked with a harvest box is not harvested.</summary>
-        [Fact]
-        public void AnInfectedPlantIsNotHarvested()
-        {
-            startWithGrowbed();
-            plantSeeds();
-            plantIn(1).getTransient().setHealth(5f);
-            plantIn(1).getTransient().setGrowthPercent(0.2f);
-            run("wait 1.5");
-            run("goto NewHarvestBox");
-            run("aim NewHarvestBox");
-            run("action Player/Interact");
-            run("wait 1.5");
-            clickAt("PlantSlot1");
-            Assert.Contains("This commodity is infected and will die. Hold to remove it.", text("Notifications"));
-            Assert.Equal(4, commodities(ECommodityType.Plant).Length);
         }
     }
 }

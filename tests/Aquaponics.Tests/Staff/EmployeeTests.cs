@@ -105,7 +105,7 @@ namespace Aquaponics.Tests.Staff
                 manager.server_decreaseContractDays();
             }
             Assert.False(manager.isAnyContractEnded());
-            // On seed 3 a stroll of these 100 s ends right at its point: that walk too must end for the job to end.
+            // on seed 3 a stroll ends right at its point: that walk too must end
             run("wait 100");
             Assert.True(manager.isEmployeeHired(1));
 

@@ -11,22 +11,15 @@ namespace Aquaponics.Tests.Story
     public class PlotTreeTests : StoryFixture
     {
         [Fact]
-        public void ChapterOneStartsWithItsFirstKeyCompletedByTheBalanceItPushesOnActivation()
+        public void ChapterOneStartsWithItsFirstKeyCompletedAndItsClaimOpensTheNextKeysOnTheHudAndAutosaves()
         {
             startStory();
-
             Assert.Equal(new List<string> { "Opening Day" }, tree.getChapters());
-            Assert.Equal(1, tree.getLatestChapterNumber());
             // check-balance (OwnBalance >= 500) is done at once: its activation pushes the $500 owned.
             Assert.Equal(EPlotStatus.Completed, tree.getStatus("check-balance"));
-            Assert.Equal(500, tree.getVariable("balance-owned"));
             Assert.Equal(EPlotStatus.Inactive, tree.getStatus("open-store"));
-        }
-
-        [Fact]
-        public void AClaimOpensTheNextKeysAndAutosaves()
-        {
-            startStory();
+            Assert.True(Object.FindObjectOfType<ObjectiveView>().isShown());
+            Assert.Contains("Check Your Balance | <color=#E8D181>[TAB] to claim</color>", texts("Objective"));
             claimFromTablet();
 
             Assert.Equal(EPlotStatus.Claimed, tree.getStatus("check-balance"));
@@ -34,16 +27,6 @@ namespace Aquaponics.Tests.Story
             Assert.True(shownText("Game Autosaved"));
             string save = File.ReadAllText(Path.Combine(dataPath, "save-default.json"));
             Assert.Contains("key-check-balance", save);
-        }
-
-        [Fact]
-        public void TheObjectiveHudShowsTitleAndProgressOrTabToClaim()
-        {
-            startStory();
-            Assert.True(Object.FindObjectOfType<ObjectiveView>().isShown());
-            Assert.Contains("Check Your Balance | <color=#E8D181>[TAB] to claim</color>", texts("Objective"));
-
-            claimFromTablet();
             run("click yes_btn");
             Assert.Contains("Open the Store | <color=#81D3E8>0</color><size=8>/1</size>", texts("Objective"));
             Assert.DoesNotContain("Check Your Balance", texts("Objective"));

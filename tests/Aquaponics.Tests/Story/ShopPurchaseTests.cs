@@ -34,9 +34,29 @@ namespace Aquaponics.Tests.Story
             Assert.Equal(boxes + 3, seedBoxes(1));
         }
 
-        /// <summary>A small growbed kit (100): taken, and a kit delivered to the loading dock.</summary>
+        /// <summary>Thirty boxes of romaine lettuce (150) with 100 owned: refused, nothing taken.</summary>
         [Fact]
-        public void TheGrowbedShopDeliversAKitToTheLoadingDockAndTakesItsPrice()
+        public void TheSeedShopRefusesWhenPriceTimesQuantityExceedsTheBalance()
+        {
+            startStory();
+            SeedFacade.Player.toHFS().updateMoney(-400);
+
+            run("action UI/ToggleTablet");
+            run("click buySeedButton/tab_btn");
+            run("type inputNumber_text 30");
+            run("click buyButton");
+
+            Assert.True(shownText("Buy Seed Failed"));
+            Assert.True(shownText("Your balance is not enough."));
+            Assert.Equal(100, money);
+        }
+
+        /// <summary>
+        /// A small growbed kit (100): taken, and a kit delivered to the loading dock. A second one while the first
+        /// stands unbuilt there: refused, nothing taken or delivered.
+        /// </summary>
+        [Fact]
+        public void TheGrowbedShopDeliversAKitToTheLoadingDockAndRefusesASecondWhileItIsUnbuilt()
         {
             startStory();
             int before = money;
@@ -49,25 +69,12 @@ namespace Aquaponics.Tests.Story
             Assert.Equal(before - 100, money);
             Assert.Equal(Host.Scenes.LOADING_DOCK, Object.FindObjectOfType<ConstructionItem>().transform.position);
             Assert.Equal(1, ConstructionItemTransient.count());
-        }
 
-        /// <summary>A second small kit while the first stands unbuilt on the loading dock: refused, nothing taken or delivered.</summary>
-        [Fact]
-        public void ASecondKitIsRefusedWhileTheFirstIsUnbuilt()
-        {
-            startStory();
-            run("action UI/ToggleTablet");
-            run("click buyGrowbedButton/tab_btn");
-            run("click buyButton");
-            run("wait 0.5");
             run("click yes_btn");
-            int before = money;
-
             run("click buyButton");
             run("wait 0.5");
-
             Assert.True(shownText("Please complete your unfinished growbed first"));
-            Assert.Equal(before, money);
+            Assert.Equal(before - 100, money);
             Assert.Single(Object.FindObjectsOfType<ConstructionItem>());
         }
 
