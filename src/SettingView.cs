@@ -160,13 +160,15 @@ public class SettingView : CanvasView, ILangSubscriber {
 		updateSettingsUI();
 
 		// updateSettingsUI uses SetValueWithoutNotify, so no handler runs from it. These calls
-		// push the stored volume, language and sensitivity into the game at startup.
+		// push the stored volume, language, sensitivity, quality and FPS limit into the game at startup.
 		onMasterVolumeChanged(masterVolume_slider.value);
 		onBGMVolumeChanged(bgmVolume_slider.value);
 		onSFXVolumeChanged(sfxVolume_slider.value);
 		onAmbientVolumeChanged(ambientVolume_slider.value);
 		onLanguageChanged(language_dropdown.value);
 		onCameraSensitivityChanged(cameraSensitivity_slider.value);
+		applyGraphicQualityChange();
+		applyLimitFPSChange();
 
 		// Subscribing and refreshing come after initSettingsValues, because refreshTranslatedTexts
 		// reads settingsValues.
@@ -514,6 +516,7 @@ public class SettingView : CanvasView, ILangSubscriber {
 			copyValues(oldSettingsValues, settingsValues);
 			updateSettingsUI();
 			applyAllSettingsChange();
+			updateApplyBtnState();
 		}
 	}
 

@@ -312,6 +312,9 @@ namespace Nutrient.Mediator
                     {
                         _nutrientObject.setColliderEnabled(true);
                         _nutrientObject.setMoving(false);
+                        // Raised while the box still has its owner: the listeners act only for the
+                        // local player's box, and on a host the owner is cleared at once below.
+                        OnPutNutrient?.Invoke((INutrientObject)_nutrientObject);
 
                         // An empty box is removed on landing. Otherwise ownership is released and
                         // the final pose is sent, so other clients see where the box rests.
@@ -326,8 +329,6 @@ namespace Nutrient.Mediator
                                 _nutrientObject.transform.position,
                                 _nutrientObject.transform.rotation);
                         }
-
-                        OnPutNutrient?.Invoke((INutrientObject)_nutrientObject);
 
                         GlobalLegendView.getInstance().removeLegendText(LegendCreator.getLegendModeNutrient());
                     });

@@ -114,6 +114,7 @@ namespace Aquaponics.Tests.Game
             run("click settingsButton");
             run("slide masterVolume_slider 0.5");
             run("slide cameraSensitivity_slider 1.7");
+            run("select maxFps_dropdown 1");
             run("click applySetting_btn");
             run("slide bgmVolume_slider 0.1");
             run("click closeSetting_btn");
@@ -121,10 +122,13 @@ namespace Aquaponics.Tests.Game
             Assert.NotEqual(0.1f, PlayerPrefs.GetFloat("BGMVolume", 0.25f));
             run("click settingsButton");
             Assert.NotEqual(0.1f, GameObject.Find("bgmVolume_slider").GetComponent<UnityEngine.UI.Slider>().value);
+            Assert.False(GameObject.Find("applySetting_btn").GetComponent<UnityEngine.UI.Button>().interactable);
 
             // the next start shows the applied values, with nothing left to apply
             EngineLoop.Reset();
+            Application.targetFrameRate = -1;
             boot();
+            Assert.Equal(60, Application.targetFrameRate);
             run("click settingsButton");
             Assert.Equal("Camera Sensitivity (1.7)", text("cameraSensitivity_txt"));
             Assert.False(GameObject.Find("applySetting_btn").GetComponent<UnityEngine.UI.Button>().interactable);

@@ -55,6 +55,7 @@ namespace Aquaponics.Tests.Growing
             Assert.True(nutrient);
             Assert.Null(nutrient.transform.parent);
             Assert.Equal(4, nutrient.getTransient().getNutrientCount());
+            Assert.DoesNotContain("Basic Nutrient", text("BoxInfo(Clone)"));
         }
 
         /// <summary>Nutrients go only into the water.</summary>
