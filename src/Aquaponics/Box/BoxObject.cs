@@ -125,6 +125,7 @@ namespace Aquaponics.Box
         [ClientRpc]
         private void rpcTransientChanged(ITransient _newData)
         {
+            transient = _newData;
             synchronizeCommodities(_newData); 
         }
 
