@@ -24,6 +24,10 @@ namespace Aquaponics.Box
                 EStorageSellType.Plant : EStorageSellType.Fish);
 
             ISellStorage sellStorage = getSellStorages().FirstOrDefault(_storage => _storage.getStorageType() == storageType);
+            if (sellStorage == null)
+            {
+                return;
+            }
             for (int i = 0; i < sellStorage.getMaxStorageCount(); i++)
             {
                 GameObject commodityPrefab = databaseCommodity.getCurrentPhasePrefab(commodityId, 0.0f);
