@@ -93,13 +93,17 @@ namespace Aquaponics.Cashier
         #endregion NET_GIVEN_PAYMENT
         #region NPC_TRIGGER_AUTO_PAYMENT
         /// <summary>
-        /// Unlike the player path, this assumes a sale for the customer exists; with none, FindLast
-        /// returns null and the next line throws.
+        /// Like the player path, this does nothing when the customer has no sale or the sale is
+        /// already completed.
         /// </summary>
         public void server_triggerAutoPay(int _customerId)
         {
             // FindLast picks the newest sale when a customer has more than one.
             SalesTransient transient = getItems().OfType<SalesTransient>().ToList().FindLast(t => t.getCustomerId() == _customerId);
+            if (transient == null || transient.isCompleted())
+            {
+                return;
+            }
             int totalPrices = transient.getTotalPrices();
             int paymentChange = transient.getTotalPayment() - totalPrices;
             transient.setPaymentChange(paymentChange);

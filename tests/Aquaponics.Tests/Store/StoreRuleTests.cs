@@ -52,6 +52,21 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
+        public void AutoPayCompletesASaleOnceAndSkipsACustomerWithNone()
+        {
+            startNewGame();
+            CashierManager cashier = Object.FindObjectOfType<CashierManager>();
+            CommoditySellTransient item = Transient<CommoditySellTransient>.make(null, true);
+            item.setSellPrice(15);
+            cashier.server_AddSalesTransients(900, new List<ICommoditySellTransient> { item }, 0, (int)EPaymentType.None);
+
+            cashier.server_triggerAutoPay(900);
+            cashier.server_triggerAutoPay(900);
+            cashier.server_triggerAutoPay(901);
+            Assert.Equal(515, Seed.Player.toHFS().getMoney());
+        }
+
+        [Fact]
         public void GoodsAreOverPricedOnlyAboveTheirHighPrice()
         {
             startStoreDay();
