@@ -60,7 +60,7 @@ namespace Aquaponics.Commodity
         }
 
         /// <summary>
-        /// Setters only touch the cached fields, so they are copied back into attributes before any
+        /// Most setters only touch the cached fields, so they are copied back into attributes before any
         /// serialization.
         /// </summary>
         public override JObject toJson()
@@ -146,6 +146,7 @@ namespace Aquaponics.Commodity
         public void setQualityState(ECommodityQualityState _qualityState)
         {
             state = _qualityState;
+            setAttribute("quality_state", _qualityState);
         }
 
         /// <summary>
