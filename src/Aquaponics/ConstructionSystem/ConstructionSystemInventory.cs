@@ -73,6 +73,7 @@ namespace Aquaponics.ConstructionSystem {
             IConstructionItem item = itemGo.GetComponentInChildren<IConstructionItem>();
             item.setActionOnClonePartDeployed(onClonePartDeployed);
             item.setActionOnCompleted(server_onItemConstructed);
+            item.setConstructionItemListener(this);
             item.setData(itemTransient);
             
             NetworkServer.Spawn(itemGo);

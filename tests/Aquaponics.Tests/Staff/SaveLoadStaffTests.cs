@@ -1,5 +1,6 @@
 using System.Linq;
 using Aquaponics.Clock;
+using Aquaponics.ConstructionSystem;
 using Hydroponic.EmployeeSystem;
 using UnityEngine;
 using Xunit;
@@ -20,14 +21,7 @@ namespace Aquaponics.Tests.Staff
             string clock = text("clock_txt");
             Assert.StartsWith("08:0", clock);
 
-            run("action UI/TogglePauseMenu");
-            run("click savegame_btn");
-            run("action UI/Confirm");
-            run("wait 0.5");
-            run("action UI/Confirm");
-            run("click mainmenu_btn");
-            run("action UI/Confirm");
-            run("wait 2.5");
+            saveToMainMenu();
             Assert.Empty(Object.FindObjectsOfType<OnlineEmployee>());
 
             run("click loadGameButton");
@@ -43,6 +37,32 @@ namespace Aquaponics.Tests.Staff
             openEmployeeTab();
             Assert.Contains("Hired | Contract Ends in\n6 Day(s)", screenText());
             Assert.DoesNotContain("Firing in progress...", screenText());
+        }
+
+        [Fact]
+        public void TheBuilderBuildsAKitThatWasSavedUnbuilt()
+        {
+            Random.InitState(1);
+            startNewGame();
+            hire(2);
+            buy(_kit: true);
+            saveToMainMenu();
+            run("click loadGameButton");
+            run("wait 1");
+            Assert.NotNull(Object.FindObjectOfType<ConstructionItem>());
+            waitFor(Object.FindObjectOfType<OnlineEmployee>(), EEmployeeAction.BuildGrowbed, 10f);
+        }
+
+        private void saveToMainMenu()
+        {
+            run("action UI/TogglePauseMenu");
+            run("click savegame_btn");
+            run("action UI/Confirm");
+            run("wait 0.5");
+            run("action UI/Confirm");
+            run("click mainmenu_btn");
+            run("action UI/Confirm");
+            run("wait 2.5");
         }
     }
 }
