@@ -92,17 +92,11 @@ namespace Aquaponics.FarmStore
         {
             foreach (GameObject doorObject in closedObjects)
             {
-                if (doorObject.activeSelf)
-                {
-                    removeDoorPulse(doorObject);
-                }
+                removeDoorPulse(doorObject);
             }
             foreach (GameObject doorObject in openedObjects)
             {
-                if (doorObject.activeSelf)
-                {
-                    removeDoorPulse(doorObject);
-                }
+                removeDoorPulse(doorObject);
             }
         }
 
