@@ -865,7 +865,7 @@ namespace Aquaponics.FarmStore
         {
             // A request already in flight returns early so a repeated click cannot deploy a second
             // box before the first arrives.
-            if(player.isTakingBox())
+            if(player != null && player.isTakingBox())
             {
                 return;
             }
@@ -891,7 +891,7 @@ namespace Aquaponics.FarmStore
         private bool isPlayerCarryingObject()
         {
             // Before a local player has started, the player is treated as carrying something,
-            // which blocks deploying; onDeployNewHarvestBox also reads player before this check.
+            // which blocks deploying.
             if(player == null)
             {
                 return true;
