@@ -46,6 +46,18 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parentTransform)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public Transform GetChild(int index)
         {
             return children[index];

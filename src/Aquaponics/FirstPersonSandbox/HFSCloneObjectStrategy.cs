@@ -153,7 +153,7 @@ namespace Aquaponics.FirstPersonSandbox {
             Collider[] results = Physics.OverlapBox(center, halfExtents, objectCollider.transform.rotation);
 
             foreach (Collider c in results) {
-                if (c == objectCollider)
+                if (c.transform.IsChildOf(objectCollider.transform))
                     continue;
                 
                 if (objectBoundReference && objectBoundReference.getCollider() == c) {
