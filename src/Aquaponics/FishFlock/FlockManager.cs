@@ -74,7 +74,7 @@ namespace Aquaponics.FishFlock
          private Vector3 getRandomPosition()
         {
             // A point in the unit cube from -0.5 to 0.5 on each axis, scaled by swimLimits and
-            // then mapped through the limit matrix.
+            // then doubled, rotated and moved as the limit matrix does.
             Vector3 randomPosition = new Vector3(
                 Random.Range(-0.5f, 0.5f), 
                 Random.Range(-0.5f, 0.5f), 
@@ -82,7 +82,7 @@ namespace Aquaponics.FishFlock
 
             randomPosition = Vector3.Scale(randomPosition, swimLimits);
 
-            return getSwimLimitMatrix().MultiplyPoint3x4(randomPosition);
+            return transform.position + transform.rotation * (randomPosition * 2);
         }
 
         public Matrix4x4 getSwimLimitMatrix()
