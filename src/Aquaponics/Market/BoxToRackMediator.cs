@@ -1012,7 +1012,10 @@ namespace Aquaponics.Market
             {
                 return;
             }
-            _boxObject.cmdSetOwner(null);
+            if (_boxObject.getOwner() == Seed.NetworkManager.getLocalPlayer())
+            {
+                _boxObject.cmdSetOwner(null);
+            }
 
             if (boxObjectHoldListener != null)
             {
