@@ -386,7 +386,7 @@ namespace Aquaponics.Market
             else
             {
                 IRackObject rackDockRackObject = rackManager.getRackDockRackObject();
-                if (rackDockRackObject != null && rackDockRackObject.getId() == _rackObject.getId())
+                if (rackDockRackObject != null && rackDockRackObject.getGameObject() == _rackObject.getGameObject())
                 {
                     rackManager.setRackDockRackObject(null);
                 }
