@@ -19,6 +19,8 @@ namespace Aquaponics.Npc
 
         private Quaternion? targetRotation;
 
+        private Coroutine moveCoroutine = null;
+
         public void setCharacter(ICharacter _character)
         {
             this.character = _character;
@@ -44,6 +46,12 @@ namespace Aquaponics.Npc
                 return;
             }
             
+            if (this.moveCoroutine != null)
+            {
+                StopCoroutine(this.moveCoroutine);
+                this.moveCoroutine = null;
+            }
+
             this.agent.isStopped = false;
 
             this.targetRotation = _rotation;
@@ -53,7 +61,7 @@ namespace Aquaponics.Npc
 
             if (result)
             {
-                StartCoroutine(move());
+                this.moveCoroutine = StartCoroutine(move());
                 return;
             }
 
@@ -64,7 +72,7 @@ namespace Aquaponics.Npc
             if (getLocation)
             {
                 this.agent.SetDestination(navMeshHit.position);
-                StartCoroutine(move());
+                this.moveCoroutine = StartCoroutine(move());
                 return;
             }
 

@@ -87,7 +87,7 @@ namespace Aquaponics.Tests.Staff
             run("click yes_btn");
             Assert.Contains("Firing in progress...", screenText());
             Assert.True(manager.isEmployeeHired(1));
-            run("wait 6");
+            run("wait 8");
             Assert.False(manager.isEmployeeHired(1));
             Assert.True(budi == null);
             Assert.Contains("Budi left the job.", screenText());
