@@ -169,7 +169,7 @@ namespace Aquaponics.Rack.Data
         /// </summary>
         public int getRequiredChapterToUnlock(int _idPersistent)
         {
-            var tsvFile = getPersistentDataFromTSV(_idPersistent);
+            var tsvFile = getPersistentWithId(_idPersistent) != null ? getPersistentDataFromTSV(_idPersistent) : null;
 
             if (tsvFile != null)
             {
