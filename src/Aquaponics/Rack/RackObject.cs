@@ -80,6 +80,7 @@ namespace Aquaponics.Rack
         [ClientRpc]
         private void rpcTransientChanged(ITransient _newData)
         {
+            transient = _newData;
             synchronizeCommodities(_newData);
         }
 
