@@ -108,8 +108,8 @@ namespace Aquaponics.Tablet
             var _employees = sortEmployeesByChapter();
             var maxCountEmployee = _employees.Count;
 
-            // This local shadows the cached field; getEmployeePrioritizeStats below assumes a
-            // manager was found.
+            // This local shadows the cached field; getEmployeePrioritizeStats below is only called
+            // when a manager was found.
             var employeeManager = getEmployeeManager();
 
             for (var i = 0; i < maxCountEmployee; i++)
@@ -125,14 +125,17 @@ namespace Aquaponics.Tablet
 
                 //Initiate item and set component
                 var itemState = getItemStateByChapter(employeeId);
-                var statPriorities = employeeManager.getEmployeePrioritizeStats(employeeId);
                 var instantiateItem = Instantiate(prefabEmployeeSingleItem, contentItem.transform);
                 var itemComponent = instantiateItem.GetComponent<SingleEmployeeItem>();
 
                 itemComponent.initializeData(employeeId, databaseEmployee);
                 // Only the first entry of the priority stats is shown, so the list is expected to
                 // hold at least one element.
-                itemComponent.setTopPriority(statPriorities[0]);
+                if (employeeManager != null)
+                {
+                    var statPriorities = employeeManager.getEmployeePrioritizeStats(employeeId);
+                    itemComponent.setTopPriority(statPriorities[0]);
+                }
                 itemComponent.setState(itemState);
                 itemComponent.setCurrentSystemMoney(currentSystemMoney);
                 itemComponent.updateAppearance();

@@ -54,6 +54,9 @@ namespace Aquaponics.Tests.Story
             // The seed shop lists the game's commodities.
             run("click buySeedButton/tab_btn");
             Assert.Contains("Romaine Lettuce", texts("buySeedPanel"));
+            // The employee tab builds its rows with no employee manager in the scene.
+            run("click employeeButton/tab_btn");
+            Assert.True(shownText("Budi"));
 
             run("action UI/ToggleTablet");
             run("action DebugMode/ShowDailyReport");
