@@ -43,6 +43,7 @@ namespace Aquaponics.Tablet
         /// </summary>
         private void dropdownValueChanged(int _index)
         {
+            currentActiveRole = listOfWorkType[_index];
             onDropdownValueChanged?.Invoke(listOfWorkType[_index]);
         }
 
@@ -91,6 +92,7 @@ namespace Aquaponics.Tablet
         {
             int value = getIdValueDropdown(_workType);
             dropDownActiveRole.value = value;
+            currentActiveRole = _workType;
             dropDownActiveRole.captionText.text = (getWorkName(_workType));
         }
 
