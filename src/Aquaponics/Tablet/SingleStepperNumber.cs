@@ -52,6 +52,7 @@ namespace Aquaponics.Tablet
         public void setNumber(int _number)
         {
             number_text.text = _number.ToString();
+            setInteractableDecrement(_number > minValue);
         }
 
         private void increment()
