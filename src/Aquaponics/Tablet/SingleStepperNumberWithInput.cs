@@ -161,6 +161,7 @@ namespace Aquaponics.Tablet
                 result = 0;
             }
             updateCurrentValue(result);
+            setInteractableDecrement(getNumber() > minValue);
             OnClickStepperButton?.Invoke();
         }
 
