@@ -135,9 +135,9 @@ namespace Aquaponics.UI
             }
             else
             {
-                // Throws if no PaymentToCashierMediator exists in the scene, since the lookup can
-                // return null.
-                if (getPaymentToCashierMediator().isInActiveTransaction())
+                // The lookup can return null when no PaymentToCashierMediator exists in the scene.
+                Market.PaymentToCashierMediator mediator = getPaymentToCashierMediator();
+                if (mediator != null && mediator.isInActiveTransaction())
                 {
                     showNotificationFinishTransaction();
                     return;
