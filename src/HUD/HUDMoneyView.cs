@@ -22,6 +22,7 @@ namespace HUD
         {
             // Hidden at start; the first setDisplayMoney call shows it.
             base.onStart();
+            updateTitleText();
             gameObject.SetActive(false);
         }
 
