@@ -12,12 +12,13 @@ namespace Hydroponic.EmployeeSystem
         public override void continueAction(float _deltaTime)
         {
             base.continueAction(_deltaTime);
-            // Fires after 1 second. started is cleared, but progress is not reset or checked, so
-            // every later frame notifies again.
+            // Fires after 1 second. started is cleared and progress is reset, so it notifies
+            // only once per start.
             currentProgress += _deltaTime;
-            if (currentProgress >= TIME_PER_PROGRESS)
+            if (started && currentProgress >= TIME_PER_PROGRESS)
             {
                 started = false;
+                currentProgress = 0f;
                 employee.notifyProgressAction(EEmployeeAction.PutBox, actionParams);
             }
         }
