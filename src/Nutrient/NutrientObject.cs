@@ -138,7 +138,8 @@ namespace Nutrient
 
         public string getFocusedMessage()
         {
-            return OverlayInfoCreator.getClickToTakeItem(getTransient().getName());
+            var nutrientTransient = getTransient();
+            return nutrientTransient == null ? string.Empty : OverlayInfoCreator.getClickToTakeItem(nutrientTransient.getName());
         }
 
         public void setColliderEnabled(bool _value)
