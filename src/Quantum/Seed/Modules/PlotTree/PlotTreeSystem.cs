@@ -63,7 +63,10 @@ namespace Quantum.Seed.Modules.PlotTree
                     List<string> firstKeys = getFirstKeysInChapter(chapterName);
                     foreach (string firstKey in firstKeys)
                     {
-                        activateKey(firstKey);
+                        if (data.getStatus(firstKey) == EPlotStatus.Inactive)
+                        {
+                            activateKey(firstKey);
+                        }
                     }
                     return;
                 }
