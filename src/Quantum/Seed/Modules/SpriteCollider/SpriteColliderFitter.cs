@@ -36,17 +36,15 @@ namespace Quantum.Seed.Modules.SpriteCollider
                 return;
             }
 
-            // spriteRenderer.size is the sprite's drawn size in local units. It is multiplied by
-            // the world scale below.
+            // spriteRenderer.size is the sprite's drawn size in local units, the same units
+            // as the collider size.
             Vector2 _spriteSize = spriteRenderer.size;
-            Vector3 _objectScale = transform.lossyScale;
 
-            // Apply object scale to the collider size.
-            float scaledWidth = (_spriteSize.x * _objectScale.x) + extraSize.x;
-            float scaledHeight = (_spriteSize.y * _objectScale.y) + extraSize.y;
-            // Depth reuses the collider's current z size, so each run compounds the z scale and
-            // extraSize.z.
-            float scaledDepth = (boxCollider.size.z * _objectScale.z) + extraSize.z;
+            // Width and height stay in local units, as the transform already applies its scale.
+            float scaledWidth = _spriteSize.x + extraSize.x;
+            float scaledHeight = _spriteSize.y + extraSize.y;
+            // Depth reuses the collider's current z size, so each run adds extraSize.z again.
+            float scaledDepth = boxCollider.size.z + extraSize.z;
             boxCollider.size = new Vector3(scaledWidth, scaledHeight, scaledDepth);
 
             // Convert world space bounds.center to local space and apply offset
