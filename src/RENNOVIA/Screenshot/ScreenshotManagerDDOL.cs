@@ -46,7 +46,10 @@ namespace RENNOVIA.Screenshot
         /// </summary>
         private void OnDestroy()
         {
-            removeSingleton();
+            if (__instance == this)
+            {
+                removeSingleton();
+            }
         }
     }
 }
