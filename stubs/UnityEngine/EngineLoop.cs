@@ -480,6 +480,11 @@ namespace UnityEngine
             invokes.Add((owner, method, Time.time + delay));
         }
 
+        internal static void cancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.method == method);
+        }
+
         private static void runInvokes()
         {
             var due = invokes.Where(i => i.at <= Time.time + 1e-5f).ToList();

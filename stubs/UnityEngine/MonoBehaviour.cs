@@ -34,6 +34,11 @@ namespace UnityEngine
             EngineLoop.invokeLater(this, methodName, time);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            EngineLoop.cancelInvoke(this, methodName);
+        }
+
 
     }
 

@@ -44,6 +44,7 @@ namespace RENNOVIA.UI.Notification {
         public void show()
         {
             canvas.enabled = true;
+            CancelInvoke("hideTweenContainer");
             tweenContainer();
         }
 
