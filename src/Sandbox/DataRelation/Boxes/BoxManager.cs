@@ -16,6 +16,7 @@ namespace Sandbox.DataRelation.Boxes
         //Inventories
         //############################################################################
         BoxInventory inventory;
+        bool boxesInitialized;
         
         //############################################################################
         //Unity Callbacks
@@ -30,7 +31,7 @@ namespace Sandbox.DataRelation.Boxes
         public override void OnStartClient()
         {
             base.OnStartClient();
-            // Each client that connects asks the server to register the existing boxes.
+            // Each client that connects asks the server to register the existing boxes; the server does so only once.
             cmdInitBox();
         }
 
@@ -43,12 +44,15 @@ namespace Sandbox.DataRelation.Boxes
         [Server]
         private void server_initBox()
         {
+            if (boxesInitialized)
+                return;
+            boxesInitialized = true;
             // With no Box instances, nothing happens.
             if (!Transient<Box>.isNotEmpty())
                 return;
             
             var _testCase = Transient<Box>.getInstances();
-            // Each existing Box is added again, and each add spawns a new InteractableBox.
+            // Each existing Box is added once, and each add spawns a new InteractableBox.
             foreach (var _kvp in _testCase)
             {
                 inventory.add(_kvp.Value);
