@@ -67,6 +67,8 @@ namespace Sandbox.DataRelation
                 return;
             }
 
+            lastHoveredItem = null;
+
             // Hits count only within 20 units and on the item layer.
             if (Physics.Raycast(mainCamera.ScreenPointToRay(_mousePosition), out RaycastHit _hit, 20f, itemLayer))
             {
