@@ -35,11 +35,13 @@ namespace Sandbox.DataRelation.Old
             OnClientStarted?.Invoke();
         }
         
-        public override void OnStartServer()
+        public override async void OnStartServer()
         {
             base.OnStartServer();
             
             itemRegistrar.OnBeforeItemDeployed += onBeforeItemDeployed;
+            
+            await load();
         }
         
         private void onBeforeItemDeployed(DeployableItem _deployableItem)
