@@ -22,7 +22,7 @@ public class SettingsChoiceContainer : MonoBehaviour
     {
         inited = true;
         // Button order in the hierarchy sets each index, from 0 upward.
-        this.radioTextButtons = this.GetComponentsInChildren<RadioTextButton>();
+        this.radioTextButtons = this.GetComponentsInChildren<RadioTextButton>(true);
         for (int i = 0; i < this.radioTextButtons.Length; i++)
         {
             this.radioTextButtons[i].setOnClick(i, this.setValue);
