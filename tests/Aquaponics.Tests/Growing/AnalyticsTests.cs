@@ -4,7 +4,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class AnalyticsTests : GrowingFixture
     {
-        /// <summary>Job 26: an unplanted growbed's table says so; planted, the focus view's success rate and effects, then InteractAlt's table of commodity types, closed by OK.</summary>
+        /// <summary>An unplanted growbed's table says so; planted, the focus view's success rate and effects, then InteractAlt's table of commodity types, closed by OK.</summary>
         [Fact]
         public void FocusShowsTheSuccessRateAndAltShowsTheTable()
         {

@@ -10,7 +10,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class BoxTests : GrowingFixture
     {
-        /// <summary>Job 27: a bought seed box taken into the hands with its info view, then put down where aimed.</summary>
+        /// <summary>A bought seed box taken into the hands with its info view, then put down where aimed.</summary>
         [Fact]
         public void ABoxIsTakenWithItsInfoAndPutDown()
         {
@@ -29,7 +29,7 @@ namespace Aquaponics.Tests.Growing
             Assert.Equal("", text("BoxInfo(Clone)"));
         }
 
-        /// <summary>Job 27: saved boxes come back where they were put, with their contents, when the game is loaded.</summary>
+        /// <summary>Saved boxes come back where they were put, with their contents, when the game is loaded.</summary>
         [Fact]
         public void SavedBoxesAreLoadedBack()
         {
@@ -51,7 +51,7 @@ namespace Aquaponics.Tests.Growing
             Assert.Single(Object.FindObjectsOfType<BoxObject>(), b => b.name == "FryBox(Clone)");
         }
 
-        /// <summary>Job 27, demo: romaine lettuce and spinach open, the other lettuces and pangasius locked; growbed 1 open, 2 locked.</summary>
+        /// <summary>Demo: romaine lettuce and spinach open, the other lettuces and pangasius locked; growbed 1 open, 2 locked.</summary>
         [Fact]
         public void TheDemoLocksCommoditiesAndTheLargeGrowbed()
         {

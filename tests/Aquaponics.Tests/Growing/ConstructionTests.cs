@@ -8,7 +8,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class ConstructionTests : GameFixture
     {
-        /// <summary>Job 20: the bought kit on the loading dock, each part carried to its silhouette, then the growbed.</summary>
+        /// <summary>The bought kit on the loading dock, each part carried to its silhouette, then the growbed.</summary>
         [Fact]
         public void TheBoughtKitIsBuiltPartByPartIntoAGrowbed()
         {

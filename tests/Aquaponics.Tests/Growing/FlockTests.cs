@@ -8,7 +8,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class FlockTests : GrowingFixture
     {
-        /// <summary>Job 28: stocked fry swim as a flock, each unit moving inside the tank's swim limits.</summary>
+        /// <summary>Stocked fry swim as a flock, each unit moving inside the tank's swim limits.</summary>
         [Fact]
         public void StockedFrySwimInsideTheTank()
         {
@@ -25,7 +25,7 @@ namespace Aquaponics.Tests.Growing
             Assert.All(flock.AllUnit, u => Assert.True(Vector3.Distance(u.transform.position, flock.transform.position) < 1.5f));
         }
 
-        /// <summary>Job 28: a curve flight rises over its path and lands on its target, then calls back.</summary>
+        /// <summary>A curve flight rises over its path and lands on its target, then calls back.</summary>
         [Fact]
         public void ACurveFlightArcsToItsTargetThenCallsBack()
         {

@@ -7,7 +7,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class GrowbedTests : GrowingFixture
     {
-        /// <summary>Job 21: a storage per slot, held and dropped at a free spot (the fixture's move), then sold empty.</summary>
+        /// <summary>A storage per slot, held and dropped at a free spot (the fixture's move), then sold empty.</summary>
         [Fact]
         public void TheGrowbedShowsItsSlotsMovesAndIsSoldWhenEmpty()
         {

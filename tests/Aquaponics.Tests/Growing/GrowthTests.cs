@@ -7,7 +7,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class GrowthTests : GrowingFixture
     {
-        /// <summary>Job 24: the game tick grows the planted seedlings once a second until they are harvestable.</summary>
+        /// <summary>The game tick grows the planted seedlings once a second until they are harvestable.</summary>
         [Fact]
         public void TheTickGrowsSeedlingsToHarvestable()
         {

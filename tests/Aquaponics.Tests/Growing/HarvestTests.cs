@@ -15,7 +15,7 @@ namespace Aquaponics.Tests.Growing
             return commodities(ECommodityType.Plant).Single(p => p.getTransient().getSlotId() == _slot);
         }
 
-        /// <summary>Job 25: grown plants go, clicked one first, into a new harvest box in the hands.</summary>
+        /// <summary>Grown plants go, clicked one first, into a new harvest box in the hands.</summary>
         [Fact]
         public void GrownPlantsAreHarvestedIntoTheHeldHarvestBox()
         {
@@ -41,7 +41,7 @@ namespace Aquaponics.Tests.Growing
             Assert.Contains("Romaine Lettuce (" + ready + "/8)", text("BoxInfo(Clone)"));
         }
 
-        /// <summary>Job 25: a seedling whose health fails falls sick: not harvested, and holding Interact on it removes it.</summary>
+        /// <summary>A seedling whose health fails falls sick: not harvested, and holding Interact on it removes it.</summary>
         [Fact]
         public void AnInfectedPlantIsRemovedByHolding()
         {

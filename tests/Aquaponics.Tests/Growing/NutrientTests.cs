@@ -16,7 +16,7 @@ namespace Aquaponics.Tests.Growing
             run("goto FryBoxDeployPoint_1");
         }
 
-        /// <summary>Job 23: the nutrient picked up, poured into the tank unit by unit, its effects applied, then put down and gone.</summary>
+        /// <summary>The nutrient picked up, poured into the tank unit by unit, its effects applied, then put down and gone.</summary>
         [Fact]
         public void TheHeldNutrientIsPouredIntoTheTankAndItsEffectsApplied()
         {
@@ -37,7 +37,7 @@ namespace Aquaponics.Tests.Growing
             Assert.False(nutrient);
         }
 
-        /// <summary>Job 23: a nutrient with its uses left, put down, lands where the camera aims and keeps its count.</summary>
+        /// <summary>A nutrient with its uses left, put down, lands where the camera aims and keeps its count.</summary>
         [Fact]
         public void ANutrientWithUsesLeftPutDownStaysWithItsCount()
         {

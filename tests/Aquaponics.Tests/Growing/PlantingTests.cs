@@ -7,7 +7,7 @@ namespace Aquaponics.Tests.Growing
 {
     public class PlantingTests : GrowingFixture
     {
-        /// <summary>Job 22: seedlings from the held seed box fill the plant spots; fry from the fry box fill the tank.</summary>
+        /// <summary>Seedlings from the held seed box fill the plant spots; fry from the fry box fill the tank.</summary>
         [Fact]
         public void SeedlingsAndFryArePlantedFromTheHeldBoxes()
         {

@@ -9,7 +9,7 @@ namespace Aquaponics.Tests.Staff
     public class BuilderTaskTests : StaffFixture
     {
         /// <summary>
-        /// Job 37: a hired builder is handed the kit the player then buys from the tablet as it arrives on
+        /// A hired builder is handed the kit the player then buys from the tablet as it arrives on
         /// the loading dock, and builds it part by part.
         /// </summary>
         [Fact]

@@ -27,7 +27,7 @@ namespace Aquaponics.Tests.Staff
             return Object.FindObjectOfType<InteractableGrowbedItem>();
         }
 
-        /// <summary>Job 37: a hired farmer takes the bought seed box and plants its seedlings in the empty growbed.</summary>
+        /// <summary>A hired farmer takes the bought seed box and plants its seedlings in the empty growbed.</summary>
         [Fact]
         public void HiredFarmerPlantsFromTheSeedBoxIntoTheEmptyGrowbed()
         {

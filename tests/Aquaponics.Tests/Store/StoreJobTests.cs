@@ -26,7 +26,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job29_InitialShelvesAreStockedFromACarriedBoxAndShowTheirGoodsAndPriceTag()
+        public void InitialShelvesAreStockedFromACarriedBoxAndShowTheirGoodsAndPriceTag()
         {
             startStoreDay();
             Assert.Equal(2, rackManager.getRacks().Count);
@@ -41,7 +41,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job30_EditingThePriceTagRepricesTheShelfAndRemembersThePrice()
+        public void EditingThePriceTagRepricesTheShelfAndRemembersThePrice()
         {
             startStoreDay();
             stockFirstShelf();
@@ -55,7 +55,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job31_CustomersRefuseAnOverPricedShelfThenBuyAndQueueAtTheTill()
+        public void CustomersRefuseAnOverPricedShelfThenBuyAndQueueAtTheTill()
         {
             startStoreDay();
             stockFirstShelf();
@@ -74,7 +74,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job32_TheTillRefusesAWrongAmountThenTakesCashAndCard()
+        public void TheTillRefusesAWrongAmountThenTakesCashAndCard()
         {
             startStoreDay();
             stockFirstShelf();
@@ -140,7 +140,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job33_AHiredCashierTakesThePaymentsOnItsOwn()
+        public void AHiredCashierTakesThePaymentsOnItsOwn()
         {
             startStoreDay();
             stockFirstShelf();
@@ -157,7 +157,7 @@ namespace Aquaponics.Tests.Store
         }
 
         [Fact]
-        public void Job34_TheStoreOpensAtItsDoorAndClosesIntoTheNextDay()
+        public void TheStoreOpensAtItsDoorAndClosesIntoTheNextDay()
         {
             startStoreDay();
             openStore();
