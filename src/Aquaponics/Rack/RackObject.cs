@@ -59,8 +59,6 @@ namespace Aquaponics.Rack
             transient = _transient;
             if (isServer)
             {
-                // Despite the name this is a plain private method with no [ClientRpc], so it
-                // updates listeners on the server's own instance only.
                 rpcTransientChanged(transient);
             }
             else
