@@ -41,11 +41,11 @@ namespace Quantum.Seed.Modules.SpriteCollider
             Vector2 _spriteSize = spriteRenderer.size;
 
             // Width and height stay in local units, as the transform already applies its scale.
-            float scaledWidth = _spriteSize.x + extraSize.x;
-            float scaledHeight = _spriteSize.y + extraSize.y;
+            float width = _spriteSize.x + extraSize.x;
+            float height = _spriteSize.y + extraSize.y;
             // Depth reuses the collider's current z size, so each run adds extraSize.z again.
-            float scaledDepth = boxCollider.size.z + extraSize.z;
-            boxCollider.size = new Vector3(scaledWidth, scaledHeight, scaledDepth);
+            float depth = boxCollider.size.z + extraSize.z;
+            boxCollider.size = new Vector3(width, height, depth);
 
             // Convert world space bounds.center to local space and apply offset
             Vector3 localCenter = transform.InverseTransformPoint(spriteRenderer.bounds.center) + centerOffset;
