@@ -73,16 +73,14 @@ namespace Aquaponics.FishFlock
         
          private Vector3 getRandomPosition()
         {
-            // A point in the unit cube from -0.5 to 0.5 on each axis, scaled by swimLimits and
-            // then doubled, rotated and moved as the limit matrix does.
+            // A point in the unit cube from -0.5 to 0.5 on each axis, mapped through the limit
+            // matrix onto the swim volume.
             Vector3 randomPosition = new Vector3(
                 Random.Range(-0.5f, 0.5f), 
                 Random.Range(-0.5f, 0.5f), 
                 Random.Range(-0.5f, 0.5f));
 
-            randomPosition = Vector3.Scale(randomPosition, swimLimits);
-
-            return transform.position + transform.rotation * (randomPosition * 2);
+            return getSwimLimitMatrix().MultiplyPoint3x4(randomPosition);
         }
 
         public Matrix4x4 getSwimLimitMatrix()
