@@ -169,14 +169,14 @@ namespace Aquaponics.Rack.Data
         /// </summary>
         public int getRequiredChapterToUnlock(int _idPersistent)
         {
-            var tsvFile = getPersistentWithId(_idPersistent) != null ? getPersistentDataFromTSV(_idPersistent) : null;
+            RackPersistent rackPersistent = getPersistentWithId(_idPersistent);
+            var tsvFile = rackPersistent != null ? getPersistentDataFromTSVByKey(rackPersistent.getKey()) : null;
 
             if (tsvFile != null)
             {
                 return tsvFile.getAttribute<int>("requiredChapterToUnlock");
             }
 
-            RackPersistent rackPersistent = getPersistentWithId(_idPersistent);
             return rackPersistent != null ? rackPersistent.getRequiredChapterToUnlock() : 0;
         }
 
