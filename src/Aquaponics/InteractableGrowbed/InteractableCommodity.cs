@@ -222,8 +222,8 @@ namespace Aquaponics.InteractableGrowbed {
             float _currentGrowth = transient.getGrowthPercent();
             float _growthRate = transient.getGrowthRate();
             float _minHarvest = transient.getMinHarvestPercent();
-            // This cap can fall under the current growth, and the clamp would then lower growth.
-            float _maxGrowth = _postpone ? _minHarvest - _growthRate : 1;
+            // Growth already past the cap is held where it is, not lowered.
+            float _maxGrowth = _postpone ? Mathf.Max(_minHarvest - _growthRate, _currentGrowth) : 1;
             float _newGrowthValue = Mathf.Clamp(_currentGrowth + _growthRate, 0, _maxGrowth);
             
             // special check

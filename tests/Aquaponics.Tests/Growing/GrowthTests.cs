@@ -62,6 +62,15 @@ namespace Aquaponics.Tests.Growing
         }
 
         [Fact]
+        public void LowHealthNeverLowersGrowthAlreadyPastTheHold()
+        {
+            CommodityTransient data = seedling(20f, 0.92f);
+            seedlingView.server_updateGrowth(0f, 0f);
+            Assert.Equal(0.92f, data.getGrowthPercent(), 3);
+            Assert.True(data.isReadyToHarvest());
+        }
+
+        [Fact]
         public void NutrientLiftsLowHealthSoGrowthReachesHarvest()
         {
             CommodityTransient data = seedling(20f, 0.86f);
