@@ -457,12 +457,12 @@ public class SettingView : CanvasView, ILangSubscriber {
 	}
 
 	private void onClickDefaultSettings() {
-		// Defaults are applied and become the in-memory baseline. PlayerPrefs is written only by
-		// saveSettings, which only Apply calls.
+		// Defaults are applied as a preview against the saved baseline. PlayerPrefs is written only
+		// by saveSettings, which only Apply calls; Back rolls the defaults back.
 		resetSettingsValues();
 		updateSettingsUI();
 		applyAllSettingsChange();
-		copyValues(settingsValues, oldSettingsValues);
+		updateApplyBtnState();
 	}
 
 	private void onClickBackSettings() {

@@ -132,6 +132,11 @@ namespace Aquaponics.Tests.Game
             run("click settingsButton");
             Assert.Equal("Camera Sensitivity (1.7)", text("cameraSensitivity_txt"));
             Assert.False(GameObject.Find("applySetting_btn").GetComponent<UnityEngine.UI.Button>().interactable);
+
+            // Default previews the defaults, and Apply keeps them
+            run("click defaultSetting_btn");
+            run("click applySetting_btn");
+            Assert.Equal(1f, PlayerPrefs.GetFloat("CameraSensitivity"));
         }
     }
 }
