@@ -162,8 +162,9 @@ namespace Aquaponics.InteractableSystem
 
         public void setForceShowOutline(bool _value)
         {
-            // The outline is set before the flag. Setting the flag first would make setOutline
-            // return early and leave the outline unchanged.
+            // The flag is cleared before the outline is set, so setOutline does not return early
+            // and leave the outline unchanged.
+            forceShowOutline = false;
             setOutline(_value);
             forceShowOutline = _value;
         }
