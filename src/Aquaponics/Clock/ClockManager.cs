@@ -68,15 +68,13 @@ namespace Aquaponics.Clock
                 publishUpdateClock(clockUnits[i]);
             }
 
-            // Unhooking before hooking keeps repeated activate calls from ticking twice. The
-            // manager is null-checked for the unhook but not for the hook.
+            // Unhooking before hooking keeps repeated activate calls from ticking twice.
             GameTickManager gameTickManager = DDOLSingleton<GameTickManager>.getInstance();
             if (gameTickManager != null)
             {
                 gameTickManager.OnTickUpdate -= updateTick;
+                gameTickManager.OnTickUpdate += updateTick;
             }
-
-            gameTickManager.OnTickUpdate += updateTick;
         }
 
         /// <summary>
