@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Mirror;
 using Quantum.Core.Objects;
 using Quantum.Seed.Modules.CoopHunting;
@@ -20,19 +21,22 @@ namespace Sandbox.DataRelation.CoopKilling
         [SerializeField]
         private WeaponDatabase weaponDatabase;
 
+        private Task databaseLoad;
+
         /// <summary>
-        /// async void: the load may finish after Awake returns, so it can still be running when
-        /// OnStartServer calls generateRandomWeapons.
+        /// The load may finish after Awake returns, so OnStartServer waits for it before
+        /// generateRandomWeapons.
         /// </summary>
-        protected override async void Awake()
+        protected override void Awake()
         {
             base.Awake();
-            await weaponDatabase.load();
+            databaseLoad = weaponDatabase.load();
         }
 
-        public override void OnStartServer()
+        public override async void OnStartServer()
         {
             base.OnStartServer();
+            await databaseLoad;
             generateRandomWeapons();
         }
 
