@@ -62,7 +62,7 @@ namespace Sandbox.DataRelation.Old
 
         private void onClickUpdateRandomItem(InputAction.CallbackContext _context)
         {
-            List<int> _spawnedObjectIds = itemRegistrar.getSpawnedObjects().Keys.ToList();
+            List<int> _spawnedObjectIds = itemRegistrar.getItems().Select(_item => _item.getId()).ToList();
             
             if(_spawnedObjectIds.Count == 0)
             {
@@ -70,15 +70,15 @@ namespace Sandbox.DataRelation.Old
             }
             
             int _randomObjectId = _spawnedObjectIds[Random.Range(0, _spawnedObjectIds.Count)];
-            DeployableItem _deployableItem = itemRegistrar.getSpawnedObjects()[_randomObjectId].GetComponent<DeployableItem>();
-            _deployableItem.getData().setRandomCode();
+            Growbed _data = (Growbed) itemRegistrar.getItems().First(_item => _item.getId() == _randomObjectId);
+            _data.setRandomCode();
             
-            itemRegistrar.cmdUpdateItem(_randomObjectId, _deployableItem.getData());
+            itemRegistrar.cmdUpdateItem(_randomObjectId, _data);
         }
         
         private void onClickRemoveRandomItem(InputAction.CallbackContext _context)
         {
-            List<int> _spawnedObjectIds = itemRegistrar.getSpawnedObjects().Keys.ToList();
+            List<int> _spawnedObjectIds = itemRegistrar.getItems().Select(_item => _item.getId()).ToList();
             
             if(_spawnedObjectIds.Count == 0)
             {
